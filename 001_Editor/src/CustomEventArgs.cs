@@ -1,0 +1,13 @@
+namespace Editor
+{
+    /// <summary>
+    /// Holds no data and does not derive from EventArgs.
+    /// </summary>
+    class CustomEventArgs
+    {
+        public CustomEventArgs()
+        { 
+        
+        }
+    }
+}

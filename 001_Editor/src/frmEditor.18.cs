@@ -1,0 +1,49 @@
+using System;
+using System.Drawing.Drawing2D;
+using System.Collections;
+using System.ComponentModel;
+using NoteEditEngine.Notes;
+using EverCam;
+using System.Collections.Generic;
+using NoteEditEngine.FileFormat;
+using BasicUtility;
+using NoteEditEngine;
+using SizeM = BasicUtility.SizeM;
+using System.Windows.Forms;
+using PowerCam;
+using System.Security.Policy;
+
+namespace Editor
+{
+    /// <summary>
+    /// Sorting with this keeps items in their current Index order. Both items must be
+    /// ListViewItems, or Index throws.
+    /// </summary>
+    public class listViewItemComparer : System.Collections.IComparer
+    {
+        public int Compare(Object x, Object y)
+        {
+            ListViewItem nX = x as ListViewItem;
+            ListViewItem nY = y as ListViewItem;
+
+            if (nX.Index < nY.Index)
+                return -1;
+            else if (nX.Index > nY.Index)
+                return 1;
+            else
+                return 0;
+        }
+    }
+
+    public enum EditorNoteWndEditMode
+    {
+        /// <summary>
+        /// Edit_Normal is 0, and the other modes follow in declared order.
+        /// </summary>
+        Edit_Normal = 0,
+        Edit_AddZoom,
+        Edit_EditZoom,
+        View_QuizPos,
+        Edit_QuizPos,
+    }
+}
