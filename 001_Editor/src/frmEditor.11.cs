@@ -125,8 +125,8 @@ namespace Editor
                         this.m_List.SetGroup();
                         this.m_List.CheckInZoom(-1);
                         // Zoom keys inside the cut are always removed. The shown code only rescues
-                        // one of them when TcsuWant_66235 returns false.
-                        if (!this.TcsuWant_66235())
+                        // one of them when DalvadexWant_66235 returns false.
+                        if (!this.DalvadexWant_66235())
                         {
                             ZoomPosInfo info2 = null;
                             ZoomPosInfo info3 = null;
@@ -850,12 +850,12 @@ namespace Editor
             if (this.RectToolBtn.Checked)
             {
                 this.WriteLog("RectToolBtn_Click\tAddRectTool");
-                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.ecmAddRectTool);
+                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.AddRectTool);
             }
             else
             {
                 this.WriteLog("RectToolBtn_Click\tNormal");
-                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.ecmNormal);
+                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.Normal);
             }
         }
 
@@ -865,12 +865,12 @@ namespace Editor
             if (this.TextToolBtn.Checked)
             {
                 this.WriteLog("TextToolBtn_Click\tAddTextTool");
-                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.ecmAddTextTool);
+                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.AddTextTool);
             }
             else
             {
                 this.WriteLog("TextToolBtn_Click\tNormal");
-                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.ecmNormal);
+                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.Normal);
             }
         }
 
@@ -880,12 +880,12 @@ namespace Editor
             if (this.TextBoxVToolBtn.Checked)
             {
                 this.WriteLog("TextBoxVToolBtn_Click\tAddTextVerticalTool");
-                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.ecmAddTextVerticalTool);
+                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.AddTextVerticalTool);
             }
             else
             {
                 this.WriteLog("TextBoxVToolBtn_Click\tNormal");
-                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.ecmNormal);
+                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.Normal);
             }
         }
 
@@ -895,12 +895,12 @@ namespace Editor
             if (this.LineToolBtn.Checked)
             {
                 this.WriteLog("LineToolBtn_Click\tAddLineTool");
-                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.ecmAddLineTool);
+                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.AddLineTool);
             }
             else
             {
                 this.WriteLog("LineToolBtn_Click\tNormal");
-                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.ecmNormal);
+                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.Normal);
             }
         }
 
@@ -910,12 +910,12 @@ namespace Editor
             if (this.ArrowToolBtn.Checked)
             {
                 this.WriteLog("ArrowToolBtn_Click\tAddArrowTool");
-                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.ecmAddArrowTool);
+                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.AddArrowTool);
             }
             else
             {
                 this.WriteLog("ArrowToolBtn_Click\tNormal");
-                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.ecmNormal);
+                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.Normal);
             }
         }
 
@@ -925,12 +925,12 @@ namespace Editor
             if (this.CircleToolBtn.Checked)
             {
                 this.WriteLog("CircleToolBtn_Click\tAddCircleTool");
-                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.ecmAddCircleTool);
+                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.AddCircleTool);
             }
             else
             {
                 this.WriteLog("CircleToolBtn_Click\tNormal");
-                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.ecmNormal);
+                this.EditNoteWnd.SetEditMode(BaseEditWndEditMode.Normal);
             }
         }
     }

@@ -27,34 +27,15 @@ namespace Editor
 
         #endregion
 
-        private ToolStripButton ToolbarDelete;
-        private ToolStripButton ToolbarAddIndex;
-        private ToolStripButton ToolbarRemoveIndex;
-        private ToolStripButton ToolbarUp;
-        private ToolStripButton ToolbarDown;
-        private ToolStripButton ToolbarInsertVideo;
-        private ToolStripButton ToolbarImport;
-        private ToolStripButton ToolbarExport;
-        private BasicUtility.ImageButton cmdPlay;
 
-        PowerCam.CustomListView m_ListView;
-        FsProgCtrl ProgCtrl;
-        AxPLAYERLib_x64.AxocxPlayer fsPlayer;
 
-        private ToolStripButton ToolbarUndo;
-        private ToolStripButton ToolbarRedo;
 
-        private bool m_bSeeking;
-        private int m_nSlideLen;
-        private PowerCam.CGrid m_List;
 
         #region log
 
         /// <summary>
         /// Logging is off unless this is set; every WriteLog call is a no-op while it is false.
         /// </summary>
-        private bool m_bWriteLog = false;
-        private string m_strLogFile = "";
 
         /// <summary>
         /// Builds the log path on first use and caches it, so every line written by this form goes
@@ -119,29 +100,18 @@ namespace Editor
         /// Reader over the defect log being replayed; ReadValidLog advances it one operation per
         /// tick.
         /// </summary>
-        private StreamReader m_srSimulationLog;
         public static string m_strSimulationLogFile = "";
         /// <summary>
         /// Replayed insert and import steps set m_strImportVideoFile and m_strImportEcmxFile only
         /// around a single click and clear them again afterwards.
         /// </summary>
         public static string m_strSimulationFilePathForImportFile = "";
-        private string m_strImportVideoFile;
-        private string m_strImportEcmxFile;
-        private List<int> m_listImportEcmxIndex;
-        private string m_strExportEcmxFile;
 
-        private Timer m_tmrAutoTest;
-        private Timer m_tmrAutoTestStep;
-        private int m_nAutoTest;
-        private int m_nAutoTestStep;
-        private Random m_Rnd;
 
         /// <summary>
         /// Number of random operations in one auto-test run; after this many the run ends with a
         /// screenshot.
         /// </summary>
-        private const int AUTO_TEST_TOTAL_COUNT = 30;
         private enum AUTO_TEST_TYPE
         {
             /// <summary>

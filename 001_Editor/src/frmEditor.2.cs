@@ -24,7 +24,7 @@ namespace Editor
         public frmEditor(bool bAutoTest = false)
         {
 
-            BasicUtility.Lang.Init(PowerCam.Global.AppPath + "\\res.xml");
+            PowerCam.Lang.Init(PowerCam.Global.AppPath + "/res.xml");
             InitializeComponent();
             ToolBar.ImageScalingSize = new Size(BasicUtility.FSUtility.ScaleX_ByDpi(24), BasicUtility.FSUtility.ScaleY_ByDpi(24));
 

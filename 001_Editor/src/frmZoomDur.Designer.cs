@@ -17,7 +17,7 @@ namespace Editor
         {
             this.cmdOK = new System.Windows.Forms.Button();
             this.cmdCancel = new System.Windows.Forms.Button();
-            this.ZoomDurTimespan = new PowerCam.TimespanSelector();
+            this.ZoomDurTimespan = new BasicUtility.TimespanSelector();
             this.LblSecond = new System.Windows.Forms.Label();
             this.SuspendLayout();
             // 
@@ -83,7 +83,7 @@ namespace Editor
             this.PerformLayout();
         }
 
-        private PowerCam.TimespanSelector ZoomDurTimespan;
+        private BasicUtility.TimespanSelector ZoomDurTimespan;
         private System.Windows.Forms.Button cmdOK;
         private System.Windows.Forms.Button cmdCancel;
         private System.Windows.Forms.Label LblSecond;

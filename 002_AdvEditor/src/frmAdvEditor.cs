@@ -11,6 +11,7 @@ using System.Xml;
 using System.Runtime.InteropServices;
 using System.Linq;
 using PowerCam;
+using Editor;
 
 namespace AdvEditor
 {
@@ -4573,7 +4574,7 @@ namespace AdvEditor
             this.colEnd = ((System.Windows.Forms.ColumnHeader)(new System.Windows.Forms.ColumnHeader()));
             this.colType = ((System.Windows.Forms.ColumnHeader)(new System.Windows.Forms.ColumnHeader()));
             this.colRecDate = ((System.Windows.Forms.ColumnHeader)(new System.Windows.Forms.ColumnHeader()));
-            this.fsPlayer = new AxPLAYERLib.AxocxPlayer();
+            this.fsPlayer = new AxPLAYERLib_x64.AxocxPlayer();
             this.tmrLayout = new System.Windows.Forms.Timer(this.components);
             this.tmrTouchReg = new System.Windows.Forms.Timer(this.components);
             this.tmrFrame = new System.Windows.Forms.Timer(this.components);
@@ -4583,7 +4584,7 @@ namespace AdvEditor
             this.mnuRemove = new System.Windows.Forms.ToolStripMenuItem();
             this.toolStripSeparator2 = new System.Windows.Forms.ToolStripSeparator();
             this.mnuSetVol = new System.Windows.Forms.ToolStripMenuItem();
-            this.ProgCtrl = new FsAdvProgCtrl();
+            this.ProgCtrl = new FsProgCtrl();
             this.ToolBar1.SuspendLayout();
             this.VcrCtrl.SuspendLayout();
             this.panel1.SuspendLayout();
@@ -5218,8 +5219,8 @@ namespace AdvEditor
         private System.Windows.Forms.ColumnHeader colEnd;
         private System.Windows.Forms.ColumnHeader colType;
         private System.Windows.Forms.ColumnHeader colRecDate;
-        private FsAdvProgCtrl ProgCtrl;
-        private AxPLAYERLib.AxocxPlayer fsPlayer;
+        private FsProgCtrl ProgCtrl;
+        private AxPLAYERLib_x64.AxocxPlayer fsPlayer;
         private System.Windows.Forms.Timer tmrLayout;
         private System.Windows.Forms.Timer tmrTouchReg;
         private System.Windows.Forms.Timer tmrFrame;

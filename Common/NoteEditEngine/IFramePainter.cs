@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Xml;
+
+namespace NoteEditEngine
+{
+    public interface IFramePainter { }
+}

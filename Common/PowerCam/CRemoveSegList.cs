@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Xml;
+
+namespace PowerCam
+{
+    public class CRemoveSegList
+    {
+        public void Clear() { throw new NotImplementedException(); }
+        public int Count;
+    }
+}

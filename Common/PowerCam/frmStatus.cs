@@ -1,0 +1,13 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Xml;
+
+namespace PowerCam
+{
+    public class frmStatus : Form
+    {
+        public frmStatus(string p0) { throw new NotImplementedException(); }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Xml;
+
+namespace PowerCam
+{
+    public class frmZipFail : Form
+    {
+    }
+}
