@@ -45,7 +45,7 @@ namespace Editor
 			{
 				//从头开始，直接使用末尾时间剪切
 				string strArguments = "-i \"" + m_strSrcFile + "\" -c copy -t " + FsTime.GetString(m_nVideoEndPos, "ms", false, false) + " \"" + m_strDstFile + "\"";
-				RunCmd(Global.AppPath + "\\ffmpeg.exe", strArguments, false, true);
+				RunCmd(Global.AppPath + "/ffmpeg.exe", strArguments, false, true);
 				return;
 			}
 
@@ -63,7 +63,7 @@ namespace Editor
 				args = args.Replace("%btime", BeginPoint.ToString());
 				args = args.Replace("%etime", EndPoint.ToString());
 				args = args.Replace("%out", m_strDstFile);
-				RunCmd(Global.AppPath + "\\ffmpeg.exe", args, false, true);
+				RunCmd(Global.AppPath + "/ffmpeg.exe", args, false, true);
 
 				return;
 			}
@@ -77,7 +77,7 @@ namespace Editor
 				args = args.Replace("%btime", BeginPoint.ToString());
 				args = args.Replace("%etime", EndPoint.ToString());
 				args = args.Replace("%out", m_strDstFile);
-				RunCmd(Global.AppPath + "\\ffmpeg.exe", args, false, true);
+				RunCmd(Global.AppPath + "/ffmpeg.exe", args, false, true);
 				return;
 			}
 
@@ -96,14 +96,14 @@ namespace Editor
 			args11 = args11.Replace("%out", strFileNameInternal11);
 			// Neither output is read here, so this step adds nothing to progress and
 			// m_nCurProcessTime keeps the last value from the parser.
-			RunCmd(Global.AppPath + "\\ffmpeg.exe", args11, false, false);
+			RunCmd(Global.AppPath + "/ffmpeg.exe", args11, false, false);
 
 			//移动到首部
 			string args12 = "-i \"%in\" -c copy -bsf:v h264_mp4toannexb -f mpegts \"%out\"";
 			string strFileNameInternal12 = Global.GenerateFileName(Global.ProjectFolder, "internal", ".ts");
 			args12 = args12.Replace("%in", strFileNameInternal11);
 			args12 = args12.Replace("%out", strFileNameInternal12);
-			RunCmd(Global.AppPath + "\\ffmpeg.exe", args12, false, false);
+			RunCmd(Global.AppPath + "/ffmpeg.exe", args12, false, false);
 			File.Delete(strFileNameInternal11);
 
 			//复制成ts
@@ -113,7 +113,7 @@ namespace Editor
 			args21 = args21.Replace("%btime", NearestKeyframeAfter);
 			args21 = args21.Replace("%etime", EndPoint.ToString());
 			args21 = args21.Replace("%out", strFileNameInternal21);
-			RunCmd(Global.AppPath + "\\ffmpeg.exe", args21, false, true);
+			RunCmd(Global.AppPath + "/ffmpeg.exe", args21, false, true);
 
 			// Each finished step adds the whole cut length, e.g. a 10000 ms cut gives 10000,
 			// 20000, 30000 and with a ratio of 1/3 the report reaches 10000.
@@ -126,7 +126,7 @@ namespace Editor
 			args31 = args31.Replace("%1", strFileNameInternal12);
 			args31 = args31.Replace("%2", strFileNameInternal21);
 			args31 = args31.Replace("%out", strFileNameInternal31);
-			RunCmd(Global.AppPath + "\\ffmpeg.exe", args31, false, true);
+			RunCmd(Global.AppPath + "/ffmpeg.exe", args31, false, true);
 
 			m_nProcessedTime += m_nVideoEndPos - m_nVideoBeginPos;
 			m_nCurProcessTime = 0;
@@ -139,7 +139,7 @@ namespace Editor
 				string args41 = "-i \"%v\" -c copy \"%out\"";
 				args41 = args41.Replace("%v", strFileNameInternal31);
 				args41 = args41.Replace("%out", m_strDstFile);
-				RunCmd(Global.AppPath + "\\ffmpeg.exe", args41, false, true);
+				RunCmd(Global.AppPath + "/ffmpeg.exe", args41, false, true);
 
 				m_nProcessedTime += m_nVideoEndPos - m_nVideoBeginPos;
 				m_nCurProcessTime = 0;
@@ -154,7 +154,7 @@ namespace Editor
 			args5 = args5.Replace("%btime", BeginPoint.ToString());
 			args5 = args5.Replace("%etime", EndPoint.ToString());
 			args5 = args5.Replace("%out", strFileNameInternal51);
-			RunCmd(Global.AppPath + "\\ffmpeg.exe", args5, false, true);
+			RunCmd(Global.AppPath + "/ffmpeg.exe", args5, false, true);
 
 			m_nProcessedTime += m_nVideoEndPos - m_nVideoBeginPos;
 			m_nCurProcessTime = 0;
@@ -163,7 +163,7 @@ namespace Editor
 			args61 = args61.Replace("%v", strFileNameInternal31);
 			args61 = args61.Replace("%a", strFileNameInternal51);
 			args61 = args61.Replace("%out", m_strDstFile);
-			RunCmd(Global.AppPath + "\\ffmpeg.exe", args61, false, true);
+			RunCmd(Global.AppPath + "/ffmpeg.exe", args61, false, true);
 
 
 			m_nProcessedTime += m_nVideoEndPos - m_nVideoBeginPos;
@@ -337,7 +337,7 @@ namespace Editor
 				return;
 			m_listKeyframeInText.Clear();
 			string args = "-select_streams v -skip_frame nokey -show_frames -show_entries frame=pkt_dts_time \"" + strFileName + "\"";
-			RunCmd(Global.AppPath + "\\ffprobe.exe", args, true, true);
+			RunCmd(Global.AppPath + "/ffprobe.exe", args, true, true);
 
 			// g_strCmdOutput is filled by the inherited RunCmd.
 			string[] arrTmp = g_strCmdOutput.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);

@@ -35,10 +35,10 @@ namespace Editor
         {
             // Use the current template's cursor.gif, falling back to the default template's when
             // the file does not exist.
-            string strCursorPic = Global.AppPath + "\\template\\" + Global.Fsp.Template + "\\icons\\cursor.gif";
+            string strCursorPic = Global.AppPath + "/template/" + Global.Fsp.Template + "/icons/cursor.gif";
             if (!System.IO.File.Exists(strCursorPic))
             {
-                strCursorPic = Global.AppPath + "\\template\\default\\icons\\cursor.gif";
+                strCursorPic = Global.AppPath + "/template/default/icons/cursor.gif";
             }
 
             m_frmEditor.SetCursorPicture(strCursorPic);

@@ -443,7 +443,7 @@ namespace Editor
                 if ((this.m_nAudioNoiseSuppressionLevel != 0) || !this.m_pAudioVolSegment.IsNormalVolume(info.nSrcPos, info.nSrcPosEnd, this.m_fsp1.Duration))
                 {
                     string audioFile = Global.GenerateFileName(Global.ProjectFolder, "internal", ".mp4");
-                    string FsPath = Global.ProjectFolder + "\\" + info.strFsPath;
+                    string FsPath = Global.ProjectFolder + "/" + info.strFsPath;
                     FsApi.fsAudioAdvSaveEx(info.nSrcPos, info.nSrcPosEnd, FsPath, audioFile, ref fibuf[0], fibuf.Length / Marshal.SizeOf(typeof(FS_AudioSegment)), this.m_nAudioNoiseSuppressionLevel);
                     // The conversion is polled every 100 ms, with DoEvents keeping the progress
                     // window painted. The percent is taken against the whole project: 30000
@@ -461,10 +461,10 @@ namespace Editor
                     // FFmpeg takes the video from the original file and the audio from the new
                     // file, copying both streams without re-encoding.
                     string cmd = "-i \"%v\" -i \"%a\" -map 0:v -map 1:a -c copy \"%out\"";
-                    cmd = cmd.Replace("%v", Global.ProjectFolder + "\\" + info.strFsPath);
+                    cmd = cmd.Replace("%v", Global.ProjectFolder + "/" + info.strFsPath);
                     cmd = cmd.Replace("%a", audioFile);
                     cmd = cmd.Replace("%out", out_file);
-                    Global.ShExecAndWait(Global.AppPath + "\\ffmpeg.exe", cmd, true);
+                    Global.ShExecAndWait(Global.AppPath + "/ffmpeg.exe", cmd, true);
                     // The project now points at the muxed file, and the intermediate audio file is
                     // deleted.
                     info.strFsPath = Path.GetFileName(out_file);

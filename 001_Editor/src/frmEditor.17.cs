@@ -53,7 +53,7 @@ namespace Editor
                     Directory.CreateDirectory(sPath);
                 }
 
-                m_strLogFile = sPath + "\\editor_"
+                m_strLogFile = sPath + "/editor_"
                     + System.DateTime.Now.ToString("yyyyMMddHHmmss")
                     + ".txt";
             }
@@ -243,7 +243,7 @@ namespace Editor
             {
                 string sPath =
                     Path.GetDirectoryName(PowerCam.Global.SingleProjectFile)
-                    + "\\" 
+                    + "/" 
                     + Path.GetFileNameWithoutExtension(
                         PowerCam.Global.SingleProjectFile);
                 string sPathScreen = sPath + "_auto_"
@@ -607,7 +607,7 @@ namespace Editor
             {
                 string strPath =
                     Path.GetDirectoryName(PowerCam.Global.SingleProjectFile)
-                    + "\\"
+                    + "/"
                     + Path.GetFileNameWithoutExtension(
                         PowerCam.Global.SingleProjectFile);
                 string sPathScreen = strPath + "_log_"
@@ -999,7 +999,7 @@ namespace Editor
                 case 1:
                     string sPath =
                         Path.GetDirectoryName(PowerCam.Global.SingleProjectFile)
-                        + "\\"
+                        + "/"
                         + Path.GetFileNameWithoutExtension(
                             PowerCam.Global.SingleProjectFile);
                     // The export goes next to the project file, e.g.

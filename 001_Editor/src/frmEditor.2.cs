@@ -52,7 +52,7 @@ namespace Editor
             m_bUnloading = false;
 
             // Automated test runs always write the debug log, even when debugmode.txt is absent.
-            m_bWriteLog = File.Exists(Global.AppPath + "\\debugmode.txt") || m_bAutoTest;
+            m_bWriteLog = File.Exists(Global.AppPath + "/debugmode.txt") || m_bAutoTest;
 
             PowerCam.Lang.FormCultureLanguage(this);
             SetLvMenuCaption();
@@ -88,7 +88,7 @@ namespace Editor
             // If the project file fails to load, the rest of the setup is skipped. That includes
             // the note-window event hookups, the thumbnail frame and the test timers, so the form
             // stays open but only partly initialized.
-            if (!m_fsp1.Load(PowerCam.Global.ProjectFolder + "\\project.fsp", false, "project/"))
+            if (!m_fsp1.Load(PowerCam.Global.ProjectFolder + "/project.fsp", false, "project/"))
             {
                 MessageBox.Show(PowerCam.Lang.GetResource(this.Name, "msgFspError", ""));
                 return;
@@ -175,7 +175,7 @@ namespace Editor
             // 1920x1080 canvas gives 1920*240/1080 = 426 pixels wide after integer division. A
             // canvas height of zero would throw here.
             int nWidth = NoteEditUtility.nSlideCanvasWidth * nHeight / NoteEditUtility.nSlideCanvasHeight;
-            m_pFsFrame = FsApi.CreateFsFrame(Global.ProjectFolder + "\\project.fsp", nWidth, nHeight, PowerCam.Lang.GetResource(this.Name, "ThumbnailNotReady", ""));
+            m_pFsFrame = FsApi.CreateFsFrame(Global.ProjectFolder + "/project.fsp", nWidth, nHeight, PowerCam.Lang.GetResource(this.Name, "ThumbnailNotReady", ""));
             m_bmpThumbnail = new Bitmap(nWidth, nHeight, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
             this.InitialImage();
 
@@ -274,14 +274,14 @@ namespace Editor
                         // The sample video and project import paths are kept only if the files
                         // exist. Otherwise m_strImportVideoFile and m_strImportEcmxFile keep
                         // whatever value they had before.
-                        string strImportVideoFile = m_strSimulationFilePathForImportFile + "\\simulation.mp4";
+                        string strImportVideoFile = m_strSimulationFilePathForImportFile + "/simulation.mp4";
                         if (File.Exists(strImportVideoFile))
                         {
                             m_strImportVideoFile = strImportVideoFile;
                         }
                     }
                     {
-                        string strImportEcmxFile = m_strSimulationFilePathForImportFile + "\\project\\simulation.ecmx";
+                        string strImportEcmxFile = m_strSimulationFilePathForImportFile + "/project/simulation.ecmx";
                         if (File.Exists(strImportEcmxFile))
                         {
                             m_strImportEcmxFile = strImportEcmxFile;

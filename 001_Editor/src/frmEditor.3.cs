@@ -392,7 +392,7 @@ namespace Editor
 
             // The index file is read from the current project folder and bounded by the media
             // duration.
-            m_InteList.Load(PowerCam.Global.ProjectFolder + "\\inteIndex.txt", m_fsp1.Duration);
+            m_InteList.Load(PowerCam.Global.ProjectFolder + "/inteIndex.txt", m_fsp1.Duration);
         }
     }
 }

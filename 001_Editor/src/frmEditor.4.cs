@@ -51,7 +51,7 @@ namespace Editor
                     List<CNoteObject> listQuiz = new List<CNoteObject>();
 
                     //解析套用佈景列表
-                    BaseEditWnd.ParseXmlToNote((XmlElement)themeNode, m_fsp1.XmlDoc, listFsNote, liststNote, listSubTitle, listQuiz, "", PowerCam.Global.ProjectFolder + "\\images", "", false);
+                    BaseEditWnd.ParseXmlToNote((XmlElement)themeNode, m_fsp1.XmlDoc, listFsNote, liststNote, listSubTitle, listQuiz, "", PowerCam.Global.ProjectFolder + "/images", "", false);
                     string strThemeTilte = themeNode.Attributes["title"].InnerText;
                     string strThemeID;
                     if (themeNode.Attributes["themeID"] != null)
@@ -114,11 +114,11 @@ namespace Editor
         private void InitProject()
         {
             // 設定播放路徑
-            fsPlayer.SetFile(PowerCam.Global.ProjectFolder + "\\" + "project.fsp");
-            fsPlayer.LoadCursorFile(PowerCam.Global.ProjectFolder + "\\" + "icons" + "\\" + "cursor.gif");
+            fsPlayer.SetFile(PowerCam.Global.ProjectFolder + "/" + "project.fsp");
+            fsPlayer.LoadCursorFile(PowerCam.Global.ProjectFolder + "/" + "icons" + "/" + "cursor.gif");
 
             // 背景音樂
-            fsPlayer.SetBGMFile(PowerCam.Global.ProjectFolder + "\\" + "BGM.mp3", Convert.ToInt32(m_fsp1.SoundVolume), Convert.ToInt32(m_fsp1.SoundBitrate), Convert.ToInt32(m_fsp1.SoundRepeat));
+            fsPlayer.SetBGMFile(PowerCam.Global.ProjectFolder + "/" + "BGM.mp3", Convert.ToInt32(m_fsp1.SoundVolume), Convert.ToInt32(m_fsp1.SoundBitrate), Convert.ToInt32(m_fsp1.SoundRepeat));
 
             if (m_fsp1.IndexType == "UL")
             {
@@ -167,7 +167,7 @@ namespace Editor
             SetVideoWindowOffset();
 
             // 從檔案載入影片第一張投影片 
-            picVideo.Image = FSUtility.LoadUnlockedBitmap(PowerCam.Global.ProjectFolder + "\\" + m_fsp1.PhotoFile);
+            picVideo.Image = FSUtility.LoadUnlockedBitmap(PowerCam.Global.ProjectFolder + "/" + m_fsp1.PhotoFile);
 
             // TopicSN is set again after loading to the number of saved indices, which seeds the
             // numbering of new slides.
@@ -246,7 +246,7 @@ namespace Editor
                 List<CNoteObject> liststNote = new List<CNoteObject>();
                 List<CNoteObject> listSubTitle = new List<CNoteObject>();
                 List<CNoteObject> listQuiz = new List<CNoteObject>();
-                BaseEditWnd.ParseXmlToNote(root, m_fsp1.XmlDoc, listFsNote, liststNote, listSubTitle, listQuiz, "", PowerCam.Global.ProjectFolder + "\\images", "", false);
+                BaseEditWnd.ParseXmlToNote(root, m_fsp1.XmlDoc, listFsNote, liststNote, listSubTitle, listQuiz, "", PowerCam.Global.ProjectFolder + "/images", "", false);
 
                 int nCanvasSourceWidth = 0;
                 int nCanvasSourceHeight = 0;
@@ -329,7 +329,7 @@ namespace Editor
                     List<CNoteObject> liststNote2 = new List<CNoteObject>();
                     List<CNoteObject> listSubTitle2 = new List<CNoteObject>();
                     List<CNoteObject> listQuiz2 = new List<CNoteObject>();
-                    BaseEditWnd.ParseXmlToNote(itemElement, m_fsp1.XmlDoc, listFsNote2, liststNote2, listSubTitle2, listQuiz2, "", PowerCam.Global.ProjectFolder + "\\images", "", false);
+                    BaseEditWnd.ParseXmlToNote(itemElement, m_fsp1.XmlDoc, listFsNote2, liststNote2, listSubTitle2, listQuiz2, "", PowerCam.Global.ProjectFolder + "/images", "", false);
                     m_List.SetThemeNoteModified(i, listFsNote2);
                 }
             }
@@ -364,7 +364,7 @@ namespace Editor
             m_bInit = true;
 
             // Open Project Successfully
-            m_pWaveDraw = new CFsWaveDraw(PowerCam.Global.ProjectFolder + "\\" + "project.fsp", ProgCtrl.Handle);
+            m_pWaveDraw = new CFsWaveDraw(PowerCam.Global.ProjectFolder + "/" + "project.fsp", ProgCtrl.Handle);
             ProgCtrl.SetWaveDraw(m_pWaveDraw);
 
             CNoteFsGrid.m_pIFramePainter = this;

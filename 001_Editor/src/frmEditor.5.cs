@@ -409,7 +409,7 @@ namespace Editor
             frmProgress progress = new frmProgress(resource + " - " + str2, str2 + percent.ToString() + " %");
             progress.SetProgress(0);
             progress.Show(this);
-            string fileName = Global.ProjectFolder + "\\media.fsv";
+            string fileName = Global.ProjectFolder + "/media.fsv";
             if (File.Exists(fileName))
             {
                 File.Delete(fileName);
@@ -436,8 +436,8 @@ namespace Editor
                 Application.DoEvents();
                 Thread.Sleep(100);
             }
-            string path = Global.ProjectFolder + "\\media.wav";
-            string str7 = Global.ProjectFolder + "\\media.fsa";
+            string path = Global.ProjectFolder + "/media.wav";
+            string str7 = Global.ProjectFolder + "/media.fsa";
             if (File.Exists(path))
             {
                 File.Delete(path);
@@ -447,7 +447,7 @@ namespace Editor
                 File.Delete(str7);
             }
             // ffmpeg writes 32 kHz mono 16-bit WAV, which is the input for fsImportWave.
-            Global.ShExecAndWait(Global.AppPath + "\\ffmpeg.exe", "-i \"" + strVideoFile + "\" -ar 32000 -ac 1 -sample_fmt s16 \"" + path + "\"", true);
+            Global.ShExecAndWait(Global.AppPath + "/ffmpeg.exe", "-i \"" + strVideoFile + "\" -ar 32000 -ac 1 -sample_fmt s16 \"" + path + "\"", true);
             progress.Text = resource + " - " + str3;
             progress.SetProgress(0);
             progress.SetStatus(str3 + percent.ToString() + " %");
@@ -470,7 +470,7 @@ namespace Editor
                 Application.DoEvents();
                 Thread.Sleep(100);
             }
-            string str9 = Global.ProjectFolder + "\\media.fs";
+            string str9 = Global.ProjectFolder + "/media.fs";
             if (File.Exists(str9))
             {
                 File.Delete(str9);
@@ -888,15 +888,15 @@ namespace Editor
             }
             // The editor window is hidden while the external tool runs, then shown again.
             base.Hide();
-            frmExecCmd.Start(Global.AppPath + "\\fsThemeEditor.exe", "\"" + Global.SingleProjectFile + "\" \"" + Global.ProjectFolder + "\" from:editor " + str2);
+            frmExecCmd.Start(Global.AppPath + "/fsThemeEditor.exe", "\"" + Global.SingleProjectFile + "\" \"" + Global.ProjectFolder + "\" from:editor " + str2);
             base.Show();
             base.BringToFront();
             // Afterwards the project data and theme images are re-extracted and project.fsp is
             // reloaded. The theme list is then rebuilt and validated before the preview refreshes.
-            FsApi.GetExtendDataFromProject(Global.SingleProjectFile, Global.ProjectFolder + "\\project.fsp", Global.ProjectFolder + "\\cursor.gif", Global.ProjectFolder + "\\photo.gif", Global.ProjectFolder + "\\inteIndex.txt", Global.ProjectFolder + "\\BGM.fsa", Global.ProjectFolder + "\\images_tmp");
-            Global.FsCopyFolder(Global.ProjectFolder + "\\images_tmp", Global.ProjectFolder + "\\images", true);
+            FsApi.GetExtendDataFromProject(Global.SingleProjectFile, Global.ProjectFolder + "/project.fsp", Global.ProjectFolder + "/cursor.gif", Global.ProjectFolder + "/photo.gif", Global.ProjectFolder + "/inteIndex.txt", Global.ProjectFolder + "/BGM.fsa", Global.ProjectFolder + "/images_tmp");
+            Global.FsCopyFolder(Global.ProjectFolder + "/images_tmp", Global.ProjectFolder + "/images", true);
             this.m_fsp1 = new ProjectFsp();
-            this.m_fsp1.Load(Global.ProjectFolder + "\\project.fsp", false, "project/");
+            this.m_fsp1.Load(Global.ProjectFolder + "/project.fsp", false, "project/");
             this.InitialApplyThemeListView();
             this.CheckThemeExist();
             this.EditNoteWnd.m_listNote = this.GenerateThemeNote(this.m_List.m_nCurrIndex);

@@ -28,7 +28,7 @@ namespace Editor
             int nPosX=0, nPosY=0, nWidth=0, nHeight=0, nTotalWidth=0, nTotalHeight=0;
             fsPlayer.GetFsSrcPosition(nSrcPos, out nPosX, out nPosY, out nWidth, out nHeight, out nTotalWidth, out nTotalHeight);
 
-            string strFolder = Global.ProjectFolder + "\\project.fsp";
+            string strFolder = Global.ProjectFolder + "/project.fsp";
             // A frame reader is opened on the project file at full source size, asked for one
             // timestamp, and waited on so the frame exists before it is drawn into the bitmap.
             IntPtr pFsFrame = FsApi.CreateFsFrame(strFolder, nTotalWidth, nTotalHeight, "");
@@ -363,7 +363,7 @@ namespace Editor
             // Interactive indexes are cleared and their file deleted because the timeline changed;
             // CheckCanImportStatus warns the user about this first.
             m_InteList.ClearAll();
-            Global.FsDeleteFile(Global.ProjectFolder + "\\inteIndex.txt");
+            Global.FsDeleteFile(Global.ProjectFolder + "/inteIndex.txt");
             LoadSlide(m_List.SelectedRow);
             SetToolbar();
             this.Enabled = true;
@@ -435,7 +435,7 @@ namespace Editor
             // Theme images are added to the used names so the image cleanup below keeps them.
             listUsedFileName.AddRange(m_listThemeImageFileName);
 
-            Global.RemoveUnUsedFile(Global.ProjectFolder + "\\images", listUsedFileName, null);
+            Global.RemoveUnUsedFile(Global.ProjectFolder + "/images", listUsedFileName, null);
 
             // Dump VideoDefaultNote
             XmlElement defNote = (XmlElement)m_fsp1.XmlDoc.SelectSingleNode("powercam/project/CNoteObjectDefault");
@@ -561,7 +561,7 @@ namespace Editor
                 MessageBox.Show(Lang.GetResource(this.Name, "msgImportSave", ""));
                 return false;
             }
-            if (File.Exists(Global.ProjectFolder + "\\media.fs.__"))
+            if (File.Exists(Global.ProjectFolder + "/media.fs.__"))
             {
                 MessageBox.Show(Lang.GetResource(this.Name, "msgImportSave", ""));
                 return false;
@@ -682,7 +682,7 @@ namespace Editor
 
             // merge note
             int maxWidth = 0, maxHeight = 0;
-            List<List<CNoteObject>> listEachIndexNote = GetEachIndexNote(listItem, frm.ProjectFsp, tempFolder + "\\images", ref maxWidth, ref maxHeight);
+            List<List<CNoteObject>> listEachIndexNote = GetEachIndexNote(listItem, frm.ProjectFsp, tempFolder + "/images", ref maxWidth, ref maxHeight);
             List<List<QuizInfo>> listEachIndexQuiz = GetEachIndexQuiz(listItem, frm.ProjectFsp);
             List<List<SubTitleInfo>> listEachIndexSubTitle = GetEachIndexSubTitle(listItem, frm.ProjectFsp);
 

@@ -192,7 +192,7 @@ namespace Editor
                     }
                     // Called after the times are shifted, so pasted image objects are checked
                     // against the project's own images folder.
-                    NoteEditEngine.BaseEditWnd.CheckPastedObject(li, "", Global.ProjectFolder + "\\images");
+                    NoteEditEngine.BaseEditWnd.CheckPastedObject(li, "", Global.ProjectFolder + "/images");
                 }
 
                 List<QuizInfo> quizInfoList = null;
@@ -352,7 +352,7 @@ namespace Editor
         /// </summary>
         private static bool IsPathInFolder(string strFolder, string strPath)
         {
-            string strBase = Path.GetFullPath(strFolder).TrimEnd('\\', '/') + @"\";
+            string strBase = Path.GetFullPath(strFolder).TrimEnd('\\', '/') + @"/";
             string strFull = Path.GetFullPath(strPath);
             return strFull.StartsWith(strBase, StringComparison.OrdinalIgnoreCase);
         }
@@ -603,10 +603,10 @@ namespace Editor
                 if (obj is CNoteImage)
                 {
                     CNoteImage img = (CNoteImage)obj;
-                    string strSrcImage = img.m_strReferencePath + "\\" + img.m_strFilePath;
+                    string strSrcImage = img.m_strReferencePath + "/" + img.m_strFilePath;
                     // Images are copied by file name and existing ones are overwritten, so objects
                     // sharing a file name end up with one copy.
-                    System.IO.File.Copy(strSrcImage, strTempExport + "\\images\\" + img.m_strFilePath, true);
+                    System.IO.File.Copy(strSrcImage, strTempExport + "/images/" + img.m_strFilePath, true);
                 }
             }
 
@@ -681,8 +681,8 @@ namespace Editor
                             if (obj is CNoteImage)
                             {
                                 CNoteImage img = (CNoteImage)obj;
-                                string strSrcImage = img.m_strReferencePath + "\\" + img.m_strFilePath;
-                                System.IO.File.Copy(strSrcImage, strTempExport + "\\images\\" + img.m_strFilePath, true);
+                                string strSrcImage = img.m_strReferencePath + "/" + img.m_strFilePath;
+                                System.IO.File.Copy(strSrcImage, strTempExport + "/images/" + img.m_strFilePath, true);
                             }
                         }
                     }
@@ -730,7 +730,7 @@ namespace Editor
             {
                 project.SetFreeTag();
             }
-            project.Save(strTempExport + "\\project.fsp");
+            project.Save(strTempExport + "/project.fsp");
 
             List<string> listOtherFiles = new List<string>();
             listOtherFiles.Add("fsc.js");
@@ -748,7 +748,7 @@ namespace Editor
                 string copyFile = Global.ProjectFolder + @"\" + fileName;
                 if (File.Exists(copyFile))
                 {
-                    File.Copy(copyFile, strTempExport + "\\" + fileName);
+                    File.Copy(copyFile, strTempExport + "/" + fileName);
                 }
             }
             Global.FsCopyFolder(PowerCam.Global.ProjectFolder + @"\icons", strTempExport + @"\icons", true);

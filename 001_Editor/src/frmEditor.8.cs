@@ -252,17 +252,17 @@ namespace Editor
             {
                 // The index is reloaded with the new duration, since segment removal may have
                 // shortened it.
-                Global.FsMoveFile(strTempInteIndex, Global.ProjectFolder + "\\inteIndex.txt", false);
-                m_InteList.Load(Global.ProjectFolder + "\\inteIndex.txt", m_fsp1.Duration);
+                Global.FsMoveFile(strTempInteIndex, Global.ProjectFolder + "/inteIndex.txt", false);
+                m_InteList.Load(Global.ProjectFolder + "/inteIndex.txt", m_fsp1.Duration);
             }
             if (m_strCursorPicFile != "")
             {
                 m_strCursorPicFile = "";
                 // A pending cursor picture is committed into icons and reloaded into the player
                 // before the folder is zipped.
-                File.Copy(Global.ProjectFolder + "\\tmpCursorPic.gif", Global.ProjectFolder + "\\icons\\cursor.gif", true);
-                fsPlayer.LoadCursorFile(Global.ProjectFolder + "\\icons\\cursor.gif");
-                File.Delete(Global.ProjectFolder + "\\tmpCursorPic.gif");
+                File.Copy(Global.ProjectFolder + "/tmpCursorPic.gif", Global.ProjectFolder + "/icons/cursor.gif", true);
+                fsPlayer.LoadCursorFile(Global.ProjectFolder + "/icons/cursor.gif");
+                File.Delete(Global.ProjectFolder + "/tmpCursorPic.gif");
             }
 
             if (m_bFreeTag)
@@ -331,8 +331,8 @@ namespace Editor
             m_clrOldSubTitleFill = EditNoteWnd.m_clrFill;
             m_clrOldSubTitleBorder = EditNoteWnd.m_clrBorder;
 
-            Global.FsDeleteFile(Global.ProjectFolder + "\\media.fs.__");
-            Global.FsDeleteFile(Global.ProjectFolder + "\\project.fsp.__");
+            Global.FsDeleteFile(Global.ProjectFolder + "/media.fs.__");
+            Global.FsDeleteFile(Global.ProjectFolder + "/project.fsp.__");
 
             m_pAudioVolSegment.Reset();
             if (m_frmSetVol != null)
@@ -385,8 +385,8 @@ namespace Editor
                 fsPlayer.Speed = 10;
             }
 
-            fsPlayer.SetFile(Global.ProjectFolder + "\\project.fsp");
-            fsPlayer.LoadCursorFile(Global.ProjectFolder + "\\icons\\cursor.gif");
+            fsPlayer.SetFile(Global.ProjectFolder + "/project.fsp");
+            fsPlayer.LoadCursorFile(Global.ProjectFolder + "/icons/cursor.gif");
             SetNoteBuffer();
             fsPlayer.SetZoomBuffer(ExportZoomPosXmlBuff());
 
@@ -404,13 +404,13 @@ namespace Editor
             int nThumbnailHeight = 240;
             // The thumbnail keeps the slide canvas aspect ratio at a height of 240.
             int nThumbnailWidth = nThumbnailHeight * NoteEditUtility.nSlideCanvasWidth / NoteEditUtility.nSlideCanvasHeight;  // same radio as slide width and height
-            m_pFsFrame = FsApi.CreateFsFrame(Global.ProjectFolder + "\\project.fsp", nThumbnailWidth, nThumbnailHeight,
+            m_pFsFrame = FsApi.CreateFsFrame(Global.ProjectFolder + "/project.fsp", nThumbnailWidth, nThumbnailHeight,
                                                 Lang.GetResource(Name, "ThumbnailNotReady", ""));
             // The control is detached from the waveform before it is disposed, so it never paints
             // with a disposed object.
             ProgCtrl.SetWaveDraw(null);
             m_pWaveDraw.Dispose();
-            m_pWaveDraw = new CFsWaveDraw(Global.ProjectFolder + "\\project.fsp", ProgCtrl.Handle);
+            m_pWaveDraw = new CFsWaveDraw(Global.ProjectFolder + "/project.fsp", ProgCtrl.Handle);
             ProgCtrl.SetWaveDraw(m_pWaveDraw);
         }
 
@@ -684,7 +684,7 @@ namespace Editor
         {
             Int32 nBeginPos = Convert.ToInt32(m_List.GetPos(nSlide));
             Int32 nEndPos = Convert.ToInt32(m_List.GetEnd(nSlide));
-            FsApi.fsAudioAnalysis(Global.ProjectFolder + "\\project.fsp", nBeginPos, nEndPos, 0, 0);
+            FsApi.fsAudioAnalysis(Global.ProjectFolder + "/project.fsp", nBeginPos, nEndPos, 0, 0);
 
             // This polls the analysis every 100 ms and pumps messages so the UI stays responsive.
             // A negative progress value means failure, leaving mean and max at their passed-in

@@ -2574,10 +2574,10 @@ namespace Editor
             // 
             this.EditNoteWnd.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(221)))), ((int)(((byte)(221)))), ((int)(((byte)(221)))));
             this.EditNoteWnd.ImeMode = System.Windows.Forms.ImeMode.On;
-            this.EditNoteWnd.ImgReferencePath = "\\images";
+            this.EditNoteWnd.ImgReferencePath = "/images";
             this.EditNoteWnd.Location = new System.Drawing.Point(231, 102);
             this.EditNoteWnd.Name = "EditNoteWnd";
-            this.EditNoteWnd.ReferencePath = "\\video\\fs";
+            this.EditNoteWnd.ReferencePath = "/video/fs";
             this.EditNoteWnd.Size = new System.Drawing.Size(150, 150);
             this.EditNoteWnd.SlideDisplayPadding = new System.Windows.Forms.Padding(0);
             this.EditNoteWnd.TabIndex = 17;

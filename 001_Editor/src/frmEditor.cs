@@ -236,9 +236,9 @@ namespace Editor
         private int m_nTrimBeginMarker;
         private int m_nTrimEndMarker;
         private bool m_bAutoPlay;
-        private PowerCam.ProjectFsp m_fsp1;
-        private PowerCam.CGrid m_List;
-        private PowerCam.CInteList m_InteList;
+        private PowerCam.ProjectFsp m_fsp1 = new PowerCam.ProjectFsp();
+        private PowerCam.CGrid m_List = new PowerCam.CGrid();
+        private PowerCam.CInteList m_InteList = new PowerCam.CInteList();
         private PowerCam.frmSetPos m_frmSetPos;
         private PowerCam.frmSetVol m_frmSetVol;
         private frmTrimSetting m_frmTrimSetting;
@@ -280,7 +280,7 @@ namespace Editor
         /// wrong thread.
         /// </summary>
         private IntPtr m_hWndForThreadUse;
-        private List<RightPanelSet> m_listRightPanel;
+        private List<RightPanelSet> m_listRightPanel = new List<RightPanelSet>();
         private bool m_bAddingSubTitle;
         private int m_nOldSubTitlePanelWidth;
         private int m_nAudioNoiseSuppressionLevel;
@@ -288,7 +288,7 @@ namespace Editor
         private bool m_bCursorClickRedBorder;
         private IntPtr m_pFsFrame;
         private Bitmap m_bmpThumbnail;
-        private Panel m_panelThumbnail;
+        private Panel m_panelThumbnail = new Panel();
         private int m_nOldSubTitleFontSize;
         private PowerCam.SubTitleInfo.SubTitleType m_OldSubTitleType;
         private Color m_clrOldSubTitleFill;
@@ -301,12 +301,12 @@ namespace Editor
         private int SLIDE_ICON_MAX_HEIGHT;
         private string m_strDefaultThemeID;
         private string m_strOldDefaultThemeID;
-        private List<string> m_listThemeImageFileName;
+        private List<string> m_listThemeImageFileName = new List<string>();
         private bool m_bWriteLog;
         private string m_strLogFile;
         private string m_strImportVideoFile;
         private string m_strImportEcmxFile;
-        private List<int> m_listImportEcmxIndex;
+        private List<int> m_listImportEcmxIndex = new List<int>();
         private string m_strExportEcmxFile;
         private StreamReader m_srSimulationLog;
         private PowerCam.CVideoInfo m_NormalizeVideoInfo;
@@ -322,15 +322,15 @@ namespace Editor
         /// handlers may use controls directly. A Tick that is still running also blocks the next
         /// one.
         /// </summary>
-        private System.Windows.Forms.Timer m_tmrAutoTest;
-        private System.Windows.Forms.Timer m_tmrAutoTestStep;
+        private System.Windows.Forms.Timer m_tmrAutoTest = new System.Windows.Forms.Timer();
+        private System.Windows.Forms.Timer m_tmrAutoTestStep = new System.Windows.Forms.Timer();
         private int m_nAutoTest;
         private int m_nAutoTestStep;
         /// <summary>
         /// A single instance is meant to be reused. On the .NET Framework, Random objects created
         /// in quick succession get the same clock-based seed and repeat the same sequence.
         /// </summary>
-        private Random m_Rnd;
+        private Random m_Rnd = new Random();
 
         #region Constructor and Destructor
         /// <summary>

@@ -235,7 +235,7 @@ namespace Editor
 			// generate the file to be splited. (.txt)
 			CreateSplitTxt();
 			// Split all item to one .ecmx
-			axEditor1.Split(m_strFsFile, m_strDstFolder + "\\tmp\\split.txt");
+			axEditor1.Split(m_strFsFile, m_strDstFolder + "/tmp/split.txt");
 			// Get info to estimate the loadingBar's value.
 			lStatus.Text = strStatusCurr;
 			int nAllLengthToSplit = FsApi.GetLength(m_strFsFile);

@@ -148,12 +148,12 @@ namespace AdvEditor
                 return;
 
             // 转换到编辑区相对路径
-            string destAudioFile = m_strAdvTmpFolder + "\\" + Path.GetFileNameWithoutExtension(fDlg.FileName) + ".mp3";
+            string destAudioFile = m_strAdvTmpFolder + "/" + Path.GetFileNameWithoutExtension(fDlg.FileName) + ".mp3";
             // Tries names until one is free.
             int nFileNameNameCount = 0;
             while (File.Exists(destAudioFile))
             {
-                destAudioFile = string.Concat(m_strAdvTmpFolder, "\\", Path.GetFileNameWithoutExtension(fDlg.FileName), "(", nFileNameNameCount.ToString(), ").aac");
+                destAudioFile = string.Concat(m_strAdvTmpFolder, "/", Path.GetFileNameWithoutExtension(fDlg.FileName), "(", nFileNameNameCount.ToString(), ").aac");
                 ++nFileNameNameCount;
             }
 
@@ -220,7 +220,7 @@ namespace AdvEditor
             string strDestRecFile = "";
             do
             {
-                strDestRecFile = m_strAdvTmpFolder + "\\" + "Rec(" + nFileNameCount.ToString() + ").mp4";
+                strDestRecFile = m_strAdvTmpFolder + "/" + "Rec(" + nFileNameCount.ToString() + ").mp4";
                 ++nFileNameCount;
             } while (File.Exists(strDestRecFile));
 
@@ -584,7 +584,7 @@ namespace AdvEditor
 
         private void frmAdvEditor_Load(object sender, EventArgs e)
         {
-            if (!m_fsp1.Load(Global.ProjectFolder + "\\project.fsp", false, "project/"))
+            if (!m_fsp1.Load(Global.ProjectFolder + "/project.fsp", false, "project/"))
             {
                 MessageBox.Show(Lang.GetResource(this.Name, "msgFspError", ""));
                 return;
@@ -622,10 +622,10 @@ namespace AdvEditor
             do
             {
                 // Draws random names until the folder does not exist.
-                m_strAdvTmpFolder = Environment.GetEnvironmentVariable("Temp") + "\\_fsAdv_" + Path.GetRandomFileName();
+                m_strAdvTmpFolder = Environment.GetEnvironmentVariable("Temp") + "/_fsAdv_" + Path.GetRandomFileName();
             } while (Directory.Exists(m_strAdvTmpFolder));
             Global.FsCreateFolder(m_strAdvTmpFolder, true);
-            m_strImportTmpFolder = m_strAdvTmpFolder + "\\audio";
+            m_strImportTmpFolder = m_strAdvTmpFolder + "/audio";
             Global.FsCreateFolder(m_strImportTmpFolder, true);
 
             // Call initLayout for display
@@ -673,18 +673,18 @@ namespace AdvEditor
             InitProject();
 
             // Open Interactive List
-            m_InteList.Load(Global.ProjectFolder + "\\inteIndex.txt", m_fsp1.Duration);
+            m_InteList.Load(Global.ProjectFolder + "/inteIndex.txt", m_fsp1.Duration);
         }
 
         private void InitProject()
         {
-            if (!m_fsp1.Load(Global.ProjectFolder + "\\project.fsp", false, "project/"))
+            if (!m_fsp1.Load(Global.ProjectFolder + "/project.fsp", false, "project/"))
             {
                 MessageBox.Show(Lang.GetResource(this.Name, "msgFspError", ""));
                 return;
             }
 
-            fsPlayer.SetFile(Global.ProjectFolder + "\\project.fsp");
+            fsPlayer.SetFile(Global.ProjectFolder + "/project.fsp");
             
             Point screenPos = fsPlayer.PointToScreen(new Point(0, 0));
             Point photoScreenPos = this.picVideo.PointToScreen(new Point(0, 0));
@@ -692,7 +692,7 @@ namespace AdvEditor
                 160, 120);
 
             // Init Photo
-            picVideo.Load(Global.ProjectFolder + "\\" + m_fsp1.PhotoFile);
+            picVideo.Load(Global.ProjectFolder + "/" + m_fsp1.PhotoFile);
 
             // Init ListView
             Global.TopicSN = m_List.Rows();
@@ -714,7 +714,7 @@ namespace AdvEditor
 
             // m_listSrcFiles[0] is always project.fsp; InsertWaveSeg and the play list rely on
             // this.
-            m_listSrcFiles.Add(Global.ProjectFolder + "\\project.fsp");
+            m_listSrcFiles.Add(Global.ProjectFolder + "/project.fsp");
             for (int i = 0; i < m_fsp1.IndexList.Count; ++i)
             {
                 m_listHasInitSlides.Add(false);
@@ -783,8 +783,8 @@ namespace AdvEditor
             ToolbarSave.Enabled = false;
 
             // remove output file
-            if (File.Exists(m_strAdvTmpFolder + "\\media.fs"))
-                Global.FsDeleteFile(m_strAdvTmpFolder + "\\media.fs");
+            if (File.Exists(m_strAdvTmpFolder + "/media.fs"))
+                Global.FsDeleteFile(m_strAdvTmpFolder + "/media.fs");
 
             // Set play list
             if (!SetPlayList(false))
@@ -800,7 +800,7 @@ namespace AdvEditor
             {
                 do
                 {
-                    strInteListPath = Environment.GetEnvironmentVariable("Temp") + "\\inte_" + Path.GetRandomFileName() + ".txt";
+                    strInteListPath = Environment.GetEnvironmentVariable("Temp") + "/inte_" + Path.GetRandomFileName() + ".txt";
                 } while (File.Exists(strInteListPath));
                 SaveInteIndex(strInteListPath);
             }
@@ -851,20 +851,20 @@ namespace AdvEditor
                     m_fsp1.UpdateMaxScreenSize();
 
                     // Backup fsp
-                    File.Copy(Global.ProjectFolder + "\\project.fsp", Global.ProjectFolder + "\\project.fsp.adv.tmp");
+                    File.Copy(Global.ProjectFolder + "/project.fsp", Global.ProjectFolder + "/project.fsp.adv.tmp");
 
                     m_fsp1.Duration = m_SlideList.Duration;
 
                     if (m_fsp1.Save(""))
                     {
                         // Remove backup fsp
-                        Global.FsDeleteFile(Global.ProjectFolder + "\\project.fsp.adv.tmp");
+                        Global.FsDeleteFile(Global.ProjectFolder + "/project.fsp.adv.tmp");
 
                         // Update changed fsi
                         if (File.Exists(strInteListPath))
                         {
-                            Global.FsMoveFile(strInteListPath, Global.ProjectFolder + "\\inteIndex.txt", true);
-                            m_InteList.Load(Global.ProjectFolder + "\\inteIndex.txt", m_fsp1.Duration);
+                            Global.FsMoveFile(strInteListPath, Global.ProjectFolder + "/inteIndex.txt", true);
+                            m_InteList.Load(Global.ProjectFolder + "/inteIndex.txt", m_fsp1.Duration);
                         }
 
                         // Remove unused fsa/fso/fsv/fs after modify fsp
@@ -934,7 +934,7 @@ namespace AdvEditor
                     else
                     {
                         // Restore backup fsp
-                        Global.FsMoveFile(Global.ProjectFolder + "\\project.fsp.adv.tmp", Global.ProjectFolder + "\\project.fsp", true);
+                        Global.FsMoveFile(Global.ProjectFolder + "/project.fsp.adv.tmp", Global.ProjectFolder + "/project.fsp", true);
                     }
                 }
             }
@@ -942,8 +942,8 @@ namespace AdvEditor
             ToolbarSave.Enabled = true;
 
             // remove output file
-            if (File.Exists(m_strAdvTmpFolder + "\\media.fs"))
-                Global.FsDeleteFile(m_strAdvTmpFolder + "\\media.fs");
+            if (File.Exists(m_strAdvTmpFolder + "/media.fs"))
+                Global.FsDeleteFile(m_strAdvTmpFolder + "/media.fs");
         }
         private void ToolbarExit_Click(object sender, EventArgs e)
         {
@@ -955,7 +955,7 @@ namespace AdvEditor
         #endregion
         private void ReloadMedia()
         {
-            fsPlayer.SetFile(Global.ProjectFolder + "\\project.fsp");
+            fsPlayer.SetFile(Global.ProjectFolder + "/project.fsp");
 
             Point screenPos = fsPlayer.PointToScreen(new Point(0, 0));
             Point photoScreenPos = this.picVideo.PointToScreen(new Point(0, 0));
@@ -979,7 +979,7 @@ namespace AdvEditor
             Global.FsCreateFolder(m_strImportTmpFolder, true);
 
             m_listSrcFiles.Clear();
-            m_listSrcFiles.Add(Global.ProjectFolder + "\\project.fsp");
+            m_listSrcFiles.Add(Global.ProjectFolder + "/project.fsp");
         }
         #region tmr
         private void tmrTouchReg_Tick(object sender, EventArgs e)
@@ -1615,7 +1615,7 @@ namespace AdvEditor
             m_listSlideZoomOutRations[m_List.m_nCurrIndex] = (1 << nZoomOutRatio);
             
             // 采样
-            String strFs = Global.ProjectFolder + "\\project.fsp";
+            String strFs = Global.ProjectFolder + "/project.fsp";
             short[] samples = new short[nSampleNum];
             GetWaveSamples(strFs, samples, nPos, nPosEnd, nSampleNum, 1);
             // The segment starts at volume 100. It sits at the slide list's current positions,
@@ -2934,7 +2934,7 @@ namespace AdvEditor
         /// </summary>
         private bool SetPlayList(bool bMute = false)
         {
-            using (StreamWriter sw = new StreamWriter(m_strAdvTmpFolder + "\\PlayList.txt", false, Encoding.Default))
+            using (StreamWriter sw = new StreamWriter(m_strAdvTmpFolder + "/PlayList.txt", false, Encoding.Default))
             {
                 for (int i = 0; i < m_listSrcFiles.Count; ++i)
                 {
@@ -3468,7 +3468,7 @@ namespace AdvEditor
         private static void RunFFmpegAndWait(string strFFmpegCmd)
         {
             ProcessStartInfo psinfo = new ProcessStartInfo();
-            psinfo.FileName = Global.AppPath + "\\ffmpeg.exe";
+            psinfo.FileName = Global.AppPath + "/ffmpeg.exe";
             psinfo.Arguments = strFFmpegCmd;
             psinfo.UseShellExecute = false;
             psinfo.CreateNoWindow = true;
@@ -3503,7 +3503,7 @@ namespace AdvEditor
             List<string> listTmp = new List<string>();
             for (int i = 0; i < listFiles.Count; ++i)
             {
-                string strTmp = strDstFolder + "\\" + "Concat_" + i.ToString() + ".ts";
+                string strTmp = strDstFolder + "/" + "Concat_" + i.ToString() + ".ts";
                 // -to takes seconds, written with two decimals. Example: 12,340 ms becomes
                 // "12.34".
                 string strFFmpegCmd = "-i \"" + listFiles[i].strFile + "\" -to " + ((float)listFiles[i].nDuration/(float)1000).ToString("0.00")
@@ -3585,7 +3585,7 @@ namespace AdvEditor
         {
             // load project from .fsp
             ProjectFsp originalProject = new ProjectFsp();
-            originalProject.Load(Global.ProjectFolder + "\\project.fsp", false, "project/");
+            originalProject.Load(Global.ProjectFolder + "/project.fsp", false, "project/");
 
             // new file info to refill .fsp
             m_listNewFileInfo.Clear();
@@ -3673,7 +3673,7 @@ namespace AdvEditor
                                     int nSplitSrcPosEnd = Math.Min(content.nSrcPosEnd, frmSeg.m_nSrcPosEnd);
 
                                     // First video split
-                                    pSplit.SplitVideo(Global.ProjectFolder + "\\" + content.strFsPath, strSplitFile,
+                                    pSplit.SplitVideo(Global.ProjectFolder + "/" + content.strFsPath, strSplitFile,
                                         originalProject.GetMediaSrcPos(nSplitSrcPos, false),
                                         originalProject.GetMediaSrcPos(nSplitSrcPosEnd, true),
                                         false);
@@ -3698,7 +3698,7 @@ namespace AdvEditor
                                         string strSplitFileVideo = Global.GenerateFileName(Global.ProjectFolder, "Video", ".mp4");
 
                                         // Second video split
-                                        pSplitVideo.SplitVideo(Global.ProjectFolder + "\\" + content.strVideoPath, strSplitFileVideo,
+                                        pSplitVideo.SplitVideo(Global.ProjectFolder + "/" + content.strVideoPath, strSplitFileVideo,
                                             originalProject.GetMediaSrcPos(nSplitSrcPos, false),
                                             originalProject.GetMediaSrcPos(nSplitSrcPosEnd, true), true);
                                         while (!pSplitVideo.IsSplitFinished())
@@ -3719,7 +3719,7 @@ namespace AdvEditor
                                 {
                                     // the whole file lies inside the segment, use it directly
                                     RemuxInfo newRemux = new RemuxInfo();
-                                    newRemux.strFile = Global.ProjectFolder + "\\" + content.strFsPath;
+                                    newRemux.strFile = Global.ProjectFolder + "/" + content.strFsPath;
                                     newRemux.nDuration = content.nSrcPosEnd - content.nSrcPos;
                                     newRemux.nWidth = content.nFsWidth;
                                     newRemux.nHeight = content.nFsHeight;
@@ -3728,7 +3728,7 @@ namespace AdvEditor
                                     if (content.strVideoPath.Length > 0)
                                     {
                                         RemuxInfo newRemux1 = new RemuxInfo();
-                                        newRemux1.strFile = Global.ProjectFolder + "\\" + content.strVideoPath;
+                                        newRemux1.strFile = Global.ProjectFolder + "/" + content.strVideoPath;
                                         newRemux1.nDuration = content.nSrcPosEnd - content.nSrcPos;
                                         newRemux1.nWidth = content.nVideoWidth;
                                         newRemux1.nHeight = content.nVideoHeight;
@@ -3753,7 +3753,7 @@ namespace AdvEditor
                                 nDeltaTime -= 100;
                             }
                             // Create video from photo
-                            GenerateFreezeFrameVideo(Global.ProjectFolder + "\\" + listFoundInfo[0].strFsPath, strSplitFile,
+                            GenerateFreezeFrameVideo(Global.ProjectFolder + "/" + listFoundInfo[0].strFsPath, strSplitFile,
                                 nDeltaTime, frmSeg.m_nPosEnd - frmSeg.m_nPos);
 
                             RemuxInfo newRemux = new RemuxInfo();
@@ -3848,7 +3848,7 @@ namespace AdvEditor
                         int nSplitSrcPosEnd = Math.Min(content.nSrcPosEnd, nSeg_SrcPosEnd);
 
                         // Video split
-                        pSplit.SplitVideo(Global.ProjectFolder + "\\" + content.strFsPath, strSplitFile,
+                        pSplit.SplitVideo(Global.ProjectFolder + "/" + content.strFsPath, strSplitFile,
                             fspOriginal.GetMediaSrcPos(nSplitSrcPos, false),
                             fspOriginal.GetMediaSrcPos(nSplitSrcPosEnd, true),
                             false);
@@ -3865,7 +3865,7 @@ namespace AdvEditor
                             string strSplitFileVideo = Global.GenerateFileName(Global.ProjectFolder, "Video", ".mp4");
 
                             // Video split
-                            pSplitVideo.SplitVideo(Global.ProjectFolder + "\\" + content.strVideoPath, strSplitFileVideo,
+                            pSplitVideo.SplitVideo(Global.ProjectFolder + "/" + content.strVideoPath, strSplitFileVideo,
                                 fspOriginal.GetMediaSrcPos(nSplitSrcPos, false),
                                 fspOriginal.GetMediaSrcPos(nSplitSrcPosEnd, true),
                                 true);
@@ -3929,7 +3929,7 @@ namespace AdvEditor
                                 ref m_AudioSegBuf[0], m_nAudioSegCount);
 
                             string strMergedFileName = Global.GenerateFileName(Global.ProjectFolder, "Fs", ".mp4");
-                            Global.MergeAudioIntoVideo(Global.ProjectFolder + "\\" + content.strFsPath, strFsaFileName,
+                            Global.MergeAudioIntoVideo(Global.ProjectFolder + "/" + content.strFsPath, strFsaFileName,
                                 strMergedFileName);
                             // set strFsPath for fs
                             Global.FsDeleteFile(strFsaFileName);
@@ -3952,7 +3952,7 @@ namespace AdvEditor
                     nDeltaTime -= 100;
                 }
                 // Create video from photo
-                GenerateFreezeFrameVideo(Global.ProjectFolder + "\\" + listFoundInfo[0].strFsPath, strSplitFile,
+                GenerateFreezeFrameVideo(Global.ProjectFolder + "/" + listFoundInfo[0].strFsPath, strSplitFile,
                     nDeltaTime, nSeg_PosEnd - nSeg_Pos);
 
                 // clear up audio
@@ -3989,7 +3989,7 @@ namespace AdvEditor
         {
             // load project from .fsp
             ProjectFsp originalProject = new ProjectFsp();
-            originalProject.Load(Global.ProjectFolder + "\\project.fsp", false, "project/");
+            originalProject.Load(Global.ProjectFolder + "/project.fsp", false, "project/");
             m_listNewFileInfo.Clear();
 
             // The edit counts as untouched only when there is a single frame that maps the whole
@@ -4022,7 +4022,7 @@ namespace AdvEditor
                         ref m_AudioSegBuf[0], m_nAudioSegCount);
 
                     string strMergedFileName = Global.GenerateFileName(Global.ProjectFolder, "temp", ".mp4");
-                    Global.MergeAudioIntoVideo(Global.ProjectFolder + "\\" + content.strFsPath, strFsaFileName, strMergedFileName);
+                    Global.MergeAudioIntoVideo(Global.ProjectFolder + "/" + content.strFsPath, strFsaFileName, strMergedFileName);
 
                     Global.FsDeleteFile(strFsaFileName);
 
@@ -4139,7 +4139,7 @@ namespace AdvEditor
 
                 // ParseXmlToNote
                 NoteEditEngine.BaseEditWnd.ParseXmlToNote(xeNote, m_fsp1.XmlDoc, listAllNotes, noteStampList, noteTextList, noteCursorList, 
-                    "", Global.ProjectFolder + "\\images", "", false);
+                    "", Global.ProjectFolder + "/images", "", false);
 
                 CFrameSegList lastList = new CFrameSegList();
                 foreach (CFrameSeg item in m_frameSegList.m_Item)
