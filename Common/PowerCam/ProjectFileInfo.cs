@@ -1,11 +1,16 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
 
 namespace PowerCam
 {
+    /// <summary>
+    /// One media piece of the project. [nSrcPos, nSrcPosEnd) is its range on the project
+    /// timeline (ms). strFsPath (screen video with its audio), strVideoPath (camera video) and
+    /// strCursorPath are file names inside the project folder; the two videos may be empty
+    /// strings, never null. nMediaSrcPos is where the range starts inside strFsPath and
+    /// nVideoSrcPos inside strVideoPath; a piece that plays its whole media keeps 0/0 in both
+    /// pairs, a piece cut out of a longer media keeps -1 in nMediaSrcPosEnd/nVideoSrcPosEnd
+    /// (see ProjectFsp.AdjustPosForSplit).
+    /// </summary>
     public class ProjectFileInfo
     {
         public int nFsHeight;
@@ -18,9 +23,29 @@ namespace PowerCam
         public int nVideoSrcPos;
         public int nVideoSrcPosEnd;
         public int nVideoWidth;
-        public ProjectFileInfo(PowerCam.ProjectFileInfo p0) { throw new NotImplementedException(); }
-        public string strCursorPath;
-        public string strFsPath;
-        public string strVideoPath;
+        public string strCursorPath = "";
+        public string strFsPath = "";
+        public string strVideoPath = "";
+
+        public ProjectFileInfo()
+        {
+        }
+
+        public ProjectFileInfo(ProjectFileInfo info)
+        {
+            nFsHeight = info.nFsHeight;
+            nFsWidth = info.nFsWidth;
+            nMediaSrcPos = info.nMediaSrcPos;
+            nMediaSrcPosEnd = info.nMediaSrcPosEnd;
+            nSrcPos = info.nSrcPos;
+            nSrcPosEnd = info.nSrcPosEnd;
+            nVideoHeight = info.nVideoHeight;
+            nVideoSrcPos = info.nVideoSrcPos;
+            nVideoSrcPosEnd = info.nVideoSrcPosEnd;
+            nVideoWidth = info.nVideoWidth;
+            strCursorPath = info.strCursorPath;
+            strFsPath = info.strFsPath;
+            strVideoPath = info.strVideoPath;
+        }
     }
 }
