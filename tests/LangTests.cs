@@ -1,0 +1,18 @@
+using PowerCam;
+using Xunit;
+
+namespace Tests
+{
+    public class LangTests
+    {
+        [Fact]
+        public void ReadsResXmlBesideTheProgramAndFallsBackToTheDefault()
+        {
+            Assert.Equal("en", Lang.GetResource("frmCommon", "lang", ""));
+            Assert.Equal("None\nLow\nMedium\nHigh\nVery High", Lang.GetResource("frmSetNSLevel", "audioNoiseSuppressionList", "x"));
+            Assert.Equal("Audio analysis failed for index %s.", Lang.GetResource("frmEditor", "msgAnalysisAudioFail", ""));
+            Assert.Equal("fallback", Lang.GetResource("frmEditor", "noSuchKey", "fallback"));
+            Assert.Equal("fallback", Lang.GetResource("noSuchForm", "lang", "fallback"));
+        }
+    }
+}
