@@ -1,11 +1,9 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
-
 namespace BasicUtility
 {
+    /// <summary>
+    /// Named only in the alias <c>using SizeM = BasicUtility.SizeM;</c> of frmEditor.18.cs, which
+    /// nothing uses: a class with no members.
+    /// </summary>
     public class SizeM
     {
     }
