@@ -1,3 +1,6 @@
+using System.Reflection;
+using System.Windows.Forms;
+using Editor;
 using PowerCam;
 using Xunit;
 
@@ -13,6 +16,15 @@ namespace Tests
             Assert.Equal("Audio analysis failed for index %s.", Lang.GetResource("frmEditor", "msgAnalysisAudioFail", ""));
             Assert.Equal("fallback", Lang.GetResource("frmEditor", "noSuchKey", "fallback"));
             Assert.Equal("fallback", Lang.GetResource("noSuchForm", "lang", "fallback"));
+        }
+
+        [Fact]
+        public void FormCultureLanguageSetsCaptionAndControlTexts()
+        {
+            frmZoomDur dlg = new frmZoomDur(0);
+            Label lbl = (Label)typeof(frmZoomDur).GetField("LblSecond", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(dlg);
+            Assert.Equal("Zoom Duration", dlg.Text);
+            Assert.Equal("seconds", lbl.Text);
         }
     }
 }
