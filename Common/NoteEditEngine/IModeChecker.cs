@@ -1,10 +1,14 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
-
 namespace NoteEditEngine
 {
-    public interface IModeChecker { }
+    /// <summary>
+    /// Which editing mode the host is in; the note engine limits what may be changed by it.
+    /// </summary>
+    public interface IModeChecker
+    {
+        bool IsThemeEditMode();
+        bool IsMediaEditMode();
+        bool IsMainEditMode();
+        bool IsEverCamThemeModifiedMode();
+        bool IsEverCamThemeModifiedLocationMode();
+    }
 }

@@ -1,10 +1,10 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
-
 namespace NoteEditEngine
 {
-    public interface IUndoMgr { }
+    /// <summary>
+    /// Takes an undo snapshot; the note engine calls it just before it changes notes.
+    /// </summary>
+    public interface IUndoMgr
+    {
+        void CheckInUndo(int nType, object extraInfo = null);
+    }
 }
