@@ -1,14 +1,11 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
-
+// Stand-in (outside code) for PowerCam.FsPlayState, player-state constants of the maker's
+// library. The values are those the player stand-in reports; see the mapping at the top of
+// stubs/AxocxPlayer.cs.
 namespace PowerCam
 {
     public static class FsPlayState
     {
-        public const int Exit = 0;
-        public const int Play = 0;
+        public const int Play = 1;
+        public const int Exit = 5;
     }
 }

@@ -1,13 +1,14 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
-
+// Stand-in (outside code) for PowerCam.Register, the maker's licence/expiry check. The check
+// stays in force: it always answers -1 (expired), and nothing sets it otherwise.
 namespace PowerCam
 {
     public class Register
     {
-        public static int CheckExpireDate() { throw new NotImplementedException(); }
+        private const int Expired = -1;
+
+        public static int CheckExpireDate()
+        {
+            return Expired;
+        }
     }
 }
