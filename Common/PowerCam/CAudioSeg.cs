@@ -1,11 +1,11 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
 
 namespace PowerCam
 {
+    /// <summary>
+    /// An audio piece of one track of the advanced editor: the timeline span [m_nPos, m_nPosEnd)
+    /// plays [m_nSrcPos, m_nSrcPosEnd) of source file m_nFileIndex (1-based) at m_nVolPercent.
+    /// </summary>
     public class CAudioSeg
     {
         public int m_nFileIndex;

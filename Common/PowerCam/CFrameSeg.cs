@@ -1,11 +1,11 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
 
 namespace PowerCam
 {
+    /// <summary>
+    /// A video piece of the advanced editor's timeline: [m_nPos, m_nPosEnd) shows the source span
+    /// [m_nSrcPos, m_nSrcPosEnd); equal source bounds mean a frozen frame.
+    /// </summary>
     public class CFrameSeg
     {
         public int m_nPos;

@@ -1,15 +1,28 @@
 using System;
 using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
 
 namespace PowerCam
 {
+    /// <summary>
+    /// The video pieces of the advanced editor's timeline, in timeline order.
+    /// </summary>
     public class CFrameSegList
     {
-        public void Add(int p0, int p1, int p2, int p3) { throw new NotImplementedException(); }
-        public int Count;
-        public List<PowerCam.CFrameSeg> m_Item;
+        public List<CFrameSeg> m_Item = new List<CFrameSeg>();
+
+        public int Count
+        {
+            get { return m_Item.Count; }
+        }
+
+        public void Add(int nPos, int nPosEnd, int nSrcPos, int nSrcPosEnd)
+        {
+            CFrameSeg seg = new CFrameSeg();
+            seg.m_nPos = nPos;
+            seg.m_nPosEnd = nPosEnd;
+            seg.m_nSrcPos = nSrcPos;
+            seg.m_nSrcPosEnd = nSrcPosEnd;
+            m_Item.Add(seg);
+        }
     }
 }

@@ -1,14 +1,11 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
-
 namespace PowerCam
 {
+    /// <summary>
+    /// A quiz takes one answer (qt_single) or any number of answers (qt_multiple).
+    /// </summary>
     public enum QuizType
     {
-        qt_multiple,
-        qt_single,
+        qt_single = 0,
+        qt_multiple = 1,
     }
 }

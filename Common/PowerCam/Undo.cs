@@ -1,13 +1,13 @@
-using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
-
 namespace PowerCam
 {
+    /// <summary>
+    /// Kinds of change a note editor reports through IUndoMgr.CheckInUndo before it makes them.
+    /// </summary>
     public static class Undo
     {
-        public const int undoModifyAttribute = 0;
+        /// <summary>
+        /// An attribute of a note (time, animation, pause, text, style) is about to change.
+        /// </summary>
+        public const int undoModifyAttribute = 1;
     }
 }
