@@ -281,7 +281,8 @@ namespace PowerCam
         }
 
         /// <summary>
-        /// Computes the ends left open by Append, refreshes every row and the play list. A
+        /// Computes the ends left open by Append (or Insert/Import), refreshes every row and the
+        /// play list. A
         /// slide without an end runs to the next slide start in the media, or to m_nDuration.
         /// </summary>
         public void Update()
@@ -340,7 +341,7 @@ namespace PowerCam
             if (nRow <= m_nCurrIndex)
                 m_nCurrIndex++;
             AddItem(nRow, strTitle, tag);
-            UpdateTotalSegInfo();
+            Update();
         }
 
         /// <summary>
@@ -355,7 +356,7 @@ namespace PowerCam
             EditorTag tag = NewTag(strPos, strDate, strUrl, strEnd);
             FillTag(tag, listNote, listQuiz, listSubTitle, strThemeID, listThemeNoteModified);
             AddItem(nRow, strTitle, tag);
-            UpdateTotalSegInfo();
+            Update();
             SelectedRow = nRow;
         }
 

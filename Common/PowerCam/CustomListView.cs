@@ -49,6 +49,16 @@ namespace PowerCam
             base.OnSelectedIndexChanged(e);
         }
 
+        /// <summary>
+        /// A title changed by a label edit is also the row's tooltip (the full title).
+        /// </summary>
+        protected override void OnAfterLabelEdit(LabelEditEventArgs e)
+        {
+            base.OnAfterLabelEdit(e);
+            if (!e.CancelEdit && e.Label != null && e.Item >= 0 && e.Item < Items.Count)
+                Items[e.Item].ToolTipText = e.Label;
+        }
+
         #region drawing
         protected override void OnDrawColumnHeader(DrawListViewColumnHeaderEventArgs e)
         {
