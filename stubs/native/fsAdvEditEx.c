@@ -10,9 +10,9 @@
 /* Must match PowerCam.FS_AudioSegment (sequential, in the order it declares its fields). */
 typedef struct
 {
-    int32_t fileIndex;
     uint32_t pos;
     uint32_t posEnd;
+    int32_t fileIndex;
     uint32_t srcPos;
     uint32_t srcPosEnd;
     int32_t volPercent;
