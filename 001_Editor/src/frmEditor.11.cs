@@ -500,8 +500,8 @@ namespace Editor
                 this.m_strCursorPicFile = strCursorPath;
                 // The cursor picture is copied to a fixed name in the project folder, overwriting
                 // any earlier copy, and the player loads that copy.
-                File.Copy(this.m_strCursorPicFile, Global.ProjectFolder + @"\tmpCursorPic.gif", true);
-                this.fsPlayer.LoadCursorFile(Global.ProjectFolder + @"\tmpCursorPic.gif");
+                File.Copy(this.m_strCursorPicFile, Global.ProjectFolder + @"/tmpCursorPic.gif", true);
+                this.fsPlayer.LoadCursorFile(Global.ProjectFolder + @"/tmpCursorPic.gif");
                 this.fsPlayer.RealCursor = 0;
                 this.SetToolbar();
                 this.EditNoteWnd.Invalidate();

@@ -755,7 +755,7 @@ namespace Editor
 					int nEndTime = FileInfo.nMediaSrcPos + FileInfo.nSrcPosEnd - FileInfo.nSrcPos;
 					CSplitVideoHandler splitFs = new CSplitVideoHandler();
 					string strFsPath = Global.GenerateFileName(strDstDir, "Fs", ".mp4");
-					splitFs.SplitVideo(strSrcDir + @"\" + FileInfo.strFsPath, strFsPath, FileInfo.nMediaSrcPos, FileInfo.nMediaSrcPos + FileInfo.nSrcPosEnd - FileInfo.nSrcPos, false);
+					splitFs.SplitVideo(strSrcDir + @"/" + FileInfo.strFsPath, strFsPath, FileInfo.nMediaSrcPos, FileInfo.nMediaSrcPos + FileInfo.nSrcPosEnd - FileInfo.nSrcPos, false);
 					// Polls so the dialog and the form keep painting. The form is disabled, so
 					// DoEvents cannot start another edit.
 					while (splitFs.IsSplitFinished() == false)
@@ -774,7 +774,7 @@ namespace Editor
 					{
 						CSplitVideoHandler splitVideo = new CSplitVideoHandler();
 						string strVideoPath = Global.GenerateFileName(strDstDir, "Video", ".mp4");
-						splitVideo.SplitVideo(strSrcDir + @"\" + FileInfo.strVideoPath, strVideoPath, FileInfo.nVideoSrcPos, FileInfo.nVideoSrcPos + FileInfo.nSrcPosEnd - FileInfo.nSrcPos, true);
+						splitVideo.SplitVideo(strSrcDir + @"/" + FileInfo.strVideoPath, strVideoPath, FileInfo.nVideoSrcPos, FileInfo.nVideoSrcPos + FileInfo.nSrcPosEnd - FileInfo.nSrcPos, true);
 						while (splitVideo.IsSplitFinished() == false)
 						{
 							dlgProgress.SetProgress((nTimeSum + splitVideo.GetProcessedTime()) * 100 / nTotalTime);
@@ -792,7 +792,7 @@ namespace Editor
 					if (FileInfo.strCursorPath.Length > 0)
 					{
 						string strCursorPath = Global.GenerateFileName(strDstDir, "Cursor", ".fsc");
-						FsApi.SplitCursor(strSrcDir + @"\" + FileInfo.strCursorPath, strCursorPath, nStartTime, nEndTime);
+						FsApi.SplitCursor(strSrcDir + @"/" + FileInfo.strCursorPath, strCursorPath, nStartTime, nEndTime);
 						while (FsApi.IsSplitCursorFinish() == 0)
 						{
 							Application.DoEvents();
@@ -806,7 +806,7 @@ namespace Editor
 					if (strSrcDir != strDstDir)
 					{
 						string strFsPath = Global.GenerateFileName(strDstDir, "Fs", ".mp4");
-						File.Copy(strSrcDir + @"\" + FileInfo.strFsPath, strFsPath);
+						File.Copy(strSrcDir + @"/" + FileInfo.strFsPath, strFsPath);
 						FileInfo.strFsPath = Path.GetFileName(strFsPath);
 						FileInfo.nMediaSrcPos = 0;
 						FileInfo.nMediaSrcPosEnd = 0;
@@ -818,7 +818,7 @@ namespace Editor
 						if (strSrcDir != strDstDir)
 						{
 							string strVideoPath = Global.GenerateFileName(strDstDir, "Video", ".mp4");
-							File.Copy(strSrcDir + @"\" + FileInfo.strVideoPath, strVideoPath);
+							File.Copy(strSrcDir + @"/" + FileInfo.strVideoPath, strVideoPath);
 							FileInfo.strVideoPath = Path.GetFileName(strVideoPath);
 							FileInfo.nVideoSrcPos = 0;
 							FileInfo.nVideoSrcPosEnd = 0;

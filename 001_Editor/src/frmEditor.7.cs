@@ -31,7 +31,7 @@ namespace Editor
         private void ImportFile(string strFolder1, List<FspIndex> ImportIndex, List<FS_FrameSegment> listSegment, List<List<CNoteObject>> listEachIndexNote, int nImportedNoteCanvasWidth, int nImportedNoteCanvasHeight, List<ZoomPosInfo> listZoom = null, List<List<QuizInfo>> listEachIndexQuiz = null, List<List<SubTitleInfo>> listEachIndexSubTitle = null)
         {
             ProjectFsp importProject = new ProjectFsp();
-            importProject.Load(strFolder1 + @"\project.fsp", false, "project/");
+            importProject.Load(strFolder1 + @"/project.fsp", false, "project/");
             importProject.AdjustPosForSplit(listSegment);
             long nTotalFileSize = 0;	// 匯入後的檔案大小
             List<string> listFilePath = new List<string>();
@@ -39,13 +39,13 @@ namespace Editor
             List<string> listCursorPath = new List<string>();
             foreach (ProjectFileInfo fileInfo in importProject.FileList)
             {
-                string strFilePath = strFolder1 + @"\" + fileInfo.strFsPath;
+                string strFilePath = strFolder1 + @"/" + fileInfo.strFsPath;
                 // Each file, video and cursor path named by the package must resolve inside the
                 // unpacked folder. Otherwise the whole import is dropped and the folder deleted
                 // before anything in the project changes.
                 if (!IsPathInFolder(strFolder1, strFilePath) ||
-                    (fileInfo.strVideoPath.Length > 0 && !IsPathInFolder(strFolder1, strFolder1 + @"\" + fileInfo.strVideoPath)) ||
-                    (fileInfo.strCursorPath.Length > 0 && !IsPathInFolder(strFolder1, strFolder1 + @"\" + fileInfo.strCursorPath)))
+                    (fileInfo.strVideoPath.Length > 0 && !IsPathInFolder(strFolder1, strFolder1 + @"/" + fileInfo.strVideoPath)) ||
+                    (fileInfo.strCursorPath.Length > 0 && !IsPathInFolder(strFolder1, strFolder1 + @"/" + fileInfo.strCursorPath)))
                 {
                     Global.FsDeleteFolder(strFolder1);
                     return;
@@ -60,7 +60,7 @@ namespace Editor
                     nTotalFileSize += fInfo.Length;
                 }
 
-                string strVideoPath = strFolder1 + @"\" + fileInfo.strVideoPath;
+                string strVideoPath = strFolder1 + @"/" + fileInfo.strVideoPath;
                 if ((fileInfo.strVideoPath.Length > 0) && (listVideoPath.IndexOf(strVideoPath) < 0))
                 {
                     listVideoPath.Add(strVideoPath);
@@ -68,7 +68,7 @@ namespace Editor
                     nTotalFileSize += fInfo.Length;
                 }
 
-                string strCursorPath = strFolder1 + @"\" + fileInfo.strCursorPath;
+                string strCursorPath = strFolder1 + @"/" + fileInfo.strCursorPath;
                 if ((fileInfo.strCursorPath.Length > 0) && (listCursorPath.IndexOf(strCursorPath) < 0))
                 {
                     listCursorPath.Add(strCursorPath);
@@ -101,11 +101,11 @@ namespace Editor
                 // files never overwrite project media. The map below is keyed by the bare source
                 // file name.
                 int nIndex = 1;
-                string strNewPath = Global.ProjectFolder + @"\Fs" + nIndex.ToString("000") + ".mp4";
+                string strNewPath = Global.ProjectFolder + @"/Fs" + nIndex.ToString("000") + ".mp4";
                 while (File.Exists(strNewPath))
                 {
                     nIndex++;
-                    strNewPath = Global.ProjectFolder + @"\Fs" + nIndex.ToString("000") + ".mp4";
+                    strNewPath = Global.ProjectFolder + @"/Fs" + nIndex.ToString("000") + ".mp4";
                 }
                 File.Copy(strPath, strNewPath);
                 copyedFileName[Path.GetFileName(strPath)] = Path.GetFileName(strNewPath);
@@ -114,11 +114,11 @@ namespace Editor
             foreach (string strPath in listVideoPath)
             {
                 int nIndex = 1;
-                string strNewPath = Global.ProjectFolder + @"\Video" + nIndex.ToString("000") + ".mp4";
+                string strNewPath = Global.ProjectFolder + @"/Video" + nIndex.ToString("000") + ".mp4";
                 while (File.Exists(strNewPath))
                 {
                     nIndex++;
-                    strNewPath = Global.ProjectFolder + @"\Video" + nIndex.ToString("000") + ".mp4";
+                    strNewPath = Global.ProjectFolder + @"/Video" + nIndex.ToString("000") + ".mp4";
                 }
                 File.Copy(strPath, strNewPath);
                 copyedFileName[Path.GetFileName(strPath)] = Path.GetFileName(strNewPath);
@@ -127,11 +127,11 @@ namespace Editor
             foreach (string strPath in listCursorPath)
             {
                 int nIndex = 1;
-                string strNewPath = Global.ProjectFolder + @"\Cursor" + nIndex.ToString("000") + ".fsc";
+                string strNewPath = Global.ProjectFolder + @"/Cursor" + nIndex.ToString("000") + ".fsc";
                 while (File.Exists(strNewPath))
                 {
                     nIndex++;
-                    strNewPath = Global.ProjectFolder + @"\Cursor" + nIndex.ToString("000") + ".fsc";
+                    strNewPath = Global.ProjectFolder + @"/Cursor" + nIndex.ToString("000") + ".fsc";
                 }
                 File.Copy(strPath, strNewPath);
                 copyedFileName[Path.GetFileName(strPath)] = Path.GetFileName(strNewPath);
@@ -338,7 +338,7 @@ namespace Editor
             m_InteList.ClearAll();
             // The interaction index is cleared and its file removed, so it is rebuilt from the
             // changed timeline.
-            Global.FsDeleteFile(Global.ProjectFolder + @"\inteIndex.txt");
+            Global.FsDeleteFile(Global.ProjectFolder + @"/inteIndex.txt");
 
             LoadSlide(m_List.SelectedRow);
 
@@ -541,7 +541,7 @@ namespace Editor
             }
 
             ProjectFsp project = new ProjectFsp();
-            project.Load(Global.ProjectFolder + @"\project.fsp", false, "project/");
+            project.Load(Global.ProjectFolder + @"/project.fsp", false, "project/");
 
             // Times are remapped to the split timeline before the project positions are adjusted
             // to the same segments, so both agree.
@@ -597,7 +597,7 @@ namespace Editor
             }
             NoteEditEngine.BaseEditWnd.DumpNoteToXml(project.XmlDoc, listStaticObject, xNote, false, false, -1);
 
-            Global.FsCreateFolder(strTempExport + @"\images", true);
+            Global.FsCreateFolder(strTempExport + @"/images", true);
             foreach (CNoteObject obj in listStaticObject)
             {
                 if (obj is CNoteImage)
@@ -745,13 +745,13 @@ namespace Editor
             }
             foreach (string fileName in listOtherFiles)
             {
-                string copyFile = Global.ProjectFolder + @"\" + fileName;
+                string copyFile = Global.ProjectFolder + @"/" + fileName;
                 if (File.Exists(copyFile))
                 {
                     File.Copy(copyFile, strTempExport + "/" + fileName);
                 }
             }
-            Global.FsCopyFolder(PowerCam.Global.ProjectFolder + @"\icons", strTempExport + @"\icons", true);
+            Global.FsCopyFolder(PowerCam.Global.ProjectFolder + @"/icons", strTempExport + @"/icons", true);
 
             // The package is zipped, then encrypted in place, and the temporary folder is removed
             // last.

@@ -55,7 +55,7 @@ namespace Editor
                 {
                     // Even with no undo history, a leftover working file in the project folder
                     // means there is unsaved work, so Save stays enabled.
-                    if (File.Exists(Global.ProjectFolder + @"\media.fs.__"))
+                    if (File.Exists(Global.ProjectFolder + @"/media.fs.__"))
                     {
                         this.ToolbarSave.Enabled = true;
                     }

@@ -177,7 +177,7 @@ namespace Editor
 				Global.FsDeleteFolder(m_strDstFolder);
                 System.IO.Directory.CreateDirectory(m_strDstFolder);
 				// create a temporary folder
-                System.IO.Directory.CreateDirectory(m_strDstFolder + @"\tmp");
+                System.IO.Directory.CreateDirectory(m_strDstFolder + @"/tmp");
 			}
 		}
 		/// <summary>
@@ -316,14 +316,14 @@ namespace Editor
 			SplitPos_Add(0);
 			SplitPos_Add(FsApi.GetLength(m_strFsFile));
 			// generate the file to be splitedfile (.txt)
-			using (System.IO.StreamWriter sw = new System.IO.StreamWriter(m_strDstFolder + @"\tmp\split.txt", false, System.Text.Encoding.Unicode))
+			using (System.IO.StreamWriter sw = new System.IO.StreamWriter(m_strDstFolder + @"/tmp/split.txt", false, System.Text.Encoding.Unicode))
 			{
 				// Each neighbouring pair of split points becomes one "start,end,path" line, so n
 				// points give n-1 pieces. Each piece is named after its start, which is why
 				// m_listMergedFiles uses itm.Pos + ".ecmx".
 				for (int j = 0; j < this.m_listSplitPos.Count - 1; j++)
 				{
-					sw.WriteLine(m_listSplitPos[j] + "," + m_listSplitPos[j + 1] + "," + m_strDstFolder + @"\tmp\" + m_listSplitPos[j] + ".ecmx");
+					sw.WriteLine(m_listSplitPos[j] + "," + m_listSplitPos[j + 1] + "," + m_strDstFolder + @"/tmp/" + m_listSplitPos[j] + ".ecmx");
 				}
 			}
 		}
@@ -359,14 +359,14 @@ namespace Editor
 			foreach (string file in m_listMergedFiles)
 			{
 				i++;
-				string strAppendFile = m_strDstFolder + @"\tmp\" + file;
+				string strAppendFile = m_strDstFolder + @"/tmp/" + file;
 				if (System.IO.File.Exists(strAppendFile))	// example : .\Global.tmp\1037052.ecmx
 				{
 					// The first piece that exists becomes media.fs, and every later piece is
 					// appended to it in list order.
 					if (strOriFile == null)
 					{
-						strOriFile = m_strDstFolder + @"\tmp\media.fs";
+						strOriFile = m_strDstFolder + @"/tmp/media.fs";
 						Global.FsMoveFile(strAppendFile, strOriFile, true);
 					}
 					else
@@ -379,14 +379,14 @@ namespace Editor
 				lStatus.Text = strStatusCurr + ProgressBar.Value.ToString() + "%";
 				Application.DoEvents();
 			}
-			Global.FsMoveFile(m_strDstFolder + @"\tmp\media.fs", m_strDstFolder + @"\media.fs", true);
-            Global.FsDeleteFolder(m_strDstFolder + @"\tmp");
+			Global.FsMoveFile(m_strDstFolder + @"/tmp/media.fs", m_strDstFolder + @"/media.fs", true);
+            Global.FsDeleteFolder(m_strDstFolder + @"/tmp");
 		}
 		private void AppendFile(string strOriFile, string strAppendFile)
 		{
 			// Append writes to tmp.fs. The old tmp.fs is removed first, so a leftover output from
 			// an earlier append is not picked up.
-			string strTmpDest = m_strDstFolder + @"\tmp\tmp.fs";
+			string strTmpDest = m_strDstFolder + @"/tmp/tmp.fs";
 			if (System.IO.File.Exists(strTmpDest))
 				System.IO.File.Delete(strTmpDest);
 			bAppending = true;

@@ -445,11 +445,11 @@ namespace Editor
             m_listInteKeywords.Add("");
             
             string CommonApplication = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData);
-            string filename = CommonApplication + @"\SymeRex\PowerCam\inteIndex_type.xml";
+            string filename = CommonApplication + @"/SymeRex/PowerCam/inteIndex_type.xml";
             // The shared copy wins. The default under Global.AppPath is read only when no shared
             // copy exists, while WriteInteType always writes the shared path.
             if (!System.IO.File.Exists(filename))
-                filename = Global.AppPath + @"\inteIndex_type.xml";
+                filename = Global.AppPath + @"/inteIndex_type.xml";
                 
             XmlDocument doc = new XmlDocument();
             // With no resolver, loading never fetches external DTDs or entities.
@@ -497,7 +497,7 @@ namespace Editor
             }
             
             string CommonApplication = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData);
-            string filename = CommonApplication + @"\SymeRex\PowerCam\inteIndex_type.xml";
+            string filename = CommonApplication + @"/SymeRex/PowerCam/inteIndex_type.xml";
             doc.Save(filename);
         }
 
