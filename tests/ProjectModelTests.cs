@@ -174,7 +174,7 @@ public class ProjectModelTests : IDisposable
         Assert.Throws<FormatException>(() => FsTime.GetMillisec_SRT("1:02:03.456"));
         Assert.Equal(12340, FsTime.GetMillisec("00:00:12.34"));
         Assert.Equal(3723400, FsTime.GetMillisec(FsTime.GetTime2(3723456)));
-        Assert.Equal("00:00:12.345", FsTime.GetString(12345, "ms", false, false));
+        Assert.Equal("0:00:12.345", FsTime.GetString(12345, "ms", false, false));
         Assert.Throws<FormatException>(() => FsTime.GetMillisec("N/A"));
     }
 

@@ -29,7 +29,7 @@ namespace PowerCam
         }
 
         /// <summary>
-        /// nMs as "hh:mm:ss" (strUnit "sec") or "hh:mm:ss.mmm" (strUnit "ms"). bOmitZeroHour
+        /// nMs as "h:mm:ss" (strUnit "sec") or "h:mm:ss.mmm" (strUnit "ms"). bOmitZeroHour
         /// leaves out the hours while they are 0; bTenths shows the fraction of "ms" in tenths
         /// ("mm:ss.f"). With false, false the text is a duration ffmpeg's -t/-ss take.
         /// </summary>
@@ -47,7 +47,7 @@ namespace PowerCam
             }
             else
             {
-                strText = string.Format("{0:00}:{1:00}:{2:00}", nHour, nMin, nSec);
+                strText = string.Format("{0}:{1:00}:{2:00}", nHour, nMin, nSec);
             }
             if (strUnit == "ms")
             {
