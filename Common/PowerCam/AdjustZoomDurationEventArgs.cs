@@ -1,14 +1,17 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
 
 namespace PowerCam
 {
+    /// <summary>
+    /// Raised by the progress control when a zoom's duration is dragged to a new end.
+    /// </summary>
     public class AdjustZoomDurationEventArgs : EventArgs
     {
         public int AdjustPos;
-        public AdjustZoomDurationEventArgs(int p0) { throw new NotImplementedException(); }
+
+        public AdjustZoomDurationEventArgs(int nAdjustPos)
+        {
+            AdjustPos = nAdjustPos;
+        }
     }
 }

@@ -1,13 +1,12 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
 
 namespace PowerCam
 {
+    /// <summary>
+    /// Asks the handler whether a zoom being drawn may end now; the handler sets bCan.
+    /// </summary>
     public class CheckCanEndZoomEventArgs : EventArgs
     {
-        public bool bCan;
+        public bool bCan = true;
     }
 }

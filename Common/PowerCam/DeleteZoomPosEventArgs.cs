@@ -1,14 +1,17 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
 
 namespace PowerCam
 {
+    /// <summary>
+    /// Raised by the progress control when the zoom at a position is to be deleted.
+    /// </summary>
     public class DeleteZoomPosEventArgs : EventArgs
     {
         public int DeletePos;
-        public DeleteZoomPosEventArgs(int p0) { throw new NotImplementedException(); }
+
+        public DeleteZoomPosEventArgs(int nDeletePos)
+        {
+            DeletePos = nDeletePos;
+        }
     }
 }

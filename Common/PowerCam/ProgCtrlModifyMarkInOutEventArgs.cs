@@ -1,15 +1,19 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
 
 namespace PowerCam
 {
+    /// <summary>
+    /// Raised when the mark-in or mark-out handle of the progress control is dropped; Value is a fraction of the slide length.
+    /// </summary>
     public class ProgCtrlModifyMarkInOutEventArgs : EventArgs
     {
-        public bool IsMarkIn;
-        public ProgCtrlModifyMarkInOutEventArgs(float p0, bool p1) { throw new NotImplementedException(); }
         public float Value;
+        public bool IsMarkIn;
+
+        public ProgCtrlModifyMarkInOutEventArgs(float fValue, bool bIsMarkIn)
+        {
+            Value = fValue;
+            IsMarkIn = bIsMarkIn;
+        }
     }
 }

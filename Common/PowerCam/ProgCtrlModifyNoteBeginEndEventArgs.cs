@@ -1,15 +1,19 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
 
 namespace PowerCam
 {
+    /// <summary>
+    /// Raised when a note's begin or end handle on the progress control is dropped.
+    /// </summary>
     public class ProgCtrlModifyNoteBeginEndEventArgs : EventArgs
     {
-        public bool IsNoteBegin;
-        public ProgCtrlModifyNoteBeginEndEventArgs(int p0, bool p1) { throw new NotImplementedException(); }
         public int Value;
+        public bool IsNoteBegin;
+
+        public ProgCtrlModifyNoteBeginEndEventArgs(int nValue, bool bIsNoteBegin)
+        {
+            Value = nValue;
+            IsNoteBegin = bIsNoteBegin;
+        }
     }
 }

@@ -1,14 +1,17 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
 
 namespace PowerCam
 {
+    /// <summary>
+    /// The position under the mouse on a progress control, as a fraction of its length.
+    /// </summary>
     public class ProgCtrlMouseMoveEventArgs : EventArgs
     {
         public float HoverValue;
-        public ProgCtrlMouseMoveEventArgs(float p0) { throw new NotImplementedException(); }
+
+        public ProgCtrlMouseMoveEventArgs(float fHoverValue)
+        {
+            HoverValue = fHoverValue;
+        }
     }
 }

@@ -1,15 +1,19 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
 
 namespace PowerCam
 {
+    /// <summary>
+    /// Raised when the whole mark-in/mark-out range is dragged; both values are fractions of the slide length.
+    /// </summary>
     public class ProgCtrlMoveMarkInOutEventArgs : EventArgs
     {
         public float MarkInValue;
         public float MarkOutValue;
-        public ProgCtrlMoveMarkInOutEventArgs(float p0, float p1) { throw new NotImplementedException(); }
+
+        public ProgCtrlMoveMarkInOutEventArgs(float fMarkIn, float fMarkOut)
+        {
+            MarkInValue = fMarkIn;
+            MarkOutValue = fMarkOut;
+        }
     }
 }

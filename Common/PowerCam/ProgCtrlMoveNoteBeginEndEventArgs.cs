@@ -1,15 +1,19 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
 
 namespace PowerCam
 {
+    /// <summary>
+    /// Raised when a note's whole begin/end range is dragged on the progress control.
+    /// </summary>
     public class ProgCtrlMoveNoteBeginEndEventArgs : EventArgs
     {
         public int NoteBeginValue;
         public int NoteEndValue;
-        public ProgCtrlMoveNoteBeginEndEventArgs(int p0, int p1) { throw new NotImplementedException(); }
+
+        public ProgCtrlMoveNoteBeginEndEventArgs(int nNoteBegin, int nNoteEnd)
+        {
+            NoteBeginValue = nNoteBegin;
+            NoteEndValue = nNoteEnd;
+        }
     }
 }

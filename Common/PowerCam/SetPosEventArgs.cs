@@ -1,14 +1,17 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
 
 namespace PowerCam
 {
+    /// <summary>
+    /// A position to seek to, in ms.
+    /// </summary>
     public class SetPosEventArgs : EventArgs
     {
         public int SeekPos;
-        public SetPosEventArgs(int p0) { throw new NotImplementedException(); }
+
+        public SetPosEventArgs(int nSeekPos)
+        {
+            SeekPos = nSeekPos;
+        }
     }
 }

@@ -1,17 +1,17 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
 
 namespace PowerCam
 {
+    /// <summary>
+    /// The volume chosen in frmSetVol, in percent. The handler sets bWantCloseForm to have the
+    /// dialog close with OK, and bHandled once it has applied the volume.
+    /// </summary>
     public class SetVolEventArgs : EventArgs
     {
-        public bool ApplyAll;
-        public bool bHandled;
-        public bool bWantCloseForm;
-        public int InitVol;
         public int Vol;
+        public int InitVol;
+        public bool ApplyAll;
+        public bool bWantCloseForm;
+        public bool bHandled;
     }
 }

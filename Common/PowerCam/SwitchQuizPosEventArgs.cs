@@ -1,14 +1,19 @@
 using System;
-using System.Collections.Generic;
-using System.Drawing;
-using System.Windows.Forms;
-using System.Xml;
 
 namespace PowerCam
 {
+    /// <summary>
+    /// Raised by the quiz editor when the quiz position type changes: placed by direction (nDirection) or freely (bByDirection false, nDirection -1).
+    /// </summary>
     public class SwitchQuizPosEventArgs : EventArgs
     {
+        public bool bByDirection;
         public int nDirection;
-        public SwitchQuizPosEventArgs(bool p0, int p1) { throw new NotImplementedException(); }
+
+        public SwitchQuizPosEventArgs(bool bDirection, int nDir)
+        {
+            bByDirection = bDirection;
+            nDirection = nDir;
+        }
     }
 }
