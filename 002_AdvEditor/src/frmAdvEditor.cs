@@ -622,7 +622,7 @@ namespace AdvEditor
             do
             {
                 // Draws random names until the folder does not exist.
-                m_strAdvTmpFolder = Environment.GetEnvironmentVariable("Temp") + "/_fsAdv_" + Path.GetRandomFileName();
+                m_strAdvTmpFolder = Path.GetTempPath() + "/_fsAdv_" + Path.GetRandomFileName();
             } while (Directory.Exists(m_strAdvTmpFolder));
             Global.FsCreateFolder(m_strAdvTmpFolder, true);
             m_strImportTmpFolder = m_strAdvTmpFolder + "/audio";
@@ -800,7 +800,7 @@ namespace AdvEditor
             {
                 do
                 {
-                    strInteListPath = Environment.GetEnvironmentVariable("Temp") + "/inte_" + Path.GetRandomFileName() + ".txt";
+                    strInteListPath = Path.GetTempPath() + "/inte_" + Path.GetRandomFileName() + ".txt";
                 } while (File.Exists(strInteListPath));
                 SaveInteIndex(strInteListPath);
             }
