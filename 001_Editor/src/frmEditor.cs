@@ -16,11 +16,11 @@ namespace Editor
         NoteEditEngine.IModeChecker
     {
         /// <summary>
-        /// This is WM_USER + 1. Message numbers from WM_USER (1024) upward are private to a window
-        /// class, so this value must not clash with any other private message that this window
-        /// handles.
+        /// This is WM_APP + 1. Message numbers from WM_APP (0x8000) upward are private to the
+        /// application; Mono's own windowing already uses WM_USER + 1 (its mouse-enter message),
+        /// so this value must not clash with any other private message that this window handles.
         /// </summary>
-        private const int WM_USER_FRAMETICK = 1025;
+        private const int WM_USER_FRAMETICK = 0x8001;
         private const int AUTO_TEST_TOTAL_COUNT = 30;
 
         /// <summary>
