@@ -326,7 +326,8 @@ namespace Editor
         }
 
         /// <summary>
-        /// Returns false when the range's start or end falls inside a gap whose volume isn't 100.
+        /// Returns false when the range's start or end falls inside a gap whose volume isn't 100, or
+        /// such a gap lies wholly inside the range.
         /// </summary>
         public bool IsNormalVolume(int nCurBegin, int nCurEnd, int nFileDuration)
         {
@@ -344,7 +345,7 @@ namespace Editor
                     return false;
                 if (nBeginSeg < nCurEnd && nCurEnd <= nEndSeg)
                     return false;
-                if (nBeginSeg <= nCurBegin && nCurEnd < nEndSeg)
+                if (nCurBegin <= nBeginSeg && nEndSeg <= nCurEnd)
                     return false;
             }
             return true;

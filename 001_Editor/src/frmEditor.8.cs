@@ -125,6 +125,7 @@ namespace Editor
                     // the first slide.
                     int nNewBeginTime = fs_FrameSeg.Count > 0 ? (int)fs_FrameSeg[fs_FrameSeg.Count - 1].posEnd : 0;
                     int off = Convert.ToInt32(m_List.GetPos(i));
+                    int nRemovedLen = 0;
                     for (int k = 0; k < vecFlag.Count; ++k)
                     {
                         if (vecFlag[k])
@@ -164,10 +165,12 @@ namespace Editor
                         else
                         {
                             // Removed span: notes, quizzes and subtitles inside it are dropped or
-                            // trimmed while their times are still source times, before the
-                            // slide-wide offset is applied.
-                            int nStartTime = vecPos[k];
-                            int nEndTime = vecPos[k + 1];
+                            // trimmed, and those after it move back by its length, before the
+                            // slide-wide offset is applied. The span is taken less what the
+                            // slide's earlier removed spans have already moved them back.
+                            int nStartTime = vecPos[k] - nRemovedLen;
+                            int nEndTime = vecPos[k + 1] - nRemovedLen;
+                            nRemovedLen += nEndTime - nStartTime;
 
                             List<NoteEditEngine.Notes.CNoteObject> vecNote = ((EditorTag)m_ListView.Items[i].Tag).listNote;
                             NoteEditUtility.ModifyNoteForRemoveSeg(vecNote, nStartTime, nEndTime);
@@ -180,6 +183,8 @@ namespace Editor
                             {
                                 if (nStartTime <= vecQuiz[j].m_nQuizTime && vecQuiz[j].m_nQuizTime < nEndTime)
                                     vecQuiz.RemoveAt(j);
+                                else if (vecQuiz[j].m_nQuizTime >= nEndTime)
+                                    vecQuiz[j].m_nQuizTime -= nEndTime - nStartTime;
                             }
 
                             List<SubTitleInfo> vecSub = ((EditorTag)m_ListView.Items[i].Tag).listSubTitle;
