@@ -4,7 +4,8 @@
 // play list's timeline), the play state, the speed, the play list, the zoom/note buffers, the
 // cursor settings, the noise level and what the editor sets on it. While it plays, the position
 // moves on with the clock (times Speed / 10) and stops at the end of the play list (or of the
-// media when no play list is set). SetPos moves at once and raises OnSeekFinish before it returns.
+// media when no play list is set). SetPos moves at once; OnSeekFinish follows from the message
+// loop, as the player's own seek ends after SetPos has returned.
 // Frames (DrawCurSrcVideo, DrawCurFsForThemeEdit) are taken from the media through ffmpeg; the
 // control itself paints a plain black area with the position.
 //
@@ -48,8 +49,7 @@ namespace AxPLAYERLib_x64
         private readonly Stopwatch m_swPlay = new Stopwatch();
         private readonly Timer m_tmrPlay = new Timer();
         private int m_nSpeed = 10;
-        private bool m_bRaisingSeekFinish;
-        private bool m_bSeekFinishAgain;
+        private bool m_bSeekFinishPending;
 
         private FS_AudioSegment[] m_audioSeg = new FS_AudioSegment[0];
         private FS_FrameSegment[] m_frameSeg = new FS_FrameSegment[0];
@@ -240,8 +240,8 @@ namespace AxPLAYERLib_x64
         }
 
         /// <summary>
-        /// Moves to nPos (kept inside the play list) and raises OnSeekFinish; playing goes on from
-        /// there.
+        /// Moves to nPos (kept inside the play list); OnSeekFinish follows from the message loop,
+        /// once for the seeks made before it comes. Playing goes on from there.
         /// </summary>
         public void SetPos(int nPos)
         {
@@ -249,32 +249,20 @@ namespace AxPLAYERLib_x64
             if (m_swPlay.IsRunning)
                 m_swPlay.Restart();
             Invalidate();
-            RaiseSeekFinish();
+            if (m_bSeekFinishPending)
+                return;
+            m_bSeekFinishPending = true;
+            if (IsHandleCreated)
+                BeginInvoke(new MethodInvoker(RaiseSeekFinish));
+            else
+                RaiseSeekFinish();
         }
 
         private void RaiseSeekFinish()
         {
-            // A seek made from an OnSeekFinish handler is reported after that handler returns.
-            if (m_bRaisingSeekFinish)
-            {
-                m_bSeekFinishAgain = true;
-                return;
-            }
-            m_bRaisingSeekFinish = true;
-            try
-            {
-                do
-                {
-                    m_bSeekFinishAgain = false;
-                    if (OnSeekFinish != null)
-                        OnSeekFinish(this, EventArgs.Empty);
-                }
-                while (m_bSeekFinishAgain);
-            }
-            finally
-            {
-                m_bRaisingSeekFinish = false;
-            }
+            m_bSeekFinishPending = false;
+            if (OnSeekFinish != null)
+                OnSeekFinish(this, EventArgs.Empty);
         }
 
         /// <summary>

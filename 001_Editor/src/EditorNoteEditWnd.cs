@@ -1595,24 +1595,21 @@ namespace Editor
         }
 
         /// <summary>
-        /// The player's current source frame, where the player shows it.
+        /// The player's current frame of the screen video, at its source size, where the player
+        /// shows it (the camera video has its own window).
         /// </summary>
         private void DrawVideoFrame(Graphics g)
         {
-            if (fsPlayer == null)
+            if (fsPlayer == null || m_nSrcWidth <= 0 || m_nSrcHeight <= 0)
                 return;
-            int nWidth, nHeight;
-            fsPlayer.GetCurVideoSize(out nWidth, out nHeight);
-            if (nWidth <= 0 || nHeight <= 0)
-                return;
-            using (Bitmap bmp = new Bitmap(nWidth, nHeight, PixelFormat.Format24bppRgb))
+            using (Bitmap bmp = new Bitmap(m_nSrcWidth, m_nSrcHeight, PixelFormat.Format24bppRgb))
             {
                 using (Graphics gBmp = Graphics.FromImage(bmp))
                 {
                     IntPtr hdc = gBmp.GetHdc();
                     try
                     {
-                        fsPlayer.DrawCurSrcVideo(hdc);
+                        fsPlayer.DrawCurFsForThemeEdit(hdc);
                     }
                     finally
                     {

@@ -67,12 +67,12 @@ namespace PowerCam
 
             Label lMessage = new Label();
             lMessage.Name = "lMessage";
-            lMessage.AutoSize = true;
-            lMessage.MaximumSize = new Size(420, 0);
             lMessage.Text = strText;
+            // Sized to the text wrapped at 420 pixels: under Mono an AutoSize label keeps one line.
+            lMessage.Size = lMessage.GetPreferredSize(new Size(420, 0));
             lMessage.Location = new Point(nLeft, nTop);
             Controls.Add(lMessage);
-            nTop += Math.Max(lMessage.PreferredHeight, lMessage.GetPreferredSize(new Size(420, 0)).Height) + nMargin;
+            nTop += lMessage.Height + nMargin;
 
             m_chkOption = new CheckBox();
             m_chkOption.Name = "chkOption";
@@ -96,7 +96,7 @@ namespace PowerCam
                 default: results = new[] { DialogResult.OK }; break;
             }
 
-            int nWidth = Math.Max(nLeft + lMessage.PreferredWidth, nLeft + m_chkOption.PreferredSize.Width);
+            int nWidth = Math.Max(nLeft + lMessage.Width, nLeft + m_chkOption.PreferredSize.Width);
             nWidth = Math.Max(nWidth + nMargin, results.Length * 88 + nMargin);
             int nButtonLeft = nWidth - results.Length * 88;
             Button[] cmdButtons = new Button[results.Length];
