@@ -172,6 +172,7 @@ namespace Editor
                 QuizInfo temporaryQuizInfo = new QuizInfo((m_ListView.Items[m_List.m_nCurrIndex].Tag as EditorTag).listQuiz[nIndex]);
                 temporaryQuizInfo.m_nQuizTime = m_List.FsPosToSlidePos(m_List.m_nCurrIndex, m_List.SrcPosToFsPos(temporaryQuizInfo.m_nQuizTime, false));
                 m_frmQuizEditor = new frmQuizEditor(false, temporaryQuizInfo, m_nSlideLen - 1);
+                m_frmQuizEditor.m_ExitType = frmQuizExitType.Modify;
                 m_frmQuizEditor.FormClosed += new FormClosedEventHandler(m_frmQuizEditor_FormClosed);
                 m_frmQuizEditor.OnSwitchQuizPosType += new EventHandler<SwitchQuizPosEventArgs>(m_frmQuizEditor_OnSwitchQuizPosType);
                 Point pointDes = PointToClient(QuizRightPanel.Location);
