@@ -307,7 +307,7 @@ namespace Editor
         private string m_strImportVideoFile;
         private string m_strImportEcmxFile;
         private List<int> m_listImportEcmxIndex = new List<int>();
-        private string m_strExportEcmxFile;
+        private string m_strExportEcmxFile = "";
         private StreamReader m_srSimulationLog;
         private PowerCam.CVideoInfo m_NormalizeVideoInfo;
         private string m_strNormalizeVideoPath;
