@@ -71,7 +71,7 @@ public class AutomationJobTests
             using (EditorSession s = new EditorSession(6).Open())
             {
                 Assert.False(File.Exists(strOld));
-                s.Call("fsSeekTo", 2000);
+                s.Seek(2000);
                 s.Click("ToolbarAddIndex");
                 string strLog = s.Get<string>("m_strLogFile");
                 string[] lines = File.ReadAllLines(strLog);

@@ -91,6 +91,19 @@ public sealed class EditorSession : IDisposable
     public CGrid Grid { get { return Get<CGrid>("m_List"); } }
     public AxPLAYERLib_x64.AxocxPlayer Player { get { return Get<AxPLAYERLib_x64.AxocxPlayer>("fsPlayer"); } }
 
+    /// <summary>Seeks as the timeline does and waits until the player has finished the seek.</summary>
+    public void Seek(int nFsPos)
+    {
+        Call("fsSeekTo", nFsPos);
+        WaitSeek();
+    }
+
+    public void WaitSeek()
+    {
+        PumpUntil(() => !Get<bool>("m_bSeeking"));
+        Pump(100);
+    }
+
     public void Pump(int nMs)
     {
         Stopwatch sw = Stopwatch.StartNew();
@@ -146,7 +159,7 @@ public sealed class EditorSession : IDisposable
             ((ToolStripItem)ctl).PerformClick();
         else
             ((Button)ctl).PerformClick();
-        Pump(100);
+        WaitSeek();
     }
 
     /// <summary>Selects the given rows of the index list, as a click (and Ctrl+click) does.</summary>
@@ -156,7 +169,8 @@ public sealed class EditorSession : IDisposable
         lv.SelectedIndices.Clear();
         foreach (int r in rows)
             lv.Items[r].Selected = true;
-        Pump(300);
+        Pump(200);
+        WaitSeek();
     }
 
     private FieldInfo FindField(string strField)

@@ -64,7 +64,7 @@ public class IndexListJobTests
         using (EditorSession s = OpenThreeParts())
         {
             s.Select(1);
-            s.Call("fsSeekTo", 3234);
+            s.Seek(3234);
             s.Click("ToolbarAddIndex");
 
             // The cut falls on the playhead rounded down to 100 ms; the new index is selected.
@@ -194,7 +194,7 @@ public class IndexListJobTests
             Assert.Equal(Lang.GetResource("frmEditor", "msgDeleteAll", ""), s.Messages.Last());
 
             s.Select(1);
-            s.Call("fsSeekTo", 2000);
+            s.Seek(2000);
             s.Click("ToolbarAddIndex");
             Assert.Equal(Lang.GetResource("frmEditor", "msgAddIndexExist", ""), s.Messages.Last());
 

@@ -35,13 +35,6 @@ public class QuizSubTitleJobTests
         return s;
     }
 
-    private static void SeekTo(EditorSession s, int nPos)
-    {
-        s.Call("fsSeekTo", nPos);
-        s.PumpUntil(() => !s.Get<bool>("m_bSeeking"));
-        s.Pump(100);
-    }
-
     private static EditorTag Tag(EditorSession s)
     {
         return (EditorTag)s.Get<ListView>("m_ListView").Items[1].Tag;
@@ -95,7 +88,7 @@ public class QuizSubTitleJobTests
             s.Call("ToolbarQuizList_Click", null, EventArgs.Empty);
             Assert.False(s.Get<ToolStripButton>("ToolbarQuizList").Visible);
             Assert.True(s.Get<Panel>("QuizRightPanel").Visible);
-            SeekTo(s, 3500);
+            s.Seek(3500);
 
             s.Click("QuizAddBtn");
             Form quiz = s.Get<Form>("m_frmQuizEditor");
@@ -161,7 +154,7 @@ public class QuizSubTitleJobTests
 
     private static void AddSubTitle(EditorSession s, int nPos, string strText)
     {
-        SeekTo(s, nPos);
+        s.Seek(nPos);
         s.Click("SubTitleAddBtn");
         TypeLabel(s, s.Get<ListView>("SubTitleListView"), strText);
     }
@@ -185,7 +178,7 @@ public class QuizSubTitleJobTests
             Assert.Equal(new[] { 4000, 6000 }, Tag(s).listSubTitle.Select(t => t.m_nDrawEndTime));
 
             // A second subtitle at a taken time is refused.
-            SeekTo(s, 4000);
+            s.Seek(4000);
             s.Click("SubTitleAddBtn");
             Assert.Equal(new[] { "時間與別的字幕重疊" }, s.Messages);
             Assert.Equal(2, lv.Items.Count);
@@ -212,9 +205,9 @@ public class QuizSubTitleJobTests
             // The clock buttons take the playhead.
             lv.Items[1].Selected = true;
             s.Pump(100);
-            SeekTo(s, 4300);
+            s.Seek(4300);
             s.Click("SetSubTitleBeginTimeBtn");
-            SeekTo(s, 5600);
+            s.Seek(5600);
             s.Click("SetSubTitleEndTimeBtn");
             Assert.Equal("2700-3700:Hello again 4300-5600:World", Times(s));
 
@@ -262,7 +255,7 @@ public class QuizSubTitleJobTests
             AddSubTitle(s, 3000, "Hello");
             SavedPart(s, "subtitle");
             Assert.False(s.Get<ToolStripButton>("ToolbarSave").Enabled);
-            SeekTo(s, 3200);
+            s.Seek(3200);
             Control canvas = s.Get<Control>("EditNoteWnd");
             Assert.Equal(0, CountPixels(canvas, IsYellow));
 
@@ -439,7 +432,7 @@ public class QuizSubTitleJobTests
             spinBegin.TimespanInMs = 1000;
             Assert.Equal(2000, spinBegin.TimespanInMs);
             // A begin from the playhead past its end asks first; on Cancel nothing changes.
-            SeekTo(s, 5500);
+            s.Seek(5500);
             s.Answer = DialogResult.Cancel;
             s.Click("SetSubTitleBeginTimeBtn");
             s.Answer = DialogResult.OK;
@@ -448,7 +441,7 @@ public class QuizSubTitleJobTests
             lv.Items[0].Selected = true;
             s.Pump(100);
             spinEnd.TimespanInMs = 3000;
-            SeekTo(s, 2600);
+            s.Seek(2600);
             s.Click("SetSubTitleEndTimeBtn");
             Assert.Equal(strBoth, Times(s));
             Assert.Equal(new[] {

@@ -12,12 +12,6 @@ using Xunit;
 
 public class TrimJobTests
 {
-    private static void Seek(EditorSession s, int nFsPos)
-    {
-        s.Call("fsSeekTo", nFsPos);
-        s.PumpUntil(() => !s.Get<bool>("m_bSeeking"));
-    }
-
     private static void Press(EditorSession s, string strButton)
     {
         ((Button)s.Get<Form>("m_frmTrimSetting").Controls[strButton]).PerformClick();
@@ -64,15 +58,15 @@ public class TrimJobTests
             s.Grid.m_listZoomPosInfo.Add(new ZoomPosInfo { nTime = 2500, rcZoomPos = new Rectangle(0, 0, 160, 120) });
 
             // [500, 1000) with the buttons of the trim window.
-            Seek(s, 500);
+            s.Seek(500);
             s.Click("TrimBtn");
-            Seek(s, 1000);
+            s.Seek(1000);
             Press(s, "cmdTrimEnd");
             Press(s, "cmdRemoveSegment");
             Assert.Equal(2500, s.Grid.GetRemoveSegLen(0));
 
             // [1500, 2000) by dragging the end mark on the timeline.
-            Seek(s, s.Grid.SrcPosToFsPos(1500, false));
+            s.Seek(s.Grid.SrcPosToFsPos(1500, false));
             s.Click("TrimBtn");
             DragMarkOut(s, 1550);
             Assert.Equal(2000, s.Get<int>("m_nTrimEndMarker"));
@@ -120,7 +114,7 @@ public class TrimJobTests
             Assert.False(s.Grid.CanUndo());
 
             s.Click("TrimBtn");
-            Seek(s, 1000);
+            s.Seek(1000);
             Press(s, "cmdTrimBegin");
             Press(s, "cmdTrimEnd");
             Assert.False(s.Get<Form>("m_frmTrimSetting").Controls["cmdRemoveSegment"].Enabled);

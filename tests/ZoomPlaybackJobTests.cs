@@ -57,18 +57,6 @@ public class ZoomPlaybackJobTests
         return s;
     }
 
-    private static void SeekTo(EditorSession s, int nPos)
-    {
-        s.Call("fsSeekTo", nPos);
-        WaitSeek(s);
-    }
-
-    private static void WaitSeek(EditorSession s)
-    {
-        s.PumpUntil(() => !s.Get<bool>("m_bSeeking"));
-        s.Pump(100);
-    }
-
     private static string PlayInfo(EditorSession s)
     {
         return s.Get<Label>("lPlayInfo").Text;
@@ -121,10 +109,10 @@ public class ZoomPlaybackJobTests
     /// <summary>Adds a zoom point at nPos with the rectangle the editor proposes (Enter).</summary>
     private static void AddZoomAt(EditorSession s, int nPos)
     {
-        SeekTo(s, nPos);
+        s.Seek(nPos);
         ClickOverlay(s, "m_frmAddZoom");
         Key(Canvas(s), Keys.Enter);
-        WaitSeek(s);
+        s.WaitSeek();
     }
 
     private static string ZoomBuffer(EditorSession s)
@@ -146,12 +134,12 @@ public class ZoomPlaybackJobTests
             Form overlay = s.Get<Form>("m_frmAddZoom");
             Assert.True(overlay.Visible);
 
-            SeekTo(s, 1500);
+            s.Seek(1500);
             ClickOverlay(s, "m_frmAddZoom");
             Assert.True(canvas.IsEditingZoom());
             Assert.False(overlay.Visible);
             Key(canvas, Keys.Escape);
-            WaitSeek(s);
+            s.WaitSeek();
             Assert.False(canvas.IsEditingZoom());
             Assert.Empty(s.Grid.m_listZoomPosInfo);
             Assert.Equal("", ZoomBuffer(s));
@@ -161,7 +149,7 @@ public class ZoomPlaybackJobTests
             Drag(canvas, new Point(20, 20), new Point(220, 180));
             Rectangle rcDrawn = canvas.ZoomRectangle;
             Key(canvas, Keys.Enter);
-            WaitSeek(s);
+            s.WaitSeek();
 
             Assert.True(overlay.Visible);
             ZoomPosInfo zoom = OnlyZoom(s);
@@ -198,7 +186,7 @@ public class ZoomPlaybackJobTests
             Point ptMid = new Point(canvas.Width / 2, canvas.Height / 2);
             Drag(canvas, ptMid, new Point(ptMid.X - 30, ptMid.Y - 30));
             Key(canvas, Keys.Enter);
-            WaitSeek(s);
+            s.WaitSeek();
 
             Rectangle rcNew = OnlyZoom(s).rcZoomPos;
             Assert.Equal(1500, OnlyZoom(s).nTime);
@@ -214,9 +202,9 @@ public class ZoomPlaybackJobTests
         using (EditorSession s = Open())
         {
             AddZoomAt(s, 1500);
-            SeekTo(s, 3000);
+            s.Seek(3000);
             TimelineMouse(s, "FsProgCtrl_MouseClick", MouseButtons.Left, 1500);
-            WaitSeek(s);
+            s.WaitSeek();
             Assert.Equal(1500, s.Player.GetPos());
 
             Control pc = ProgCtrl(s);
@@ -273,7 +261,7 @@ public class ZoomPlaybackJobTests
             Assert.Equal(nPaused, s.Player.GetPos());
 
             s.Click("cmdStop");
-            WaitSeek(s);
+            s.WaitSeek();
             Assert.Equal(0, s.Player.GetPos());
             Assert.Equal("0:00:00.0 / 0:00:04.0", PlayInfo(s));
 
@@ -294,22 +282,22 @@ public class ZoomPlaybackJobTests
         {
             ListView lv = s.Get<ListView>("m_ListView");
             s.Click("cmdNext");
-            WaitSeek(s);
+            s.WaitSeek();
             Assert.Equal(1, s.Grid.m_nCurrIndex);
             Assert.Equal(4000, s.Player.GetPos());
             s.Click("cmdPrev");
-            WaitSeek(s);
+            s.WaitSeek();
             Assert.Equal(0, s.Grid.m_nCurrIndex);
             Assert.Equal(0, s.Player.GetPos());
 
             // Without continuous play, playing stops at the end of the index.
-            SeekTo(s, 3500);
+            s.Seek(3500);
             s.Click("cmdPlay");
             s.PumpUntil(() => s.Player.PlayState != 1);
             Assert.Equal(0, s.Grid.m_nCurrIndex);
             Assert.True(s.Player.GetPos() < 4000);
 
-            SeekTo(s, 3500);
+            s.Seek(3500);
             s.Get<CheckBox>("chkAuto").Checked = true;
             s.Click("cmdPlay");
             s.PumpUntil(() => s.Grid.m_nCurrIndex == 1);
@@ -327,12 +315,12 @@ public class ZoomPlaybackJobTests
         {
             Assert.False(s.Get<Control>("cmdNextFrame").Visible);
             Assert.False(s.Get<Control>("cmdPrevFrame").Visible);
-            SeekTo(s, 1500);
+            s.Seek(1500);
             s.Call("cmdNextFrame_Click", null, EventArgs.Empty);
-            WaitSeek(s);
+            s.WaitSeek();
             Assert.Equal(1600, s.Player.GetPos());
             s.Call("cmdPrevFrame_Click", null, EventArgs.Empty);
-            WaitSeek(s);
+            s.WaitSeek();
             Assert.Equal(1500, s.Player.GetPos());
         }
     }
@@ -359,7 +347,7 @@ public class ZoomPlaybackJobTests
         using (EditorSession s = Open())
         {
             TimelineMouse(s, "FsProgCtrl_MouseUp", MouseButtons.Left, 2000);
-            WaitSeek(s);
+            s.WaitSeek();
             Assert.InRange(s.Player.GetPos(), 1900, 2000);
             Assert.Equal(FsTime.GetTime2(s.Player.GetPos()) + " / 0:00:04.0", PlayInfo(s));
 
@@ -368,7 +356,7 @@ public class ZoomPlaybackJobTests
             Assert.True(frm.Visible);
             frm.Controls.OfType<NumericUpDown>().Single().Value = 3.2m;
             frm.Controls.OfType<Button>().Single(b => b.Name == "cmdGo").PerformClick();
-            WaitSeek(s);
+            s.WaitSeek();
             Assert.Equal(3200, s.Player.GetPos());
             Assert.Equal("0:00:03.2 / 0:00:04.0", PlayInfo(s));
             frm.Close();
@@ -388,7 +376,7 @@ public class ZoomPlaybackJobTests
         {
             Control pc = ProgCtrl(s);
             Func<string> window = () => Invoke(pc, "get_VisibleBegin") + ".." + Invoke(pc, "get_VisibleEnd");
-            SeekTo(s, 10000);
+            s.Seek(10000);
             s.Click("cmdZoomIn");
             Assert.Equal("0..30000", window());
             s.Click("cmdZoomRight");
