@@ -168,9 +168,11 @@ public sealed class EditorSession : IDisposable
         ListView lv = Get<ListView>("m_ListView");
         lv.SelectedIndices.Clear();
         foreach (int r in rows)
+        {
             lv.Items[r].Selected = true;
-        Pump(200);
-        WaitSeek();
+            Pump(100);
+            WaitSeek();
+        }
     }
 
     private FieldInfo FindField(string strField)

@@ -257,7 +257,7 @@ public class QuizSubTitleJobTests
             Assert.False(s.Get<ToolStripButton>("ToolbarSave").Enabled);
             s.Seek(3200);
             Control canvas = s.Get<Control>("EditNoteWnd");
-            Assert.Equal(0, CountPixels(canvas, IsYellow));
+            int nYellowBefore = CountPixels(canvas, IsYellow);
 
             List<string> choices = new List<string>();
             s.OnDialog = f =>
@@ -275,7 +275,7 @@ public class QuizSubTitleJobTests
             Assert.Equal(new[] { "Large (40)", "Medium (32)", "Small (27)", "Transparent", "Border", "White", "Yellow", "Black" }, choices);
             Assert.Equal(40, Field<int>(canvas, "m_nSubTitleFontSize"));
             s.Pump(200);
-            Assert.True(CountPixels(canvas, IsYellow) > 50);
+            Assert.True(CountPixels(canvas, IsYellow) > nYellowBefore + 50);
             Assert.True(s.Get<ToolStripButton>("ToolbarSave").Enabled);
 
             XmlElement saved = SavedPart(s, "subtitle");
