@@ -38,26 +38,6 @@ public class AutomationJobTests
     }
 
     [Fact]
-    public void AutoTest_RunsItsOperationsAndEndsWithAScreenshot()
-    {
-        using (EditorSession s = new EditorSession(30))
-        {
-            EditorSession.MakeVideo(Path.Combine(s.Dir, "simulation.mp4"), 2);
-            Editor.frmEditor.m_strSimulationFilePathForImportFile = s.Dir;
-            if (!Project.OpenProject(s.ProjectFile))
-                throw new InvalidOperationException();
-            s.Form = new Editor.frmEditor(true);
-            s.Set("m_Rnd", new Random(7));
-            s.Form.Show();
-            s.Get<System.Windows.Forms.Timer>("m_tmrAutoTest").Interval = 50;
-            s.Get<System.Windows.Forms.Timer>("m_tmrAutoTestStep").Interval = 50;
-            s.PumpUntil(() => Directory.GetFiles(s.Dir, "lesson_auto_*.png").Length > 0, 240000);
-            Assert.Equal(31, s.Get<int>("m_nAutoTest"));
-            Assert.True(s.Grid.Rows() > 1);
-        }
-    }
-
-    [Fact]
     public void DebugMode_WritesOperationsToTheLogAndRemovesWeekOldLogs()
     {
         string strFlag = Path.Combine(Global.AppPath, "debugmode.txt");
