@@ -209,7 +209,7 @@ namespace Editor
                 }
                 else if (confirm == DialogResult.Yes)
                 {
-                    SaveInteIndex(Global.ProjectFolder + "/inteIndex.txt");
+                    ToolbarSave.PerformClick();
                 }
             }
 

@@ -498,6 +498,7 @@ namespace Editor
             
             string CommonApplication = System.Environment.GetFolderPath(System.Environment.SpecialFolder.CommonApplicationData);
             string filename = CommonApplication + @"/SymeRex/PowerCam/inteIndex_type.xml";
+            System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(filename));
             doc.Save(filename);
         }
 
