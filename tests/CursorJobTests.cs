@@ -82,8 +82,10 @@ public class CursorJobTests
             bool bPickEnabledAfter = false;
             CursorSetting(s, d =>
             {
-                // In Mono's file dialog: browse to the folder (its start folder ~/Desktop is
-                // missing here), type the name and Open.
+                // In Mono's file dialog: leave its start folder (~/Desktop, missing here) for an
+                // empty one (a folder with pictures starts a thumbnail thread that outlives the
+                // dialog), type the file's path and Open.
+                string strEmpty = Directory.CreateDirectory(Path.Combine(s.Dir, "empty")).FullName;
                 bool bPicking = false;
                 s.OnDialog = fd =>
                 {
@@ -93,8 +95,8 @@ public class CursorJobTests
                     fd.BeginInvoke((Action)(() =>
                     {
                         Control fileView = fd.Controls.Cast<Control>().First(c => c.GetType().Name == "MWFFileView");
-                        fileView.GetType().GetMethod("ChangeDirectory", new[] { typeof(object), typeof(string) }).Invoke(fileView, new object[] { null, s.Dir });
-                        fd.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = "arrow.gif";
+                        fileView.GetType().GetMethod("ChangeDirectory", new[] { typeof(object), typeof(string) }).Invoke(fileView, new object[] { null, strEmpty });
+                        fd.Controls.OfType<ComboBox>().First(c => c.GetType() == typeof(ComboBox) && c.DropDownStyle == ComboBoxStyle.DropDown).Text = strGif;
                         fd.Controls.OfType<Button>().First(b => b.Text == "Open").PerformClick();
                     }));
                 };
