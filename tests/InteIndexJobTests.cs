@@ -113,10 +113,11 @@ public class InteIndexJobTests
                 // Selecting an entry seeks the player; Chapter B lies on slide 2's start (bold).
                 ListView lv = Field<ListView>(f, "m_ListView");
                 lv.Items[0].Selected = true;
-                s.Pump(300);
+                s.WaitSeek();
                 Assert.Equal(3000, s.Player.GetPos());
                 Assert.True(lv.Items[1].Font.Bold);
                 lv.Items[1].Selected = true;
+                s.WaitSeek();
                 s.Answer = DialogResult.Yes;
                 Field<Button>(f, "cmdImport").PerformClick();
                 s.Pump(300);
@@ -143,6 +144,7 @@ public class InteIndexJobTests
             frmInteIndex f = OpenInteIndex(s);
             FilterSeconds(f, "0");
             Field<ListView>(f, "m_ListView").Items[3].Selected = true;
+            s.WaitSeek();
             Field<Button>(f, "cmdDelete").PerformClick();
             Field<Button>(f, "cmdExit").PerformClick();
             s.Pump(200);
@@ -158,6 +160,7 @@ public class InteIndexJobTests
             FilterSeconds(f, "0");
             Field<CheckBox>(f, "chkSelectAll").Checked = true;
             Call(f, "chkSelectAll_Click", null, EventArgs.Empty);
+            s.WaitSeek();
             Field<Button>(f, "cmdDelete").PerformClick();
             Field<Button>(f, "cmdExit").PerformClick();
             s.Pump(200);

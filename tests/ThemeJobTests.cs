@@ -74,7 +74,7 @@ public class ThemeJobTests
     {
         ListView lv = s.Get<ListView>("ApplyThemeListView");
         lv.Items.Cast<ListViewItem>().First(i => i.Text == strTitle).Selected = true;
-        s.Pump(200);
+        s.WaitSeek();
     }
 
     /// <summary>Drags on the note canvas from one canvas point to another.</summary>
@@ -103,6 +103,7 @@ public class ThemeJobTests
             ChooseTheme(s, "Red");
             Assert.Equal(RED, s.Grid.GetThemeID(1));
             s.Call("mnuSetDefaultTheme_Click", null, EventArgs.Empty);
+            s.WaitSeek();
             Assert.Null(s.Grid.GetThemeID(1));
 
             // The logo moves on slide 1 only while editing note positions is enabled.
@@ -173,7 +174,7 @@ public class ThemeJobTests
                 Mouse(wnd, "MouseDown", MouseButtons.Right, pt);
                 Mouse(wnd, "MouseUp", MouseButtons.Right, pt);
                 ((ToolStripItem)typeof(EditorNoteEditWnd).GetField(strItem, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(wnd)).PerformClick();
-                s.Pump(200);
+                s.WaitSeek();
             }
             int nType = 0;
             Assert.Single(s.Grid.GetTeacherChromaKey(0, ref nType));
