@@ -1288,7 +1288,7 @@ namespace AdvEditor
                 cmdPlay.PerformClick();
 
             // 现在的绝对时间点
-            int nSeekPos = m_List.SliderPosToFsPos(m_List.m_nCurrIndex, e.SeekPos);
+            int nSeekPos = m_SlideList.GetPos(m_List.m_nCurrIndex) + e.SeekPos;
 
             // Do not support pos not a multiple of 100, so adjust it
             if (nSeekPos % 100 != 0)
