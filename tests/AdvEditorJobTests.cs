@@ -70,6 +70,18 @@ public sealed class AdvSession : IDisposable
         {
             throw ex.InnerException;
         }
+        finally
+        {
+            Settle();
+        }
+    }
+
+    /// <summary>Lets a seek the last action started finish (the player reports it from the message loop).</summary>
+    public void Settle()
+    {
+        if (Form != null && !Form.IsDisposed)
+            Maker.PumpUntil(() => !Form.m_bSeeking);
+        Application.DoEvents();
     }
 
     /// <summary>Clicks a toolbar item, menu item or button of the form, as its user does.</summary>
@@ -81,6 +93,7 @@ public sealed class AdvSession : IDisposable
         else
             ((Button)ctl).PerformClick();
         Pump(100);
+        Settle();
     }
 
     /// <summary>Sends a mouse event with the left button at x to a handler taking (sender, MouseEventArgs).</summary>
