@@ -96,7 +96,7 @@ public sealed class AdvSession : IDisposable
         Settle();
     }
 
-    /// <summary>Sends a mouse event with the left button at x to a handler taking (sender, MouseEventArgs).</summary>
+    /// <summary>Calls a mouse handler of the form with a click of button at x.</summary>
     public void Mouse(string strHandler, object sender, int x, MouseButtons button = MouseButtons.Left)
     {
         Call(strHandler, sender, new MouseEventArgs(button, 1, x, 5, 0));
@@ -179,13 +179,9 @@ public class AdvEditorJobTests
             Assert.True(s.Get<Timer>("tmrTouchReg").Enabled);
             FsRegistry.SaveSetting("configure", "touchTime", "");
             s.Call("tmrTouchReg_Tick", s.Form, EventArgs.Empty);
-            Assert.InRange((DateTime.Now - TouchTime()).TotalSeconds, -1, 3);
+            DateTime touch = DateTime.ParseExact(FsRegistry.GetSetting("configure", "touchTime", ""), "yyyy/M/d HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+            Assert.InRange((DateTime.Now - touch).TotalSeconds, -1, 3);
         }
-    }
-
-    private static DateTime TouchTime()
-    {
-        return DateTime.ParseExact(FsRegistry.GetSetting("configure", "touchTime", ""), "yyyy/M/d HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
     }
 
     [Fact]
