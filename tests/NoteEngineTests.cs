@@ -21,6 +21,11 @@ public class NoteEngineTests
 
         public Canvas()
         {
+            // An editor opened by an earlier test leaves itself in the engine's statics.
+            m_IModeChecker = null;
+            m_IProject = null;
+            CNoteObject.m_pIModeChecker = null;
+            fsPlayer = null;
             SetSizeInfo(0, 0, 640, 360, 640, 360);
             SetCurPos(1234, 0, 60000);
             m_listNote = new List<CNoteObject>();
