@@ -124,21 +124,7 @@ public sealed class AdvSession : IDisposable
 
     private void AnswerModal(object sender, EventArgs e)
     {
-        foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
-        {
-            if (f == Form || !f.Visible || !f.Modal)
-                continue;
-            if (f.GetType().Name == "MessageBoxForm")
-            {
-                FieldInfo fi = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                Messages.Add(fi != null ? (string)fi.GetValue(f) : f.Text);
-                f.DialogResult = Answer;
-            }
-            else if (OnDialog != null)
-            {
-                OnDialog(f);
-            }
-        }
+        EditorSession.AnswerModals(Form, Messages, Answer, OnDialog);
     }
 
     public void Dispose()

@@ -188,19 +188,28 @@ public sealed class EditorSession : IDisposable
 
     private void AnswerModal(object sender, EventArgs e)
     {
+        AnswerModals(Form, Messages, Answer, OnDialog);
+    }
+
+    /// <summary>
+    /// Answers the modal forms open over owner: a message box with answer (its text kept in
+    /// messages), any other dialog through onDialog.
+    /// </summary>
+    public static void AnswerModals(Form owner, List<string> messages, DialogResult answer, Action<Form> onDialog)
+    {
         foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
         {
-            if (f == Form || !f.Visible || !f.Modal)
+            if (f == owner || !f.Visible || !f.Modal)
                 continue;
             if (f.GetType().Name == "MessageBoxForm")
             {
                 FieldInfo fi = f.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic);
-                Messages.Add(fi != null ? (string)fi.GetValue(f) : f.Text);
-                f.DialogResult = Answer;
+                messages.Add(fi != null ? (string)fi.GetValue(f) : f.Text);
+                f.DialogResult = answer;
             }
-            else if (OnDialog != null)
+            else if (onDialog != null)
             {
-                OnDialog(f);
+                onDialog(f);
             }
         }
     }
