@@ -38,6 +38,24 @@ public class AutomationJobTests
     }
 
     [Fact]
+    public void AutoTestRemoveSegment_GoesOnWhenBothSplitsAreRefused()
+    {
+        // The first index is 150 ms long: every position the steps choose in it rounds down to
+        // its start, so both Add Index steps are refused and the first row stays current.
+        using (EditorSession s = new EditorSession(6, 150).Open())
+        {
+            for (int nStep = 0; nStep < 7; nStep++)
+            {
+                s.Call("tmrRemoveSegment_Tick", null, EventArgs.Empty);
+                s.WaitSeek();
+            }
+            Assert.Equal(2, s.Messages.Count(m => m.StartsWith("An index already starts here.")));
+            Assert.Equal(1, s.Grid.Rows());
+            Assert.True(s.Get<System.Windows.Forms.Timer>("m_tmrAutoTest").Enabled);
+        }
+    }
+
+    [Fact]
     public void DebugMode_WritesOperationsToTheLogAndRemovesWeekOldLogs()
     {
         string strFlag = Path.Combine(Global.AppPath, "debugmode.txt");

@@ -174,6 +174,26 @@ public class InteIndexJobTests
             Assert.Equal("", PackedInteIndex(s));
         }
     }
+    [Fact]
+    public void RemovingTheSelectedTypeKeepsTheTypeDialogGoing()
+    {
+        List<string> types = new List<string> { "(None)", "Chapters", "Extra" };
+        List<string> keywords = new List<string> { "", "chapter", "extra" };
+        using (frmInteType f = new frmInteType(types, keywords))
+        {
+            f.Show();
+            Application.DoEvents();
+            ComboBox cmbType = Field<ComboBox>(f, "cmbType");
+            cmbType.SelectedIndex = 2;
+            Field<Button>(f, "cmdRemove").PerformClick();
+            Assert.Equal(1, cmbType.SelectedIndex);
+            Assert.Equal("chapter", Field<TextBox>(f, "txtKeywords").Text);
+            Field<Button>(f, "cmdOK").PerformClick();
+            Assert.Equal(new[] { "(None)", "Chapters" }, types);
+            Assert.Equal(new[] { "", "chapter" }, keywords);
+        }
+    }
+
     private static CInteItem Entry(int nPos, string strTitle)
     {
         CInteItem item = new CInteItem();

@@ -306,6 +306,26 @@ public class NoteJobTests
     }
 
     [Fact]
+    public void TypingModeEndsWhenTheFocusLeavesTheCanvas()
+    {
+        using (EditorSession s = new EditorSession(6, 2500).Open())
+        {
+            s.Click("ToolbarNoteList");
+            EditorNoteEditWnd wnd = Canvas(s);
+            s.Click("TextToolBtn");
+            Drag(wnd, new Point(40, 40), new Point(240, 120));
+            foreach (char c in "Hi")
+                Invoke(wnd, "OnKeyPress", new KeyPressEventArgs(c));
+
+            // Into the Start time box: BackSpace is the box's, not the note's.
+            s.Get<TimespanSelector>("StartTimeSpinEdit").Controls.OfType<TextBox>().Single().Focus();
+            s.Pump(50);
+            Assert.False(Key(s, Keys.Back));
+            Assert.Equal("Hi", ((CNoteShape)wnd.m_listNote[0]).m_ntNoteText.m_strText);
+        }
+    }
+
+    [Fact]
     public void EmptyRenameAndUnreadableFontSizeLeaveTheNoteAsItWas()
     {
         using (EditorSession s = new EditorSession(6, 2500).Open())

@@ -173,6 +173,7 @@ public class ThemeJobTests
                 Point pt = strItem == "m_mnuTeacherChromaKey" ? CanvasToControl(wnd, 255, 190) : CanvasToControl(wnd, 100, 150);
                 Mouse(wnd, "MouseDown", MouseButtons.Right, pt);
                 Mouse(wnd, "MouseUp", MouseButtons.Right, pt);
+                Assert.True(((ContextMenuStrip)typeof(EditorNoteEditWnd).GetField("m_menu", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(wnd)).Visible);
                 ((ToolStripItem)typeof(EditorNoteEditWnd).GetField(strItem, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(wnd)).PerformClick();
                 s.WaitSeek();
             }

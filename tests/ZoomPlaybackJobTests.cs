@@ -169,6 +169,38 @@ public class ZoomPlaybackJobTests
     }
 
     [Fact]
+    public void AddZoomHint_TickedDoNotShowAgainIsKept()
+    {
+        FsRegistry.SaveSetting("configure", "AddZoomPromote", "1");
+        try
+        {
+            using (EditorSession s = Open())
+            {
+                int nHints = 0;
+                s.OnDialog = f =>
+                {
+                    if (f is frmMsgBox)
+                    {
+                        nHints++;
+                        ((CheckBox)f.Controls.Find("chkOption", false)[0]).Checked = true;
+                    }
+                    f.DialogResult = DialogResult.OK;
+                };
+                ClickOverlay(s, "m_frmAddZoom");
+                Key(Canvas(s), Keys.Escape);
+                s.WaitSeek();
+                ClickOverlay(s, "m_frmAddZoom");
+                Assert.Equal(1, nHints);
+                Assert.Equal("0", FsRegistry.GetSetting("configure", "AddZoomPromote", "1"));
+            }
+        }
+        finally
+        {
+            FsRegistry.SaveSetting("configure", "AddZoomPromote", "1");
+        }
+    }
+
+    [Fact]
     public void EditZoom_MovedRectangleReplacesThePointsRectangle()
     {
         using (EditorSession s = Open())

@@ -824,6 +824,16 @@ namespace Editor
         }
 
         /// <summary>
+        /// Typing mode ends when the focus leaves the canvas, so that the host's keys go to the
+        /// control that has it.
+        /// </summary>
+        protected override void OnLostFocus(EventArgs e)
+        {
+            base.OnLostFocus(e);
+            EndTextEdit();
+        }
+
+        /// <summary>
         /// Shows the caret at once and starts its blinking over.
         /// </summary>
         public void ResetIBeamTimer()
@@ -1550,7 +1560,8 @@ namespace Editor
             m_mnuZoomCancel.Visible = bZoomEdit;
             foreach (ToolStripItem item in m_menu.Items)
             {
-                if (item.Visible)
+                // Available is the value set above; Visible stays false while the menu is not shown.
+                if (item.Available)
                 {
                     m_menu.Show(this, pt);
                     return;

@@ -657,7 +657,7 @@ namespace Editor
                     m_bSeeking = true;
                     m_ListView.SelectedItems.Clear();
                     m_bSeeking = false;
-                    m_ListView.Items[m_List.m_nCurrIndex - 1].Selected = true;
+                    m_ListView.Items[Math.Max(0, m_List.m_nCurrIndex - 1)].Selected = true;
                     break;
                 case 6:
                     this.ToolbarDelete.PerformClick();

@@ -41,6 +41,8 @@ namespace Editor
 
         private void cmbType_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (cmbType.SelectedIndex < 0)
+                return;
             txtKeywords.Text = m_listInteKeywords[cmbType.SelectedIndex];
 
             // Entry 0 is fixed: its keywords cannot be edited and it cannot be removed.
@@ -145,6 +147,8 @@ namespace Editor
         {
             // Also runs when cmbType_SelectedIndexChanged loads the text, which writes the same
             // value back.
+            if (cmbType.SelectedIndex < 0)
+                return;
             m_listInteKeywords[cmbType.SelectedIndex] = txtKeywords.Text;
         }
 

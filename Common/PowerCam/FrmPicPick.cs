@@ -88,13 +88,6 @@ namespace PowerCam
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            if (e.Button == MouseButtons.Right)
-            {
-                m_rcResult = Rectangle.Empty;
-                DialogResult = DialogResult.Cancel;
-                Close();
-                return;
-            }
             if (e.Button != MouseButtons.Left)
                 return;
 
@@ -117,6 +110,15 @@ namespace PowerCam
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
+            // The right button cancels on its release: closed on the press, the picker would not
+            // see the release, and Mono would go on reporting the button as held.
+            if (e.Button == MouseButtons.Right)
+            {
+                m_rcResult = Rectangle.Empty;
+                DialogResult = DialogResult.Cancel;
+                Close();
+                return;
+            }
             if (!m_bDragging || e.Button != MouseButtons.Left)
                 return;
 

@@ -41,7 +41,8 @@ namespace PowerCam
                     strButton1Text, strButton2Text);
 
                 DialogResult result = dlg.ShowDialog();
-                if (dlg.m_chkOption.Visible)
+                // Decided from what was asked: Visible reads false once the box has closed.
+                if (bShowCheck && !string.IsNullOrEmpty(strCheckText))
                     bChecked = dlg.m_chkOption.Checked;
                 return result;
             }
@@ -80,9 +81,10 @@ namespace PowerCam
             m_chkOption.Text = strCheckText;
             m_chkOption.Checked = bChecked;
             m_chkOption.Location = new Point(nLeft, nTop);
-            m_chkOption.Visible = bShowCheck && !string.IsNullOrEmpty(strCheckText);
+            bool bShowOption = bShowCheck && !string.IsNullOrEmpty(strCheckText);
+            m_chkOption.Visible = bShowOption;
             Controls.Add(m_chkOption);
-            if (m_chkOption.Visible)
+            if (bShowOption)
                 nTop += m_chkOption.PreferredSize.Height + nMargin;
 
             DialogResult[] results;

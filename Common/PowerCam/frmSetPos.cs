@@ -105,7 +105,11 @@ namespace PowerCam
 
         private void cmdGo_Click(object sender, EventArgs e)
         {
-            // Reading Value takes in what was typed; the limit is the slide length.
+            // Under Mono, Value does not always hold the text still being typed: it is taken in
+            // first, within the box's limits. The limit is the slide length.
+            decimal dTyped;
+            if (decimal.TryParse(m_nudSeconds.Text, out dTyped))
+                m_nudSeconds.Value = Math.Max(m_nudSeconds.Minimum, Math.Min(m_nudSeconds.Maximum, dTyped));
             int nMs = (int)Math.Round(m_nudSeconds.Value * 1000m);
             m_nTimespan = Math.Min(nMs, m_nMaxTimespan);
 

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Globalization;
 using System.Xml;
 
@@ -62,27 +63,38 @@ namespace NoteEditEngine.Notes
             return new Font(family, fSize * 96f / 72f, style, GraphicsUnit.Pixel);
         }
 
-        internal StringFormat CreateFormat(bool bVertical)
+        internal StringFormat CreateFormat()
         {
             StringFormat sf = new StringFormat();
             sf.Alignment = m_Alignment;
             sf.LineAlignment = StringAlignment.Center;
-            if (bVertical)
-                sf.FormatFlags |= StringFormatFlags.DirectionVertical;
             return sf;
         }
 
+        /// <summary>
+        /// Vertical text reads from top to bottom, its lines from right to left: it is drawn as
+        /// horizontal text in the box turned a quarter turn clockwise (libgdiplus places text
+        /// drawn with StringFormatFlags.DirectionVertical outside the box).
+        /// </summary>
         internal void Draw(Graphics g, RectangleF rc, bool bVertical)
         {
             if (string.IsNullOrEmpty(m_strText))
                 return;
+            GraphicsState state = g.Save();
+            if (bVertical)
+            {
+                g.TranslateTransform(rc.Right, rc.Top);
+                g.RotateTransform(90f);
+                rc = new RectangleF(0, 0, rc.Height, rc.Width);
+            }
             using (Font font = CreateFont())
-            using (StringFormat sf = CreateFormat(bVertical))
+            using (StringFormat sf = CreateFormat())
             {
                 if (m_TextShadow.Visible)
                 {
                     RectangleF rcShadow = rc;
-                    rcShadow.Offset(CNoteShadow.SHADOW_OFFSET, CNoteShadow.SHADOW_OFFSET);
+                    // Down and to the right on the canvas, also in the turned box of vertical text.
+                    rcShadow.Offset(CNoteShadow.SHADOW_OFFSET, bVertical ? -CNoteShadow.SHADOW_OFFSET : CNoteShadow.SHADOW_OFFSET);
                     using (Brush brShadow = new SolidBrush(CNoteShadow.SHADOW_COLOR))
                     {
                         g.DrawString(m_strText, font, brShadow, rcShadow, sf);
@@ -93,6 +105,7 @@ namespace NoteEditEngine.Notes
                     g.DrawString(m_strText, font, br, rc, sf);
                 }
             }
+            g.Restore(state);
         }
 
         internal XmlElement ToXml(XmlDocument doc)
