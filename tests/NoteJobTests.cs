@@ -202,13 +202,7 @@ public class NoteJobTests
     {
         using (EditorSession s = new EditorSession(6, 2500).Open())
         {
-            s.Click("ToolbarNoteList");
-            EditorNoteEditWnd wnd = Canvas(s);
-            s.Click("TextToolBtn");
-            Drag(wnd, new Point(40, 40), new Point(240, 120));
-            foreach (char c in "Hi")
-                Invoke(wnd, "OnKeyPress", new KeyPressEventArgs(c));
-            CNoteShape note = (CNoteShape)wnd.m_listNote[0];
+            CNoteShape note = TypeTextNote(s, "Hi");
             Assert.Equal("Hi", note.m_ntNoteText.m_strText);
             Assert.True(s.Get<ComboBox>("cmbFontName").Enabled);
 
@@ -310,18 +304,13 @@ public class NoteJobTests
     {
         using (EditorSession s = new EditorSession(6, 2500).Open())
         {
-            s.Click("ToolbarNoteList");
-            EditorNoteEditWnd wnd = Canvas(s);
-            s.Click("TextToolBtn");
-            Drag(wnd, new Point(40, 40), new Point(240, 120));
-            foreach (char c in "Hi")
-                Invoke(wnd, "OnKeyPress", new KeyPressEventArgs(c));
+            CNoteShape note = TypeTextNote(s, "Hi");
 
             // Into the Start time box: BackSpace is the box's, not the note's.
             s.Get<TimespanSelector>("StartTimeSpinEdit").Controls.OfType<TextBox>().Single().Focus();
             s.Pump(50);
             Assert.False(Key(s, Keys.Back));
-            Assert.Equal("Hi", ((CNoteShape)wnd.m_listNote[0]).m_ntNoteText.m_strText);
+            Assert.Equal("Hi", note.m_ntNoteText.m_strText);
         }
     }
 
@@ -356,6 +345,18 @@ public class NoteJobTests
     private static EditorNoteEditWnd Canvas(EditorSession s)
     {
         return s.Get<EditorNoteEditWnd>("EditNoteWnd");
+    }
+
+    /// <summary>Opens the note panel, draws a text note with the text tool and types strText into it.</summary>
+    private static CNoteShape TypeTextNote(EditorSession s, string strText)
+    {
+        s.Click("ToolbarNoteList");
+        EditorNoteEditWnd wnd = Canvas(s);
+        s.Click("TextToolBtn");
+        Drag(wnd, new Point(40, 40), new Point(240, 120));
+        foreach (char c in strText)
+            Invoke(wnd, "OnKeyPress", new KeyPressEventArgs(c));
+        return (CNoteShape)wnd.m_listNote[0];
     }
 
     /// <summary>Closes the editor and opens the saved project again, as a new start does.</summary>
