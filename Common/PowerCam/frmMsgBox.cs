@@ -41,9 +41,8 @@ namespace PowerCam
                     strButton1Text, strButton2Text);
 
                 DialogResult result = dlg.ShowDialog();
-                // Decided from what was asked: Visible reads false once the box has closed.
-                if (bShowCheck && !string.IsNullOrEmpty(strCheckText))
-                    bChecked = dlg.m_chkOption.Checked;
+                // A check box that was not shown keeps the state it was given.
+                bChecked = dlg.m_chkOption.Checked;
                 return result;
             }
         }
