@@ -56,6 +56,15 @@ public class AutomationJobTests
     }
 
     [Fact]
+    public void AutoTest_DrawsTheExportOperationToo()
+    {
+        using (EditorSession s = new EditorSession(6, 1000, 2000, 3000, 4000).Open())
+        {
+            Assert.Contains("ExportEcmx", Enumerable.Range(0, 300).Select(i => s.Call("GetRandomTestType").ToString()));
+        }
+    }
+
+    [Fact]
     public void DebugMode_WritesOperationsToTheLogAndRemovesWeekOldLogs()
     {
         string strFlag = Path.Combine(Global.AppPath, "debugmode.txt");

@@ -4,6 +4,7 @@ using System.IO;
 using System.IO.Compression;
 using System.Linq;
 using System.Windows.Forms;
+using System.Xml;
 using PowerCam;
 using Xunit;
 
@@ -135,6 +136,39 @@ public class ImportExportJobTests
             File.Delete(strEcmx);
             if (Directory.Exists(strEcmx + "_dir"))
                 Directory.Delete(strEcmx + "_dir", true);
+        }
+    }
+
+    [Fact]
+    public void Export_OfWholeIndexes_CopiesTheCursorFileAndKeepsTheDefaultTheme()
+    {
+        const string RED = "22222222-2222-2222-2222-222222222222";
+        using (EditorSession s = new EditorSession(4, 2000))
+        {
+            string strFolder = Path.Combine(s.Dir, "prj");
+            Global.UnZipFileTo(s.ProjectFile, strFolder);
+            ProjectFsp fsp = new ProjectFsp();
+            fsp.Load(strFolder + "/project.fsp", false, "project/");
+            File.WriteAllText(Path.Combine(strFolder, "Cursor001.fsc"), "cursor");
+            fsp.FileList[0].strCursorPath = "Cursor001.fsc";
+            XmlDocumentFragment themes = fsp.XmlDoc.CreateDocumentFragment();
+            themes.InnerXml = "<themes><theme title=\"Red\" themeID=\"" + RED + "\" /></themes><themescfg DefaultThemeID=\"" + RED + "\" />";
+            fsp.XmlDoc.DocumentElement["project"].AppendChild(themes);
+            fsp.Save();
+            Global.ZipFolderTo(strFolder, s.ProjectFile, true);
+            s.Open();
+            string strEcmx = Path.Combine(s.Dir, "out.ecmx");
+            s.Set("m_strExportEcmxFile", strEcmx);
+            s.Select(0, 1);
+            s.Click("ToolbarExport");
+            Assert.Empty(s.Messages);
+
+            string strUnpacked = Path.Combine(s.Dir, "out");
+            ZipFile.ExtractToDirectory(strEcmx, strUnpacked);
+            ProjectFsp exported = new ProjectFsp();
+            exported.Load(strUnpacked + "/project.fsp", false, "project/");
+            Assert.Equal("cursor", File.ReadAllText(strUnpacked + "/" + exported.FileList[0].strCursorPath));
+            Assert.Equal(RED, ((XmlElement)exported.XmlDoc.SelectSingleNode("powercam/project/themescfg")).GetAttribute("DefaultThemeID"));
         }
     }
 

@@ -63,12 +63,19 @@ public class IndexListJobTests
     {
         using (EditorSession s = OpenThreeParts())
         {
+            // An open-ended subtitle after the cut goes with the new index.
+            SubTitleInfo sub = new SubTitleInfo();
+            sub.m_nBeginTime = 3500;
+            sub.m_nEndTime = -1;
+            s.Grid.GetSubTitle(1).Add(sub);
             s.Select(1);
             s.Seek(3234);
             s.Click("ToolbarAddIndex");
 
             // The cut falls on the playhead rounded down to 100 ms; the new index is selected.
             Assert.Equal("Part 1 0-2000, Part 2 2000-3200, index 4 3200-4000, Part 3 4000-6000", Rows(s));
+            Assert.Empty(s.Grid.GetSubTitle(1));
+            Assert.Equal(3500, s.Grid.GetSubTitle(2).Single().m_nBeginTime);
             Assert.Equal(2, s.Grid.SelectedRow);
             Assert.Equal(6000, s.Grid.GetTotalDuration());
         }

@@ -149,11 +149,14 @@ public class NoteJobTests
             Assert.True(Prop<bool>(prog, "EnableNoteBeginEnd"));
             int y = prog.Height - 2;
             int xMid = MsToX(prog, 1000, 3500);
+            ProgCtrlMoveNoteBeginEndEventArgs moved = null;
+            prog.GetType().GetEvent("OnMoveNoteBeginEnd").AddEventHandler(prog, new EventHandler<ProgCtrlMoveNoteBeginEndEventArgs>((o, e) => moved = e));
             Mouse(prog, "OnMouseDown", xMid, y);
             Mouse(prog, "OnMouseMove", xMid + MsToX(prog, 500, 3500), y);
             Mouse(prog, "OnMouseUp", xMid + MsToX(prog, 500, 3500), y);
             Assert.InRange(note.m_nStartTime, 3400, 3600);
             Assert.Equal(1000, note.m_nEndTime - note.m_nStartTime);
+            Assert.Equal(moved.NoteBeginValue + 1000, moved.NoteEndValue);
             Assert.Equal(note.m_nStartTime, s.Player.GetPos());
             // Dragging its end handle changes only the end.
             int nStart = note.m_nStartTime;

@@ -444,12 +444,18 @@ public class QuizSubTitleJobTests
             s.Seek(2600);
             s.Click("SetSubTitleEndTimeBtn");
             Assert.Equal(strBoth, Times(s));
+            // A begin inside the next subtitle is refused, though the end would be cleared.
+            s.Seek(4700);
+            s.Click("SetSubTitleBeginTimeBtn");
+            Assert.Equal(strBoth, Times(s));
             Assert.Equal(new[] {
                 "The begin time cannot be before the begin time of the previous subtitle.",
                 "The previous subtitle is still shown at this time. Set a later begin time.",
                 "The begin time is not before the end time. The end time will be cleared. Continue?",
                 "The end time cannot be after the end of the next subtitle.",
-                "The end time must be after the begin time." }, s.Messages);
+                "The end time must be after the begin time.",
+                "The begin time is not before the end time. The end time will be cleared. Continue?",
+                "The begin time must be before the begin time of the next subtitle." }, s.Messages);
         }
     }
 

@@ -105,6 +105,9 @@ public class ThemeJobTests
             s.Call("mnuSetDefaultTheme_Click", null, EventArgs.Empty);
             s.WaitSeek();
             Assert.Null(s.Grid.GetThemeID(1));
+            // With no theme chosen in the list, the menu item leaves the default as it is.
+            s.Get<ListView>("ApplyThemeListView").SelectedItems.Clear();
+            s.Call("mnuSetDefaultTheme_Click", null, EventArgs.Empty);
 
             // The logo moves on slide 1 only while editing note positions is enabled.
             s.Select(0);

@@ -169,6 +169,23 @@ public class ZoomPlaybackJobTests
     }
 
     [Fact]
+    public void AddZoom_InASlideWithNoZoomOfItsOwn_EndsAtTheNextFrameSizeChange()
+    {
+        using (EditorSession s = Open())
+        {
+            AddZoomAt(s, 1000);
+            // The recording's frame size changes at 6 s, in the second slide.
+            ProjectFsp fsp = s.Get<ProjectFsp>("m_fsp1");
+            ProjectFileInfo second = new ProjectFileInfo(fsp.FileList[0]);
+            fsp.FileList[0].nSrcPosEnd = second.nSrcPos = 6000;
+            second.nFsWidth *= 2;
+            fsp.FileList.Add(second);
+            AddZoomAt(s, 5000);
+            Assert.Equal(new[] { 1000, 5000, 6000 }, s.Grid.m_listZoomPosInfo.Select(z => z.nTime));
+        }
+    }
+
+    [Fact]
     public void AddZoomHint_TickedDoNotShowAgainIsKept()
     {
         FsRegistry.SaveSetting("configure", "AddZoomPromote", "1");
@@ -370,6 +387,19 @@ public class ZoomPlaybackJobTests
             menu.Close();
             Assert.Equal(12, s.Player.Speed);
             Assert.Equal("1.2x", s.Get<Control>("cmdSpeed").Text);
+
+            // The menu texts are read the same way where the decimal separator is a comma.
+            System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                menu.Items.Cast<ToolStripItem>().First(i => i.Text == "1.4x").PerformClick();
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+            Assert.Equal(14, s.Player.Speed);
         }
     }
 

@@ -82,8 +82,8 @@ namespace Editor
                 Rectangle rcSelect = rc;
                 rcSelect.Width += 2;
                 rcSelect.X -= 2;
-                Brush brush = new SolidBrush(Color.FromArgb(51, 153, 255));
-                e.Graphics.FillRectangle(brush, rcSelect);
+                using (Brush brush = new SolidBrush(Color.FromArgb(51, 153, 255)))
+                    e.Graphics.FillRectangle(brush, rcSelect);
             }
 
             string strText = e.SubItem.Text;

@@ -305,7 +305,8 @@ namespace Editor {
             if (m_nVisibleBegin < m_nVisibleEnd) {
                 // A zoomed view always uses 5000 ms ticks. The full view picks a spacing from the
                 // width.
-                DrawTimeCode(e.Graphics, m_nVisibleBegin, m_nVisibleEnd, 5000, new Font(this.Font.FontFamily, this.Font.Size + 1f), Color.Black);
+                using (Font font = new Font(this.Font.FontFamily, this.Font.Size + 1f))
+                    DrawTimeCode(e.Graphics, m_nVisibleBegin, m_nVisibleEnd, 5000, font, Color.Black);
             } else {
                 DrawTimeCode(e.Graphics, 0, m_nDuration, FindSuitableScale(0, m_nDuration), this.Font, Color.FromArgb(96, 96, 96));
             }
@@ -363,7 +364,8 @@ namespace Editor {
                 // The x is computed in long to avoid int overflow for long ranges.
                 Point ptLeft = new Point((int)((this.Width - 1L) * (nCurPosMs - nBegin) / (nEnd - nBegin)), 0);
 
-                g.DrawLine(new Pen(clrGrid), ptLeft.X, TEXT_HEIGHT + 1, ptLeft.X, TEXT_HEIGHT + FSUtility.ScaleY_ByDpi(3));
+                using (Pen pen = new Pen(clrGrid))
+                    g.DrawLine(pen, ptLeft.X, TEXT_HEIGHT + 1, ptLeft.X, TEXT_HEIGHT + FSUtility.ScaleY_ByDpi(3));
 
                 // The first label starts at its tick and the middle labels are centred on theirs.
                 // The last label is right-aligned when centring would push it past the right edge.
@@ -380,7 +382,8 @@ namespace Editor {
                 }
                 ptLeft.Y -= FSUtility.ScaleY_ByDpi(2);
 
-                g.DrawString(strTxt, font, new SolidBrush(clrGrid), ptLeft);
+                using (Brush brush = new SolidBrush(clrGrid))
+                    g.DrawString(strTxt, font, brush, ptLeft);
             }
         }
 
@@ -989,7 +992,7 @@ namespace Editor {
                             }
 
                             if (OnMoveNoteBeginEnd != null) {
-                                OnMoveNoteBeginEnd(this, new ProgCtrlMoveNoteBeginEndEventArgs(m_nNoteBeginTime, m_nNoteBeginTime));
+                                OnMoveNoteBeginEnd(this, new ProgCtrlMoveNoteBeginEndEventArgs(m_nNoteBeginTime, m_nNoteEndTime));
                             }
                             break;
                         }

@@ -42,6 +42,9 @@ namespace Editor
                 g.FillRectangle(backr, rc_Sel);
                 rc_Sel.Width -= 1; rc_Sel.Height -= 1;
                 g.DrawRectangle(backb, rc_Sel);
+                backg.Dispose();
+                backb.Dispose();
+                backr.Dispose();
             }
             SetBitmap(bmp);
         }

@@ -548,12 +548,13 @@ namespace Editor
         bool SaveInteIndex(string dstFile)
         {
             bool bBuildInteIndex = false;
-            // With an empty integration list, the empty list is written to the file first and the
-            // result is reported as built.
+            // With an empty integration list, the empty list is written to the file and the result
+            // is reported as built.
             if (m_InteList.Count() == 0)
             {
                 m_InteList.Save(dstFile);
                 bBuildInteIndex = true;
+                return bBuildInteIndex;
             }
 
             List<TMediaSeg> listAllSeg = new List<TMediaSeg>();
@@ -606,7 +607,7 @@ namespace Editor
             // Two-pointer merge over lists that are both in source-position order. An entry at or
             // past the current segment's end moves to the next segment. An entry before the
             // segment's start is dropped, because it lies in removed media.
-            do
+            while (nOrgInteIdx < listOrg.Count && nMediaSegIdx < listAllSeg.Count)
             {
                 if (listOrg[nOrgInteIdx].m_nPos >= listAllSeg[nMediaSegIdx].nPosEnd)
                 {
@@ -625,7 +626,7 @@ namespace Editor
                 item.m_strTitle = listOrg[nOrgInteIdx].m_strTitle;
                 listDst.Add(item);
                 nOrgInteIdx++;
-            } while (nOrgInteIdx < listOrg.Count && nMediaSegIdx < listAllSeg.Count);
+            }
             // If no entry lands inside kept media, a single entry with position -1 is saved, so
             // the written list is never empty.
             if (listDst.Count == 0)

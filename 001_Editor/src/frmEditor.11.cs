@@ -9,6 +9,7 @@ namespace Editor
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Drawing;
+    using System.Globalization;
     using System.IO;
     using System.Runtime.InteropServices;
     using System.Threading;
@@ -717,10 +718,10 @@ namespace Editor
         {
             ToolStripMenuItem item = (ToolStripMenuItem) sender;
             // The last character of the menu text is dropped and the rest is parsed as a number,
-            // which is stored times ten: "1.5x" becomes 15. Convert.ToSingle uses the current
+            // which is stored times ten: "1.5x" becomes 15. The texts use a dot whatever the
             // culture.
             string str = item.Text.Substring(0, item.Text.Length - 1);
-            float num = Convert.ToSingle(str);
+            float num = Convert.ToSingle(str, CultureInfo.InvariantCulture);
             this.fsPlayer.Speed = (int) Math.Round((double) (num * 10f));
             this.cmdSpeed.Text = item.Text;
         }

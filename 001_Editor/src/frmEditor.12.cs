@@ -394,6 +394,7 @@ namespace Editor
 					OnNoteFsObjEdited(this, new EventArgs());
 				}
 			}
+			dlg.Dispose();
 			UpdateAnimationTab();
 		}
 
@@ -414,6 +415,7 @@ namespace Editor
 					OnNoteFsObjEdited(this, new EventArgs());
 				}
 			}
+			dlg.Dispose();
 			UpdateAnimationTab();
 		}
 
@@ -478,16 +480,16 @@ namespace Editor
                             && strType == strAlias.Substring(0, strType.Length))
                         {
                             // check whether 1,2,3....
-                            Regex oRegex = new Regex("^[1-9][0-9]*$");
+                            Regex oRegex = new Regex("^[1-9][0-9]{0,8}$");
                             // The regex accepts only numbers with no leading zero, so "Rect01" is
-                            // not treated as a numbered alias. A suffix too large for int would
-                            // make int.Parse throw.
+                            // not treated as a numbered alias, and at most nine digits, so
+                            // int.Parse cannot overflow.
                             if (oRegex.IsMatch(strAlias.Substring(strType.Length))
                                 || strAlias.Substring(strType.Length) == "")
                             {
                                 if (strAlias.Substring(strType.Length) == "")
                                 {
-                                    nNumberToBeSet = 1;
+                                    nNumberToBeSet = Math.Max(nNumberToBeSet, 1);
                                 }
                                 else if (int.Parse(strAlias.Substring(strType.Length)) >= nNumberToBeSet)
                                 {

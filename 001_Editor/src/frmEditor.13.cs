@@ -226,6 +226,7 @@ namespace Editor
             if (aChroma.Length == 0)
             {
                 gDst.DrawImage(bmpSrc, nX, nY, nWidth, nHeight);
+                bmpSrc.Dispose();
                 return true;
             }
 
@@ -244,8 +245,10 @@ namespace Editor
                                                       bmpDstData.Scan0, aChroma, aChroma.Length, nChromakeyTeacherIndex, IntPtr.Zero);
             bmpSrc.UnlockBits(bmpSrcData);
             bmpDst.UnlockBits(bmpDstData);
+            bmpSrc.Dispose();
 
             gDst.DrawImage(bmpDst, nX, nY, nWidth, nHeight);
+            bmpDst.Dispose();
             return true;
         }
         #endregion
@@ -348,7 +351,7 @@ namespace Editor
                     listSubTitleLeft.Add(new SubTitleInfo(subtitleObj));
                     bSplitted = true;
                 }
-                else if (nSplitPos >= subtitleObj.m_nEndTime)
+                else if (subtitleObj.m_nEndTime != -1 && nSplitPos >= subtitleObj.m_nEndTime)
                     listSubTitleLeft.Add(new SubTitleInfo(subtitleObj));
                 else if (subtitleObj.m_nBeginTime >= nSplitPos)
                 {

@@ -393,9 +393,10 @@ namespace Editor
                     // Bound the new zoom's reach by the next zoom entry, or by the total duration
                     // when the current entry is the last one, then clip it to the end of the
                     // current slide. This reads the list before the new item is added, so the next
-                    // index is still correct. When the current index is -1 and the list is empty,
-                    // the first test is true and the duration is used.
-                    int nSlideEndSrcPos = nCurZoomPosIndex == m_List.m_listZoomPosInfo.Count - 1 ? m_List.m_nDuration : m_List.m_listZoomPosInfo[nCurZoomPosIndex + 1].nTime;
+                    // index is still correct. When the current index is -1, the next entry is the
+                    // first one after this position, and the duration is used if there is none.
+                    int nNextZoomPosIndex = nCurZoomPosIndex >= 0 ? nCurZoomPosIndex + 1 : m_List.m_listZoomPosInfo.FindIndex(z => z.nTime > nSrcPos);
+                    int nSlideEndSrcPos = (nNextZoomPosIndex < 0 || nNextZoomPosIndex == m_List.m_listZoomPosInfo.Count) ? m_List.m_nDuration : m_List.m_listZoomPosInfo[nNextZoomPosIndex].nTime;
                     nSlideEndSrcPos = Math.Min(nSlideEndSrcPos, Convert.ToInt32(m_List.GetEnd(m_List.m_nCurrIndex)));
 
                     m_List.m_listZoomPosInfo.Add(aZoomPos);

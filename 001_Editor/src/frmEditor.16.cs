@@ -54,6 +54,12 @@ namespace Editor
 						return false;
 					}
 				}
+				// Nor may the begin reach the next subtitle's begin.
+				if (nSubTitleIndex < listSubTitle.Count - 1 && nSetSrcTime >= listSubTitle[nSubTitleIndex + 1].m_nBeginTime)
+				{
+					MessageBox.Show(Lang.GetResource(this.Name, "msgBeginTimeCannotPassNextSubTitle", "can't set begin time after next subtitle"));
+					return false;
+				}
 			}
 			else
 			{
@@ -407,8 +413,9 @@ namespace Editor
 			{
 				subtitle.m_nBeginTime = FsTime.GetMillisec(strCols[0]);
 				// Moves the time up to the next 100 ms step. Example: 1234 becomes 1300, and an
-				// exact 1200 also becomes 1300.
-				subtitle.m_nBeginTime = subtitle.m_nBeginTime + 100 - (subtitle.m_nBeginTime % 100);
+				// exact 1200 stays 1200.
+				subtitle.m_nBeginTime = subtitle.m_nBeginTime + 100 - 1;
+				subtitle.m_nBeginTime = subtitle.m_nBeginTime - (subtitle.m_nBeginTime % 100);
 			}
 			catch
 			{
@@ -445,7 +452,8 @@ namespace Editor
 				try
 				{
 					subtitle.m_nEndTime = FsTime.GetMillisec(strCols[1]);
-					subtitle.m_nEndTime = subtitle.m_nEndTime + 100 - (subtitle.m_nEndTime % 100);
+					subtitle.m_nEndTime = subtitle.m_nEndTime + 100 - 1;
+					subtitle.m_nEndTime = subtitle.m_nEndTime - (subtitle.m_nEndTime % 100);
 				}
 				catch
 				{
@@ -743,93 +751,105 @@ namespace Editor
 
 			frmProgress dlgProgress = new frmProgress("分割影片", "進度");
 			dlgProgress.Show(this);
-
-			int nTimeSum = 0;
-			foreach (ProjectFileInfo FileInfo in pFsp.FileList)
+			try
 			{
-				// nStartTime and nEndTime are kept before the offsets are reset to 0, because the
-				// cursor split below still needs the original range.
-				if (FileInfo.nMediaSrcPos != 0 || FileInfo.nMediaSrcPosEnd < 0)
+				int nTimeSum = 0;
+				foreach (ProjectFileInfo FileInfo in pFsp.FileList)
 				{
-					int nStartTime = FileInfo.nMediaSrcPos;
-					int nEndTime = FileInfo.nMediaSrcPos + FileInfo.nSrcPosEnd - FileInfo.nSrcPos;
-					CSplitVideoHandler splitFs = new CSplitVideoHandler();
-					string strFsPath = Global.GenerateFileName(strDstDir, "Fs", ".mp4");
-					splitFs.SplitVideo(strSrcDir + @"/" + FileInfo.strFsPath, strFsPath, FileInfo.nMediaSrcPos, FileInfo.nMediaSrcPos + FileInfo.nSrcPosEnd - FileInfo.nSrcPos, false);
-					// Polls so the dialog and the form keep painting. The form is disabled, so
-					// DoEvents cannot start another edit.
-					while (splitFs.IsSplitFinished() == false)
+					// nStartTime and nEndTime are kept before the offsets are reset to 0, because the
+					// cursor split below still needs the original range.
+					if (FileInfo.nMediaSrcPos != 0 || FileInfo.nMediaSrcPosEnd < 0)
 					{
-						dlgProgress.SetProgress((nTimeSum + splitFs.GetProcessedTime()) * 100 / nTotalTime);
-						Application.DoEvents();
-						Thread.Sleep(100);
-					}
-					nTimeSum += FileInfo.nSrcPosEnd - FileInfo.nSrcPos;
-
-					FileInfo.strFsPath = Path.GetFileName(strFsPath);
-					FileInfo.nMediaSrcPos = 0;
-					FileInfo.nMediaSrcPosEnd = 0;
-
-					if (FileInfo.strVideoPath.Length > 0)
-					{
-						CSplitVideoHandler splitVideo = new CSplitVideoHandler();
-						string strVideoPath = Global.GenerateFileName(strDstDir, "Video", ".mp4");
-						splitVideo.SplitVideo(strSrcDir + @"/" + FileInfo.strVideoPath, strVideoPath, FileInfo.nVideoSrcPos, FileInfo.nVideoSrcPos + FileInfo.nSrcPosEnd - FileInfo.nSrcPos, true);
-						while (splitVideo.IsSplitFinished() == false)
+						int nStartTime = FileInfo.nMediaSrcPos;
+						int nEndTime = FileInfo.nMediaSrcPos + FileInfo.nSrcPosEnd - FileInfo.nSrcPos;
+						CSplitVideoHandler splitFs = new CSplitVideoHandler();
+						string strFsPath = Global.GenerateFileName(strDstDir, "Fs", ".mp4");
+						splitFs.SplitVideo(strSrcDir + @"/" + FileInfo.strFsPath, strFsPath, FileInfo.nMediaSrcPos, FileInfo.nMediaSrcPos + FileInfo.nSrcPosEnd - FileInfo.nSrcPos, false);
+						// Polls so the dialog and the form keep painting. The form is disabled, so
+						// DoEvents cannot start another edit.
+						while (splitFs.IsSplitFinished() == false)
 						{
-							dlgProgress.SetProgress((nTimeSum + splitVideo.GetProcessedTime()) * 100 / nTotalTime);
+							dlgProgress.SetProgress((nTimeSum + splitFs.GetProcessedTime()) * 100 / nTotalTime);
 							Application.DoEvents();
 							Thread.Sleep(100);
 						}
 						nTimeSum += FileInfo.nSrcPosEnd - FileInfo.nSrcPos;
 
-						FileInfo.strVideoPath = Path.GetFileName(strVideoPath);
-						FileInfo.nVideoSrcPos = 0;
-						FileInfo.nVideoSrcPosEnd = 0;
-					}
-
-					// The cursor file is only split, never copied, for an untrimmed clip.
-					if (FileInfo.strCursorPath.Length > 0)
-					{
-						string strCursorPath = Global.GenerateFileName(strDstDir, "Cursor", ".fsc");
-						FsApi.SplitCursor(strSrcDir + @"/" + FileInfo.strCursorPath, strCursorPath, nStartTime, nEndTime);
-						while (FsApi.IsSplitCursorFinish() == 0)
-						{
-							Application.DoEvents();
-							Thread.Sleep(100);
-						}
-						FileInfo.strCursorPath = Path.GetFileName(strCursorPath);
-					}
-				}
-				else
-				{
-					if (strSrcDir != strDstDir)
-					{
-						string strFsPath = Global.GenerateFileName(strDstDir, "Fs", ".mp4");
-						File.Copy(strSrcDir + @"/" + FileInfo.strFsPath, strFsPath);
 						FileInfo.strFsPath = Path.GetFileName(strFsPath);
 						FileInfo.nMediaSrcPos = 0;
 						FileInfo.nMediaSrcPosEnd = 0;
-					}
-					nTimeSum += FileInfo.nSrcPosEnd - FileInfo.nSrcPos;
 
-					if (FileInfo.strVideoPath.Length > 0)
-					{
-						if (strSrcDir != strDstDir)
+						if (FileInfo.strVideoPath.Length > 0)
 						{
+							CSplitVideoHandler splitVideo = new CSplitVideoHandler();
 							string strVideoPath = Global.GenerateFileName(strDstDir, "Video", ".mp4");
-							File.Copy(strSrcDir + @"/" + FileInfo.strVideoPath, strVideoPath);
+							splitVideo.SplitVideo(strSrcDir + @"/" + FileInfo.strVideoPath, strVideoPath, FileInfo.nVideoSrcPos, FileInfo.nVideoSrcPos + FileInfo.nSrcPosEnd - FileInfo.nSrcPos, true);
+							while (splitVideo.IsSplitFinished() == false)
+							{
+								dlgProgress.SetProgress((nTimeSum + splitVideo.GetProcessedTime()) * 100 / nTotalTime);
+								Application.DoEvents();
+								Thread.Sleep(100);
+							}
+							nTimeSum += FileInfo.nSrcPosEnd - FileInfo.nSrcPos;
+
 							FileInfo.strVideoPath = Path.GetFileName(strVideoPath);
 							FileInfo.nVideoSrcPos = 0;
 							FileInfo.nVideoSrcPosEnd = 0;
 						}
+
+						// The cursor file of a trimmed clip is split; an untrimmed clip's is copied below.
+						if (FileInfo.strCursorPath.Length > 0)
+						{
+							string strCursorPath = Global.GenerateFileName(strDstDir, "Cursor", ".fsc");
+							FsApi.SplitCursor(strSrcDir + @"/" + FileInfo.strCursorPath, strCursorPath, nStartTime, nEndTime);
+							while (FsApi.IsSplitCursorFinish() == 0)
+							{
+								Application.DoEvents();
+								Thread.Sleep(100);
+							}
+							FileInfo.strCursorPath = Path.GetFileName(strCursorPath);
+						}
+					}
+					else
+					{
+						if (strSrcDir != strDstDir)
+						{
+							string strFsPath = Global.GenerateFileName(strDstDir, "Fs", ".mp4");
+							File.Copy(strSrcDir + @"/" + FileInfo.strFsPath, strFsPath);
+							FileInfo.strFsPath = Path.GetFileName(strFsPath);
+							FileInfo.nMediaSrcPos = 0;
+							FileInfo.nMediaSrcPosEnd = 0;
+						}
 						nTimeSum += FileInfo.nSrcPosEnd - FileInfo.nSrcPos;
+
+						if (FileInfo.strVideoPath.Length > 0)
+						{
+							if (strSrcDir != strDstDir)
+							{
+								string strVideoPath = Global.GenerateFileName(strDstDir, "Video", ".mp4");
+								File.Copy(strSrcDir + @"/" + FileInfo.strVideoPath, strVideoPath);
+								FileInfo.strVideoPath = Path.GetFileName(strVideoPath);
+								FileInfo.nVideoSrcPos = 0;
+								FileInfo.nVideoSrcPosEnd = 0;
+							}
+							nTimeSum += FileInfo.nSrcPosEnd - FileInfo.nSrcPos;
+						}
+
+						if (FileInfo.strCursorPath.Length > 0 && strSrcDir != strDstDir)
+						{
+							string strCursorPath = Global.GenerateFileName(strDstDir, "Cursor", ".fsc");
+							File.Copy(strSrcDir + @"/" + FileInfo.strCursorPath, strCursorPath);
+							FileInfo.strCursorPath = Path.GetFileName(strCursorPath);
+						}
 					}
 				}
 			}
-			// Restores the enabled state held on entry rather than forcing it on.
-			this.Enabled = bIsEnable;
-			dlgProgress.Close();
+			finally
+			{
+				// Restores the enabled state held on entry rather than forcing it on.
+				this.Enabled = bIsEnable;
+				dlgProgress.Close();
+			}
 		}
 
 		/// <summary>

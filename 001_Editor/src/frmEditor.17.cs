@@ -181,6 +181,7 @@ namespace Editor
                     new Point(0, 0), Screen.PrimaryScreen.Bounds.Size);
             }
             bitmap.Save(strFilePath);
+            bitmap.Dispose();
         }
 
         /// <summary>
@@ -196,7 +197,7 @@ namespace Editor
 
             int nNmbMin = this.m_List.Rows() < 10 ? 0 : 1;
             AUTO_TEST_TYPE eRet =
-                (AUTO_TEST_TYPE)m_Rnd.Next(nNmbMin, (int)AUTO_TEST_TYPE.ExportEcmx);
+                (AUTO_TEST_TYPE)m_Rnd.Next(nNmbMin, (int)AUTO_TEST_TYPE.Final);
 
             // Import and export are drawn only when the source file exists and nothing can be
             // undone. Otherwise the draw is repeated by recursion, so each retry costs one stack

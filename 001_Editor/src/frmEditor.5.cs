@@ -449,6 +449,7 @@ namespace Editor
             // ffmpeg writes 32 kHz mono 16-bit WAV, which is the input for fsImportWave.
             Global.ShExecAndWait(Global.AppPath + "/ffmpeg.exe", "-i \"" + strVideoFile + "\" -ar 32000 -ac 1 -sample_fmt s16 \"" + path + "\"", true);
             progress.Text = resource + " - " + str3;
+            percent = 0;
             progress.SetProgress(0);
             progress.SetStatus(str3 + percent.ToString() + " %");
             // The video length is rounded up to a multiple of 100 to give the audio length. For
@@ -459,7 +460,6 @@ namespace Editor
                 fsLength += 100 - (fsLength % 100);
             }
             int audioBitrate = Global.Fsp.GetAudioBitrate();
-            percent = 0;
             FsApi.fsSetAudioBitrate(audioBitrate);
             FsApi.fsImportWave(path, str7, fsLength);
             while (percent < 100)
@@ -796,7 +796,11 @@ namespace Editor
 
         private void mnuSetDefaultTheme_Click(object sender, EventArgs e)
         {
-            // This needs an item to be selected, because it reads SelectedItems[0].
+            // With no item selected there is no theme to make the default.
+            if (this.ApplyThemeListView.SelectedItems.Count == 0)
+            {
+                return;
+            }
             this.m_strDefaultThemeID = ((ApplyThemeTag) this.ApplyThemeListView.SelectedItems[0].Tag).strThemeID;
             List<int> list = new List<int>();
             for (int i = 0; i < this.m_List.Rows(); i++)
@@ -966,6 +970,8 @@ namespace Editor
                     this.fsPlayer.SetPos(this.fsPlayer.GetPos());
                     this.SetToolbar();
                 }
+                key.Dispose();
+                image.Dispose();
             }
         }
     }

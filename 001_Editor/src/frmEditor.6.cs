@@ -93,6 +93,8 @@ namespace Editor
                 fsPlayer.SetPos(fsPlayer.GetPos());
                 SetToolbar();
             }
+            frm.Dispose();
+            bmpOrigin.Dispose();
         }
 
         void cmdEnableModifyThemeNoteLocation_Click(object sender, EventArgs e)
@@ -610,6 +612,7 @@ namespace Editor
             FsApi.DecryptFsFile(ecmxPath);
             if (Global.IsZipFile(ecmxPath) == false)
             {
+                FsApi.EncryptFsFile(ecmxPath);
                 MessageBox.Show("It isn't ecmx file");
                 return;
             }
@@ -642,6 +645,7 @@ namespace Editor
             {
                 if (frm.ShowDialog(this) != DialogResult.OK)
                 {
+                    FsApi.EncryptFsFile(ecmxPath);
                     return; 
                 }
             }

@@ -697,13 +697,13 @@ namespace Editor
             else
             {
                 xThemesCfg = project.XmlDoc.CreateElement("themescfg");
-                // The default theme ID is set only when the themescfg element is newly created. An
-                // existing element keeps its attributes after RemoveAll only if it is recreated.
-                if (!string.IsNullOrEmpty(m_strDefaultThemeID) && m_strDefaultThemeID != Guid.Empty.ToString())
-                {
-                    xThemesCfg.SetAttribute("DefaultThemeID", m_strDefaultThemeID);
-                }
                 project.XmlDoc.DocumentElement["project"].AppendChild(xThemesCfg);
+            }
+            // RemoveAll also strips the attributes, so the default theme ID is set on a reused
+            // element as on a new one.
+            if (!string.IsNullOrEmpty(m_strDefaultThemeID) && m_strDefaultThemeID != Guid.Empty.ToString())
+            {
+                xThemesCfg.SetAttribute("DefaultThemeID", m_strDefaultThemeID);
             }
             // One item is written per exported row, in row order, and the themeID is set only when
             // it differs from the default.

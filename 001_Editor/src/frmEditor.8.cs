@@ -295,7 +295,7 @@ namespace Editor
                     Global.FsDeleteFile(Global.SingleProjectFile);
                     Global.CopyTemplate(false);
 
-                    if (Global.ZipFolderTo(Global.ProjectFolder, Global.SingleProjectFile, true) && !Global.FileInZipFile(Global.SingleProjectFile, "index.html"))
+                    if (!Global.ZipFolderTo(Global.ProjectFolder, Global.SingleProjectFile, true) || !Global.FileInZipFile(Global.SingleProjectFile, "index.html"))
                     {
                         frmZipFail dlg = new frmZipFail();
                         dlg.ShowDialog();
@@ -572,8 +572,9 @@ namespace Editor
             // Positions move in 100-unit frames. Adding 100 and then rounding up to a multiple of
             // 100 gives the next frame boundary; for example, source 4230 becomes 4330, which
             // rounds to 4400.
-            int nSrcPos = m_List.FsPosToSrcPos(fsPlayer.GetPos(), false) + 100;
+            int nSrcPos = m_List.FsPosToSrcPos(fsPlayer.GetPos(), false);
             if (nSrcPos == -1) return;
+            nSrcPos += 100;
             nSrcPos = m_List.FixTimeToVaild_Next(m_List.m_nCurrIndex, nSrcPos);
             if (nSrcPos == -1) return;
 
@@ -601,8 +602,9 @@ namespace Editor
 
             // Stepping back 100 and rounding up lands on the previous frame boundary; for example,
             // 4300 becomes 4200.
-            int nSrcPos = m_List.FsPosToSrcPos(fsPlayer.GetPos(), false) - 100;
+            int nSrcPos = m_List.FsPosToSrcPos(fsPlayer.GetPos(), false);
             if (nSrcPos == -1) return;
+            nSrcPos -= 100;
             nSrcPos = m_List.FixTimeToVaild_Next(m_List.m_nCurrIndex, nSrcPos);
             if (nSrcPos == -1) return;
 

@@ -157,7 +157,7 @@ namespace Editor
                     if (!flag)
                     {
                         this.ToolbarRemoveIndex.Enabled = false;
-                        break;
+                        continue;
                     }
                 }
             }
@@ -600,6 +600,7 @@ namespace Editor
                             this.ConfigProgCtrl();
                             this.SetToolbar();
                         }
+                        dur.Dispose();
                     }
                 }
             }

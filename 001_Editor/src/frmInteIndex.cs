@@ -310,6 +310,8 @@ namespace Editor
                 if (OnSetPos != null)
                     OnSetPos(this, new SetPosEventArgs(m_listInteItem[e.ItemIndex].m_nPosShift));
             }
+            else
+                SetChkSelectAll();
         }
 
         private void lCustom_Click(object sender, EventArgs e)

@@ -806,6 +806,10 @@ namespace AdvEditor
             }
 
             // verify notes and zooms and quizs
+            // The shifts below change m_fsp1 in memory. A save that fails puts these back, so the
+            // next save shifts the times once, not twice.
+            XmlDocument xmlBeforeShift = (XmlDocument)m_fsp1.XmlDoc.Clone();
+            List<ZoomPosInfo> listZoomBeforeShift = new List<ZoomPosInfo>(m_fsp1.ZoomList);
             if (NeedCheckNotesAndZoomsAndQuizs())
             {
                 ModifyNotes();
@@ -938,6 +942,9 @@ namespace AdvEditor
                     }
                 }
             }
+            m_fsp1.XmlDoc = xmlBeforeShift;
+            m_fsp1.ZoomList = listZoomBeforeShift;
+
             // Reenable toolbar buttons
             ToolbarSave.Enabled = true;
 
