@@ -140,7 +140,7 @@ public class ImportExportJobTests
     }
 
     [Fact]
-    public void Export_OfWholeIndexes_CopiesTheCursorFileAndKeepsTheDefaultTheme()
+    public void Export_OfWholeIndexes_CopiesTheCursorFileAndKeepsTheDefaultTheme_AFailedCopyReenablesTheEditor()
     {
         const string RED = "22222222-2222-2222-2222-222222222222";
         using (EditorSession s = new EditorSession(4, 2000))
@@ -169,6 +169,12 @@ public class ImportExportJobTests
             exported.Load(strUnpacked + "/project.fsp", false, "project/");
             Assert.Equal("cursor", File.ReadAllText(strUnpacked + "/" + exported.FileList[0].strCursorPath));
             Assert.Equal(RED, ((XmlElement)exported.XmlDoc.SelectSingleNode("powercam/project/themescfg")).GetAttribute("DefaultThemeID"));
+
+            // A clip that cannot be copied ends the export with the editor usable again.
+            File.Delete(Global.ProjectFolder + "/" + fsp.FileList[0].strFsPath);
+            s.Set("m_strExportEcmxFile", Path.Combine(s.Dir, "again.ecmx"));
+            Assert.Throws<FileNotFoundException>(() => s.Click("ToolbarExport"));
+            Assert.True(s.Form.Enabled);
         }
     }
 
