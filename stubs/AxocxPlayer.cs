@@ -13,14 +13,15 @@
 //   0  stopped      PLAYERLib_x64.PlayState.psStopped; frmAdvEditor's "PlayState == 0"
 //   1  playing      PlayState.psPlaying, PLAYERLib.MpcPlayStateConstants.mpcpsPlaying,
 //                   ePS_PackedPlayState.ePS_Playing, FsPlayState.Play, frmEditor's
-//                   FsPlayStatePlay and FsPlayerStatePlaying, the literal 1 (frmEditor.5/13/17,
-//                   frmAdvEditor)
+//                   FsPlayStatePlay and FsPlayerStatePlaying, the literal 1 (frmEditor's
+//                   ToolbarThemes, DrawSplitFont and AutoTest pieces, frmAdvEditor)
 //   3  paused       frmEditor's FsPlayStatePause
 //   5  not ready    no file opened yet (a seek would be the other busy time, but this player seeks
 //                   at once): PlayState.psUnInit, MpcPlayStateConstants.mpcpsOpening,
 //                   ePS_PackedPlayState.ePS_Loading, FsPlayState.Exit, frmEditor's
-//                   FsPlayStateExecuting and FsPlayerStateSeeking, the literal 5 (frmEditor.5/7/13)
-//                   and frmEditor.4's PLAYSTATE_PLAY, which every use there tests as
+//                   FsPlayStateExecuting and FsPlayerStateSeeking, the literal 5 (frmEditor's
+//                   ToolbarThemes, ImportExport and DrawSplitFont pieces)
+//                   and frmEditor.ProjectIndex's PLAYSTATE_PLAY, which every use there tests as
 //                   "seeking or busy: ignore the edit" (its comment "playing" does not fit the
 //                   other 40 tests, which all take 1 as playing).
 using System;

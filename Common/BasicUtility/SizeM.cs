@@ -1,7 +1,7 @@
 namespace BasicUtility
 {
     /// <summary>
-    /// Named only in the alias <c>using SizeM = BasicUtility.SizeM;</c> of frmEditor.18.cs, which
+    /// Named only in the alias <c>using SizeM = BasicUtility.SizeM;</c> of listViewItemComparer.cs, which
     /// nothing uses: a class with no members.
     /// </summary>
     public class SizeM
