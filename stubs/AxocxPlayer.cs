@@ -14,7 +14,7 @@
 //   1  playing      PlayState.psPlaying, PLAYERLib.MpcPlayStateConstants.mpcpsPlaying,
 //                   ePS_PackedPlayState.ePS_Playing, FsPlayState.Play, frmEditor's
 //                   FsPlayStatePlay and FsPlayerStatePlaying, the literal 1 (frmEditor's
-//                   ToolbarThemes, DrawSplitFont and AutoTest pieces, frmAdvEditor)
+//                   ToolbarThemes, DrawSplitFont and AutoTestTimers pieces, frmAdvEditor)
 //   3  paused       frmEditor's FsPlayStatePause
 //   5  not ready    no file opened yet (a seek would be the other busy time, but this player seeks
 //                   at once): PlayState.psUnInit, MpcPlayStateConstants.mpcpsOpening,
