@@ -126,8 +126,8 @@ namespace Editor
                         this.m_List.SetGroup();
                         this.m_List.CheckInZoom(-1);
                         // Zoom keys inside the cut are always removed. The shown code only rescues
-                        // one of them when DalvadexWant_66235 returns false.
-                        if (!this.DalvadexWant_66235())
+                        // one of them when RemoveAllZoomKeysInCut returns false.
+                        if (!this.RemoveAllZoomKeysInCut())
                         {
                             ZoomPosInfo info2 = null;
                             ZoomPosInfo info3 = null;

@@ -287,14 +287,14 @@ namespace Editor
             return false;
         }
 
-        private bool DalvadexWant_66233(Rectangle rcZoom, int nSrcWidth, int nSrcHeight)
+        private bool IsNoZoomRect(Rectangle rcZoom, int nSrcWidth, int nSrcHeight)
         {
             if (rcZoom.IsEmpty || rcZoom == new Rectangle(0, 0, nSrcWidth, nSrcHeight))
                 return true;
             return false;
         }
 
-        private bool DalvadexWant_66235()
+        private bool RemoveAllZoomKeysInCut()
         {
             return true;
         }
@@ -323,7 +323,7 @@ namespace Editor
                 m_frmEditZoom.SetZoomRect(rt, new Rectangle(0, 0, nSrcWidth, nSrcHeight));
                 // Show the edit-zoom box only when the stored zoom really crops the frame; an
                 // empty or full-frame rectangle counts as no zoom.
-                if (DalvadexWant_66233(rt, nSrcWidth, nSrcHeight))
+                if (IsNoZoomRect(rt, nSrcWidth, nSrcHeight))
                 {
                     bShowRect = false;
                 }
