@@ -150,11 +150,11 @@ namespace AdvEditor
             // 转换到编辑区相对路径
             string destAudioFile = m_strAdvTmpFolder + "/" + Path.GetFileNameWithoutExtension(fDlg.FileName) + ".mp3";
             // Tries names until one is free.
-            int nFileNameNameCount = 0;
+            int nFileNameCount = 0;
             while (File.Exists(destAudioFile))
             {
-                destAudioFile = string.Concat(m_strAdvTmpFolder, "/", Path.GetFileNameWithoutExtension(fDlg.FileName), "(", nFileNameNameCount.ToString(), ").aac");
-                ++nFileNameNameCount;
+                destAudioFile = string.Concat(m_strAdvTmpFolder, "/", Path.GetFileNameWithoutExtension(fDlg.FileName), "(", nFileNameCount.ToString(), ").aac");
+                ++nFileNameCount;
             }
 
             string strCaption = Lang.GetResource(this.Name, "msgImportAudio", "Import Audio");
