@@ -1537,16 +1537,16 @@ namespace AdvEditor
             const int WS_MAXIMIZEBOX = 0x10000;
 
             // The maximize box is shown only while the window is in its normal state.
-            int dwExStyle = WinApi.GetWindowLong(Handle, GWL_STYLE);
+            int dwStyle = WinApi.GetWindowLong(Handle, GWL_STYLE);
             if (WindowState == FormWindowState.Normal)
             {
-                dwExStyle |= WS_MAXIMIZEBOX;
-                dwExStyle = WinApi.SetWindowLong(Handle, GWL_STYLE, dwExStyle);
+                dwStyle |= WS_MAXIMIZEBOX;
+                dwStyle = WinApi.SetWindowLong(Handle, GWL_STYLE, dwStyle);
             }
-            else if (WindowState == FormWindowState.Maximized && ((dwExStyle & WS_MAXIMIZEBOX) != 0))
+            else if (WindowState == FormWindowState.Maximized && ((dwStyle & WS_MAXIMIZEBOX) != 0))
             {
-                dwExStyle &= ~WS_MAXIMIZEBOX;
-                dwExStyle = WinApi.SetWindowLong(Handle, GWL_STYLE, dwExStyle);
+                dwStyle &= ~WS_MAXIMIZEBOX;
+                dwStyle = WinApi.SetWindowLong(Handle, GWL_STYLE, dwStyle);
             }
         }
         #endregion
