@@ -1777,7 +1777,7 @@ namespace AdvEditor
 
             SelectSegByWavePtr();
         }
-        private void doZoom(int nZoomOutRatio, bool bAlighLeft)
+        private void doZoom(int nZoomOutRatio, bool bAlignLeft)
         {
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
             
@@ -1798,7 +1798,7 @@ namespace AdvEditor
             }
             // Because there may exist one seg is too short to display, we need to update SlideLen (for check max limit)
             UpdateSlideLen();
-            if (bAlighLeft)
+            if (bAlignLeft)
             {
                 // start with left aligned
                 SetWavePtr(0);
