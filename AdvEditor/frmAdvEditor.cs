@@ -1839,10 +1839,10 @@ namespace AdvEditor
             {
                 m_bDragLine = true;
                 // 置 灰线/红线 于点击位置
-                int nErrPos = Math.Max(0, e.X);
-                nErrPos = Math.Min(nErrPos, panelRuler.Width - 1);
+                int nLineLeft = Math.Max(0, e.X);
+                nLineLeft = Math.Min(nLineLeft, panelRuler.Width - 1);
 
-                lineGray.Left = nErrPos;
+                lineGray.Left = nLineLeft;
                 lineGray.Visible = true;
             }
         }
@@ -1852,10 +1852,10 @@ namespace AdvEditor
             if (e.Button == MouseButtons.Left && m_bDragLine)
             {
                 // 判断鼠标是否拖曳合格
-                int nErrPos = Math.Max(0, e.X);
-                nErrPos = Math.Min(nErrPos, panelRuler.Width - 1);
+                int nLineLeft = Math.Max(0, e.X);
+                nLineLeft = Math.Min(nLineLeft, panelRuler.Width - 1);
 
-                lineGray.Left = nErrPos;
+                lineGray.Left = nLineLeft;
             }
         }
 
@@ -1888,22 +1888,22 @@ namespace AdvEditor
             if (e.Button == MouseButtons.Left)
             {
                 lineGray.Visible = false;
-                int nErrPos = Math.Max(0, e.X);
-                nErrPos = Math.Min(nErrPos, panelRuler.Width - 1);
+                int nLineLeft = Math.Max(0, e.X);
+                nLineLeft = Math.Min(nLineLeft, panelRuler.Width - 1);
 
                 // 实际时间
-                int xTime = WidthToLen(nErrPos + 1);
+                int nSeekPos = WidthToLen(nLineLeft + 1);
                 int nPosStart = m_SlideList.GetPos(m_List.m_nCurrIndex);
                 int nPosEnd = m_SlideList.GetEnd(m_List.m_nCurrIndex);
-                if (xTime >= nPosEnd - nPosStart)
-                    xTime = nPosEnd - nPosStart - 100;
+                if (nSeekPos >= nPosEnd - nPosStart)
+                    nSeekPos = nPosEnd - nPosStart - 100;
 
-                if (xTime + nPosStart != fsPlayer.GetPos())
+                if (nSeekPos + nPosStart != fsPlayer.GetPos())
                 {
-                    lineRed.Left = nErrPos;
+                    lineRed.Left = nLineLeft;
 
                     // Only when time changes, will do the jumping
-                    SeekOnMouseUp(xTime);
+                    SeekOnMouseUp(nSeekPos);
                 }
                 m_bDragLine = false;
 
