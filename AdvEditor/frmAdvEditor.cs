@@ -2464,7 +2464,7 @@ namespace AdvEditor
         /// </summary>
         private FsWaveSegment GetRightMostWaveSeg()
         {
-            FsWaveSegment maxWidthSeg = null;
+            FsWaveSegment rightMostSeg = null;
             foreach (var track in m_WaveTrack)
             {
                 foreach (var item in track.m_Item)
@@ -2472,16 +2472,16 @@ namespace AdvEditor
                     if (item.m_nSlideIndex != m_List.m_nCurrIndex)
                         continue;
 
-                    if (maxWidthSeg != null)
+                    if (rightMostSeg != null)
                     {
-                        if (item.Right > maxWidthSeg.Right)
-                            maxWidthSeg = item;
+                        if (item.Right > rightMostSeg.Right)
+                            rightMostSeg = item;
                     }
                     else
-                        maxWidthSeg = item;
+                        rightMostSeg = item;
                 }
             }
-            return maxWidthSeg;
+            return rightMostSeg;
         }
 
         private void RemoveWaveSegGroup(List<int> listSegIndex)
@@ -2919,8 +2919,8 @@ namespace AdvEditor
             m_SlideList.RemoveAll();
             for (int i = 0; i < m_List.Rows(); ++i)
             {
-                FspIndex slider = m_List.item(i);
-                m_SlideList.Add(slider.Title, slider.Pos.ToString(), slider.RecDate, slider.Url, slider.PosEnd);
+                FspIndex slide = m_List.item(i);
+                m_SlideList.Add(slide.Title, slide.Pos.ToString(), slide.RecDate, slide.Url, slide.PosEnd);
             }
         }
 
@@ -3339,9 +3339,9 @@ namespace AdvEditor
         {
             foreach (var track in m_WaveTrack)
             {
-                var temp = track.GetWaveSegBySegIndex(nSegIndex);
-                if (temp != null)
-                    return temp;
+                var seg = track.GetWaveSegBySegIndex(nSegIndex);
+                if (seg != null)
+                    return seg;
             }
             return null;
         }
