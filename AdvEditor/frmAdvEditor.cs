@@ -3121,8 +3121,8 @@ namespace AdvEditor
                 int nItemIndex = 0;
                 int nPos = 0;
                 int nPosEnd = 0;
-                int nSrcPos = 0;
-                int nSrcPosEnd = 0;
+                int nOffsetInSeg = 0;
+                int nPieceLen = 0;
                 // Builds the final audio timeline. Starting at 0 and running to Duration, each
                 // step finds which track covers nPos (track 1 first) and runs to the next point
                 // where that coverage changes. Example: track 0 [0,10000) plus track 1 [3000,5000)
@@ -3150,10 +3150,10 @@ namespace AdvEditor
                         // The source offset keeps the same distance into the source as into the
                         // segment. Example: segment [3000,5000) from source 12000, piece
                         // [4000,5000), gives srcPos 13000 and srcPosEnd 14000.
-                        nSrcPos = (int)((long)fs_AudioSeg.pos - audioSegList[nTrackIndex].m_Item[nItemIndex].m_nPos);
-                        nSrcPosEnd = (int)(fs_AudioSeg.posEnd - fs_AudioSeg.pos);
-                        fs_AudioSeg.srcPos = (uint)(audioSegList[nTrackIndex].m_Item[nItemIndex].m_nSrcPos + nSrcPos);
-                        fs_AudioSeg.srcPosEnd = (uint)(fs_AudioSeg.srcPos + nSrcPosEnd);
+                        nOffsetInSeg = (int)((long)fs_AudioSeg.pos - audioSegList[nTrackIndex].m_Item[nItemIndex].m_nPos);
+                        nPieceLen = (int)(fs_AudioSeg.posEnd - fs_AudioSeg.pos);
+                        fs_AudioSeg.srcPos = (uint)(audioSegList[nTrackIndex].m_Item[nItemIndex].m_nSrcPos + nOffsetInSeg);
+                        fs_AudioSeg.srcPosEnd = (uint)(fs_AudioSeg.srcPos + nPieceLen);
                         // With bMute every piece gets volume 0. This is how the seek before a
                         // recording stays silent.
                         fs_AudioSeg.volPercent = bMute ? 0 : audioSegList[nTrackIndex].m_Item[nItemIndex].m_nVolPercent;
