@@ -3611,7 +3611,7 @@ namespace AdvEditor
                 }
                 else                                                    // slide seg
                 {
-                    ProjectFileInfo lastRemux = null;
+                    ProjectFileInfo mergedFileInfo = null;
 
                     // pos and posEnd just as fsAdv editor's audioTrack
                     int nPos = (int)oSeg.pos;
@@ -3620,17 +3620,17 @@ namespace AdvEditor
                     // merge consecutive segments having same file and continuous source
                     while (i < m_finalAudioSegList.Count - 1)
                     {
-                        FS_AudioSegment oLoop = m_finalAudioSegList[i + 1];
-                        if (oSeg.fileIndex != oLoop.fileIndex || oSeg.srcPosEnd != oLoop.srcPos)
+                        FS_AudioSegment oNext = m_finalAudioSegList[i + 1];
+                        if (oSeg.fileIndex != oNext.fileIndex || oSeg.srcPosEnd != oNext.srcPos)
                             break;
 
                         // merge & update
                         ++i;
-                        nPosEnd = (int)oLoop.posEnd;
+                        nPosEnd = (int)oNext.posEnd;
                     }
 
                     List<RemuxInfo> listRemuxVideo = new List<RemuxInfo>();
-                    List<RemuxInfo> listRemuxVideoTmp = new List<RemuxInfo>();
+                    List<RemuxInfo> listRemuxVideoTrack = new List<RemuxInfo>();
 
                     // if there is hole(s) in all Frm Segment which include this audio segment, create the hole(s) separately to append.
                     foreach (CFrameSeg item in m_frameSegList.m_Item)
@@ -3665,12 +3665,12 @@ namespace AdvEditor
                         {
                             foreach (ProjectFileInfo content in listFoundInfo)
                             {
-                                // init lastRemux
-                                if (lastRemux == null)
+                                // init mergedFileInfo
+                                if (mergedFileInfo == null)
                                 {
                                     // The first file touched supplies every file-info field that
                                     // is not overwritten below.
-                                    lastRemux = new ProjectFileInfo(content);
+                                    mergedFileInfo = new ProjectFileInfo(content);
                                 }
 
                                 string strSplitFile = Global.GenerateFileName(Global.ProjectFolder, "internal", ".mp4");
@@ -3714,12 +3714,12 @@ namespace AdvEditor
                                             Thread.Sleep(100);
                                         }
 
-                                        RemuxInfo newRemux1 = new RemuxInfo();
-                                        newRemux1.strFile = strSplitFileVideo;
-                                        newRemux1.nDuration = nSplitSrcPosEnd - nSplitSrcPos;
-                                        newRemux1.nWidth = content.nVideoWidth;
-                                        newRemux1.nHeight = content.nVideoHeight;
-                                        listRemuxVideoTmp.Add(newRemux1);
+                                        RemuxInfo newVideoTrackRemux = new RemuxInfo();
+                                        newVideoTrackRemux.strFile = strSplitFileVideo;
+                                        newVideoTrackRemux.nDuration = nSplitSrcPosEnd - nSplitSrcPos;
+                                        newVideoTrackRemux.nWidth = content.nVideoWidth;
+                                        newVideoTrackRemux.nHeight = content.nVideoHeight;
+                                        listRemuxVideoTrack.Add(newVideoTrackRemux);
                                     }
                                 }
                                 else
@@ -3734,12 +3734,12 @@ namespace AdvEditor
 
                                     if (content.strVideoPath.Length > 0)
                                     {
-                                        RemuxInfo newRemux1 = new RemuxInfo();
-                                        newRemux1.strFile = Global.ProjectFolder + "/" + content.strVideoPath;
-                                        newRemux1.nDuration = content.nSrcPosEnd - content.nSrcPos;
-                                        newRemux1.nWidth = content.nVideoWidth;
-                                        newRemux1.nHeight = content.nVideoHeight;
-                                        listRemuxVideoTmp.Add(newRemux1);
+                                        RemuxInfo newVideoTrackRemux = new RemuxInfo();
+                                        newVideoTrackRemux.strFile = Global.ProjectFolder + "/" + content.strVideoPath;
+                                        newVideoTrackRemux.nDuration = content.nSrcPosEnd - content.nSrcPos;
+                                        newVideoTrackRemux.nWidth = content.nVideoWidth;
+                                        newVideoTrackRemux.nHeight = content.nVideoHeight;
+                                        listRemuxVideoTrack.Add(newVideoTrackRemux);
                                     }
                                 }
                             }
@@ -3747,9 +3747,9 @@ namespace AdvEditor
                         }
                         else if (listFoundInfo.Count == 1)
                         {
-                            if (lastRemux == null)
+                            if (mergedFileInfo == null)
                             {
-                                lastRemux = new ProjectFileInfo(listFoundInfo[0]);
+                                mergedFileInfo = new ProjectFileInfo(listFoundInfo[0]);
                             }
 
                             string strSplitFile = Global.GenerateFileName(Global.ProjectFolder, "internal", ".mp4");
@@ -3794,32 +3794,32 @@ namespace AdvEditor
                     Global.FsDeleteFile(strConcatVideoFileName);
 
                     // Project nPos & nPosEnd use time lines with holes removed
-                    lastRemux.nSrcPos = nPos;
-                    lastRemux.nSrcPosEnd = nPosEnd;
+                    mergedFileInfo.nSrcPos = nPos;
+                    mergedFileInfo.nSrcPosEnd = nPosEnd;
                     // set strFsPath
-                    lastRemux.strFsPath = System.IO.Path.GetFileName(strMergedFileName);
-                    lastRemux.nMediaSrcPos = 0;
-                    lastRemux.nMediaSrcPosEnd = 0;
+                    mergedFileInfo.strFsPath = System.IO.Path.GetFileName(strMergedFileName);
+                    mergedFileInfo.nMediaSrcPos = 0;
+                    mergedFileInfo.nMediaSrcPosEnd = 0;
                     // new fs size may be bigger or smaller from original project
-                    lastRemux.nFsWidth = listRemuxVideo[0].nWidth;
-                    lastRemux.nFsHeight = listRemuxVideo[0].nHeight;
+                    mergedFileInfo.nFsWidth = listRemuxVideo[0].nWidth;
+                    mergedFileInfo.nFsHeight = listRemuxVideo[0].nHeight;
 
                     // Add Video track to FileInfo
                     string strConcatVideoFileNameVideo = "";
                     // If any touched file had a second video stream, those parts are joined the
                     // same way and stored as strVideoPath.
-                    if (listRemuxVideoTmp.Count > 0)
+                    if (listRemuxVideoTrack.Count > 0)
                     {
-                        NormalizeVideoSize(listRemuxVideoTmp);
+                        NormalizeVideoSize(listRemuxVideoTrack);
                         strConcatVideoFileNameVideo = Global.GenerateFileName(Global.ProjectFolder, "Video", ".mp4");
-                        ConcatProtocol(listRemuxVideoTmp, Global.ProjectFolder, strConcatVideoFileNameVideo);
-                        lastRemux.strVideoPath = System.IO.Path.GetFileName(strConcatVideoFileNameVideo);
-                        lastRemux.nVideoSrcPos = 0;
-                        lastRemux.nVideoSrcPosEnd = 0;
-                        lastRemux.nVideoWidth = listRemuxVideoTmp[0].nWidth;
-                        lastRemux.nVideoHeight = listRemuxVideoTmp[0].nHeight;
+                        ConcatProtocol(listRemuxVideoTrack, Global.ProjectFolder, strConcatVideoFileNameVideo);
+                        mergedFileInfo.strVideoPath = System.IO.Path.GetFileName(strConcatVideoFileNameVideo);
+                        mergedFileInfo.nVideoSrcPos = 0;
+                        mergedFileInfo.nVideoSrcPosEnd = 0;
+                        mergedFileInfo.nVideoWidth = listRemuxVideoTrack[0].nWidth;
+                        mergedFileInfo.nVideoHeight = listRemuxVideoTrack[0].nHeight;
                     }
-                    m_listNewFileInfo.Add(lastRemux);
+                    m_listNewFileInfo.Add(mergedFileInfo);
                     m_nCurFsAdvEditorProcessTime = nPosEnd;
                 }
             }
