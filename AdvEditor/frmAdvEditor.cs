@@ -4329,13 +4329,13 @@ namespace AdvEditor
         /// </summary>
         private void ModifyQuizs()
         {
-            XmlElement xeNote = (XmlElement)m_fsp1.XmlDoc.SelectSingleNode("powercam/project/quiz");
-            if (xeNote == null)
+            XmlElement xeQuiz = (XmlElement)m_fsp1.XmlDoc.SelectSingleNode("powercam/project/quiz");
+            if (xeQuiz == null)
                 return;
 
             // 临时副本
             List<QuizInfo> quizInfo = new List<QuizInfo>();
-            Helper.ParseXmlToQuiz(xeNote, m_fsp1.XmlDoc, quizInfo);
+            Helper.ParseXmlToQuiz(xeQuiz, m_fsp1.XmlDoc, quizInfo);
             if (quizInfo.Count == 0)
                 return;
 
@@ -4361,12 +4361,12 @@ namespace AdvEditor
                 if (item.m_nSrcPos == item.m_nSrcPosEnd)
                 {
                     deltaPos = item.m_nPosEnd - item.m_nPos;
-                    foreach (QuizInfo zoomPos in quizInfoCopy)
+                    foreach (QuizInfo quiz in quizInfoCopy)
                     {
                         // not included left bound
-                        if (zoomPos.m_nQuizTime > item.m_nSrcPos)
+                        if (quiz.m_nQuizTime > item.m_nSrcPos)
                         {
-                            zoomPos.m_nQuizTime += deltaPos;
+                            quiz.m_nQuizTime += deltaPos;
                         }
                     }
                 }
@@ -4380,10 +4380,10 @@ namespace AdvEditor
                     deltaPos = -(item.m_nSrcPosEnd - item.m_nSrcPos);
                     for (int j = quizInfoCopy.Count - 1; j >= 0; --j)
                     {
-                        QuizInfo zoomPos = quizInfoCopy[j];
+                        QuizInfo quiz = quizInfoCopy[j];
 
                         // It's between [item.m_nSrcPos item.m_nSrcPosEnd)
-                        if (item.m_nSrcPos <= zoomPos.m_nQuizTime && zoomPos.m_nQuizTime < item.m_nSrcPosEnd)
+                        if (item.m_nSrcPos <= quiz.m_nQuizTime && quiz.m_nQuizTime < item.m_nSrcPosEnd)
                         {
                             // is Left-Side boundary and need Merge
                             if ((j < (quizInfoCopy.Count - 1)) &&
@@ -4394,12 +4394,12 @@ namespace AdvEditor
                             }
                             else
                             {
-                                zoomPos.m_nQuizTime = item.m_nSrcPos;
+                                quiz.m_nQuizTime = item.m_nSrcPos;
                             }
                         }
-                        else if (zoomPos.m_nQuizTime >= item.m_nSrcPosEnd)
+                        else if (quiz.m_nQuizTime >= item.m_nSrcPosEnd)
                         {
-                            zoomPos.m_nQuizTime += deltaPos;
+                            quiz.m_nQuizTime += deltaPos;
                         }
                     }
 
@@ -4425,8 +4425,8 @@ namespace AdvEditor
             quizInfo.Clear();
             quizInfo.AddRange(quizInfoCopy);
             // save to fsp.
-            xeNote.RemoveAll();
-            Helper.DumpQuizToXml(m_fsp1.XmlDoc, quizInfo, xeNote);
+            xeQuiz.RemoveAll();
+            Helper.DumpQuizToXml(m_fsp1.XmlDoc, quizInfo, xeQuiz);
         }
         /// <summary>
         /// Follows ModifyNotes. At an insertion point, end times on the point move and begin times
@@ -4434,18 +4434,18 @@ namespace AdvEditor
         /// </summary>
         private void ModifySubTitles()
         {
-            XmlElement xeNote = (XmlElement)m_fsp1.XmlDoc.SelectSingleNode("powercam/project/subtitle");
-            if (xeNote == null)
+            XmlElement xeSubTitle = (XmlElement)m_fsp1.XmlDoc.SelectSingleNode("powercam/project/subtitle");
+            if (xeSubTitle == null)
                 return;
             
             // 临时副本
             List<SubTitleInfo> subtitleInfoCopy = new List<SubTitleInfo>();
             int fontSize = 0;
-            SubTitleInfo.SubTitleType subtilteType = SubTitleInfo.SubTitleType.SUBTITLE_AT_DOWN;
+            SubTitleInfo.SubTitleType subTitleType = SubTitleInfo.SubTitleType.SUBTITLE_AT_DOWN;
             Color fontTextColor = Color.Black;
             Color fontBkColor = Color.White;
 
-            Helper.ParseXmlToSubTitle(xeNote, m_fsp1.XmlDoc, subtitleInfoCopy, ref fontSize, ref subtilteType, ref fontTextColor, ref fontBkColor);
+            Helper.ParseXmlToSubTitle(xeSubTitle, m_fsp1.XmlDoc, subtitleInfoCopy, ref fontSize, ref subTitleType, ref fontTextColor, ref fontBkColor);
             Helper.UpdateSubTitleDrawEndTime(subtitleInfoCopy, m_fsp1.XmlDoc);
 
             CFrameSegList lastList = new CFrameSegList();
@@ -4512,8 +4512,8 @@ namespace AdvEditor
             }
 
             // save to fsp.
-            xeNote.RemoveAll();
-            Helper.DumpSubTitleToXml(m_fsp1.XmlDoc, subtitleInfoCopy, xeNote, fontSize, subtilteType, fontTextColor, fontBkColor, false);
+            xeSubTitle.RemoveAll();
+            Helper.DumpSubTitleToXml(m_fsp1.XmlDoc, subtitleInfoCopy, xeSubTitle, fontSize, subTitleType, fontTextColor, fontBkColor, false);
         }
         #endregion
         protected override void Dispose(bool disposing)
