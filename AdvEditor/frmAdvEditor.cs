@@ -4214,9 +4214,9 @@ namespace AdvEditor
                     nLastSrcPosEnd = item.m_nSrcPosEnd + deltaPos;
                     for (int j = i + 1; j < lastList.Count; ++j)
                     {
-                        CFrameSeg theLeft = lastList.m_Item[j];
-                        theLeft.m_nSrcPos += deltaPos;
-                        theLeft.m_nSrcPosEnd += deltaPos;
+                        CFrameSeg laterItem = lastList.m_Item[j];
+                        laterItem.m_nSrcPos += deltaPos;
+                        laterItem.m_nSrcPosEnd += deltaPos;
                     }
                 }
 
@@ -4303,10 +4303,10 @@ namespace AdvEditor
                     // align the next segment
                     if (i + 1 < lastList.Count)
                     {
-                        CFrameSeg theLeftSide = lastList.m_Item[i + 1];
+                        CFrameSeg nextItem = lastList.m_Item[i + 1];
                         {
-                            theLeftSide.m_nSrcPos = item.m_nSrcPosEnd;
-                            theLeftSide.m_nPos = item.m_nPosEnd;
+                            nextItem.m_nSrcPos = item.m_nSrcPosEnd;
+                            nextItem.m_nPos = item.m_nPosEnd;
                         }
                     }
                 }
@@ -4314,9 +4314,9 @@ namespace AdvEditor
                 // Later frames are rebased by this frame's delta.
                 for (int j = i + 1; j < lastList.Count; ++j)
                 {
-                    CFrameSeg theLeft = lastList.m_Item[j];
-                    theLeft.m_nSrcPos += deltaPos;
-                    theLeft.m_nSrcPosEnd += deltaPos;
+                    CFrameSeg laterItem = lastList.m_Item[j];
+                    laterItem.m_nSrcPos += deltaPos;
+                    laterItem.m_nSrcPosEnd += deltaPos;
                 }
             }
 
@@ -4406,19 +4406,19 @@ namespace AdvEditor
                     // align the next segment
                     if (i + 1 < lastList.Count)
                     {
-                        CFrameSeg theLeftSide = lastList.m_Item[i + 1];
+                        CFrameSeg nextItem = lastList.m_Item[i + 1];
                         {
-                            theLeftSide.m_nSrcPos = item.m_nSrcPosEnd;
-                            theLeftSide.m_nPos = item.m_nPosEnd;
+                            nextItem.m_nSrcPos = item.m_nSrcPosEnd;
+                            nextItem.m_nPos = item.m_nPosEnd;
                         }
                     }
                 }
 
                 for (int j = i + 1; j < lastList.Count; ++j)
                 {
-                    CFrameSeg theLeft = lastList.m_Item[j];
-                    theLeft.m_nSrcPos += deltaPos;
-                    theLeft.m_nSrcPosEnd += deltaPos;
+                    CFrameSeg laterItem = lastList.m_Item[j];
+                    laterItem.m_nSrcPos += deltaPos;
+                    laterItem.m_nSrcPosEnd += deltaPos;
                 }
             }
 
@@ -4505,9 +4505,9 @@ namespace AdvEditor
                 nLastSrcPosEnd = item.m_nSrcPosEnd + deltaPos;
                 for (int j = i + 1; j < lastList.Count; ++j)
                 {
-                    CFrameSeg theLeft = lastList.m_Item[j];
-                    theLeft.m_nSrcPos += deltaPos;
-                    theLeft.m_nSrcPosEnd += deltaPos;
+                    CFrameSeg laterItem = lastList.m_Item[j];
+                    laterItem.m_nSrcPos += deltaPos;
+                    laterItem.m_nSrcPosEnd += deltaPos;
                 }
             }
 
