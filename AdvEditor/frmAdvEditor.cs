@@ -3354,16 +3354,16 @@ namespace AdvEditor
 
         private int getBigUnit(int nDuration, int nWidth)
         {
-            int[] buf = new int[] { 500, 1000, 5000, 10000, 30000, 60000, 300000, 600000, 1800000 };
+            int[] units = new int[] { 500, 1000, 5000, 10000, 30000, 60000, 300000, 600000, 1800000 };
             // Goes from 300,000 ms downwards. It returns the next larger unit after the first one
             // that gets under 100 px, or 500 if none does.
-            for (int i = buf.Length - 2; i >= 0; --i)
+            for (int i = units.Length - 2; i >= 0; --i)
             {
-                int nLineNum = nWidth / (nDuration / buf[i]);
+                int nLineNum = nWidth / (nDuration / units[i]);
                 if (nLineNum < 100)
-                    return buf[i + 1];
+                    return units[i + 1];
             }
-            return buf[0];
+            return units[0];
         }
         #region ForceClose
 
