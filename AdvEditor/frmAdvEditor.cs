@@ -608,8 +608,7 @@ namespace AdvEditor
             m_strPause = Lang.GetResource(this.Name, "cmdPause", "");
 
             m_bFreeTag = m_fsp1.GetFreeTag();
-            int nAudioBitrate = m_fsp1.GetAudioBitrate();
-            FsApi.fsSetAudioBitrate(nAudioBitrate);
+            FsApi.fsSetAudioBitrate(m_fsp1.GetAudioBitrate());
             m_bVideoExists = m_fsp1.fsVideoExists();
             fsPlayer.uiMode = 5;
             fsPlayer.ShowMenu = 0;
@@ -1176,8 +1175,7 @@ namespace AdvEditor
             m_List.SetFocus();
 
             // And seek
-            int nPos = m_SlideList.GetPos(nIndex);
-            fsSeekTo(nPos);
+            fsSeekTo(m_SlideList.GetPos(nIndex));
         }
         #endregion
         #region  Time
@@ -2120,8 +2118,7 @@ namespace AdvEditor
         #region Wave Scroll Bar & Converter
         private void hScrWave_ValueChanged(object sender, EventArgs e)
         {
-            int nValue = hScrWave.Value;
-            panelContainer.Left = -nValue;
+            panelContainer.Left = -hScrWave.Value;
         }
 
         /// <summary>
@@ -2137,9 +2134,8 @@ namespace AdvEditor
             if (nWidth <= 1) return 0;
 
             int nXScaledNow = (nWidth - 1) * m_listSlideZoomOutRations[m_List.m_nCurrIndex];
-            int nNewTime = nXScaledNow * 100;
 
-            return nNewTime;
+            return nXScaledNow * 100;
         }
 
         /// <summary>
@@ -2455,8 +2451,7 @@ namespace AdvEditor
         /// <returns>轨宽度</returns>
         private int GetCurTrackWidth()
         {
-            FsWaveSegment maxWidthSeg = GetRightMostWaveSeg();
-            return maxWidthSeg.Right;
+            return GetRightMostWaveSeg().Right;
         }
 
         /// <summary>
@@ -4240,8 +4235,7 @@ namespace AdvEditor
             List<ZoomPosInfo> zoomPosInfo = new List<ZoomPosInfo>();
             foreach (ZoomPosInfo item in m_fsp1.ZoomList)
             {
-                ZoomPosInfo newItem = new ZoomPosInfo(item);
-                zoomPosInfo.Add(newItem);
+                zoomPosInfo.Add(new ZoomPosInfo(item));
             }
 
             CFrameSegList lastList = new CFrameSegList();
@@ -4342,8 +4336,7 @@ namespace AdvEditor
             List<QuizInfo> quizInfoCopy = new List<QuizInfo>();
             foreach (QuizInfo item in quizInfo)
             {
-                QuizInfo newItem = new QuizInfo(item);
-                quizInfoCopy.Add(newItem);
+                quizInfoCopy.Add(new QuizInfo(item));
             }
 
             CFrameSegList lastList = new CFrameSegList();
