@@ -224,9 +224,6 @@ namespace AdvEditor
                 ++nFileNameCount;
             } while (File.Exists(strDestRecFile));
 
-            // 显示影音参数
-            StringBuilder AudioVideoInfo = new StringBuilder(128);
-
             // 如果正在预览影片则停止播放
             if (fsPlayer.PlayState == 1)
                 cmdPlay.PerformClick();
