@@ -1714,7 +1714,7 @@ namespace AdvEditor
 
                 // nRatio is the ms covered by the full ruler width. Example: 60,000 ms on a 601 px
                 // track with a 16,383 px ruler gives 60,000*16,382/600 = 1,638,200 ms.
-                int nRatio = (int)((long)nCurSlideLen * (long)(panelRuler.Width - 1) / (GetCurTrackWidth() - 1));
+                int nRatio = (int)((long)nCurSlideLen * (panelRuler.Width - 1) / (GetCurTrackWidth() - 1));
 
                 int nBigLineInterval = getBigUnit(nRatio, panelRuler.Width);
                 // Five small ticks per big unit; every fifth tick is long and labelled.
@@ -1733,11 +1733,11 @@ namespace AdvEditor
                         nSegTop = 0;
                         string strScale = FsTime.GetTime2(i * nBigLineBaseInterval / 1000.0f);
                         SizeF oSizeF = g.MeasureString(strScale, panelRuler.Font);
-                        int xAlign = (int)((long)i * (long)(panelRuler.Width - 1) * nBigLineBaseInterval / nRatio - (int)(oSizeF.Width / 2));
+                        int xAlign = (int)((long)i * (panelRuler.Width - 1) * nBigLineBaseInterval / nRatio - (int)(oSizeF.Width / 2));
                         g.DrawString(strScale, panelRuler.Font, Brushes.Black, xAlign, 8);
                     }
 
-                    int nX = (int)((long)(panelRuler.Width - 1) * (long)i * nBigLineBaseInterval / nRatio);
+                    int nX = (int)((long)(panelRuler.Width - 1) * i * nBigLineBaseInterval / nRatio);
                     g.DrawLine(Pens.Black, nX, nSegTop, nX, nSegTop + nSegHeight - 1);
                 }
             }
@@ -3457,7 +3457,7 @@ namespace AdvEditor
             // Fraction done is the processed end time over the end of the last frame. Example:
             // 45,000 of 180,000 ms gives 0.25.
             int nMediaDuration = m_frameSegList.m_Item[m_frameSegList.m_Item.Count - 1].m_nPosEnd;
-            return (float)m_nCurFsAdvEditorProcessTime / (float)nMediaDuration;
+            return (float)m_nCurFsAdvEditorProcessTime / nMediaDuration;
         }
 
         /// <summary>
@@ -3505,7 +3505,7 @@ namespace AdvEditor
                 string strTmp = strDstFolder + "/" + "Concat_" + i.ToString() + ".ts";
                 // -to takes seconds, written with two decimals. Example: 12,340 ms becomes
                 // "12.34".
-                string strFFmpegCmd = "-i \"" + listFiles[i].strFile + "\" -to " + ((float)listFiles[i].nDuration/(float)1000).ToString("0.00")
+                string strFFmpegCmd = "-i \"" + listFiles[i].strFile + "\" -to " + ((float)listFiles[i].nDuration/1000).ToString("0.00")
                     + " -c copy -bsf:v h264_mp4toannexb -f mpegts \"" + strTmp + "\"";
                 RunFFmpegAndWait(strFFmpegCmd);
 
