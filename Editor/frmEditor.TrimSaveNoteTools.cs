@@ -21,11 +21,11 @@ namespace Editor
         public void RemoveTrimSegment()
         {
             int fsBegin = this.m_List.FsPosToSlidePos(this.m_List.m_nCurrIndex, this.m_List.SrcPosToFsPos(this.m_nTrimBeginMarker, false));
-            int num2 = this.m_List.FsPosToSlidePos(this.m_List.m_nCurrIndex, this.m_List.SrcPosToFsPos(this.m_nTrimEndMarker, true));
+            int fsEnd = this.m_List.FsPosToSlidePos(this.m_List.m_nCurrIndex, this.m_List.SrcPosToFsPos(this.m_nTrimEndMarker, true));
             // If the marked span is as long as everything still kept on the slide, removing it
             // would leave nothing, so the cut is refused. The settings window is hidden while the
             // message box is up and shown again afterwards.
-            if ((num2 - fsBegin) == this.m_List.GetRemoveSegLen(this.m_List.m_nCurrIndex))
+            if ((fsEnd - fsBegin) == this.m_List.GetRemoveSegLen(this.m_List.m_nCurrIndex))
             {
                 this.m_frmTrimSetting.Hide();
                 MessageBox.Show(Lang.GetResource(base.Name, "msgCannotRemoveAllSegment", ""));
@@ -36,13 +36,13 @@ namespace Editor
                 this.WriteLog("RemoveTrimSegment\t" + this.m_nTrimBeginMarker.ToString() + " to " + this.m_nTrimEndMarker.ToString());
                 // The play position is read in source time before RemoveSeg runs, because the cut
                 // changes how player time maps onto the slide.
-                int num3 = this.m_List.FsPosToSrcPos(this.fsPlayer.GetPos(), false);
+                int nPlaySrcPos = this.m_List.FsPosToSrcPos(this.fsPlayer.GetPos(), false);
                 this.m_List.RemoveSeg(this.m_nTrimBeginMarker, this.m_nTrimEndMarker);
                 List<CNoteObject> note = this.m_List.GetNote(this.m_List.m_nCurrIndex);
                 if ((note != null) && (note.Count > 0))
                 {
                     EditNoteWnd.UnSelectAll();
-                    bool flag = false;
+                    bool bNoteCheckedIn = false;
                     List<int> pos = new List<int>();
                     List<bool> segl0 = new List<bool>();
                     this.m_List.GenerateSegInfo(this.m_List.m_nCurrIndex, segl0, pos);
@@ -66,43 +66,43 @@ namespace Editor
                         {
                             if (!segl0[k])
                             {
-                                int num7 = pos[k];
-                                int num8 = pos[k + 1];
+                                int nRemovedBegin = pos[k];
+                                int nRemovedEnd = pos[k + 1];
                                 // A note lying wholly inside a removed run is dropped. A note that
                                 // crosses the end of that run is split at the end with false. A
                                 // note that crosses its start is split at the start with true.
-                                if ((num7 <= cNoteObject.m_nStartTime) && (cNoteObject.m_nEndTime <= num8))
+                                if ((nRemovedBegin <= cNoteObject.m_nStartTime) && (cNoteObject.m_nEndTime <= nRemovedEnd))
                                 {
                                     // SetGroup and CheckInNote run only once, just before the
                                     // first change, and they do not run at all if no note is
                                     // touched.
-                                    if (!flag)
+                                    if (!bNoteCheckedIn)
                                     {
-                                        flag = true;
+                                        bNoteCheckedIn = true;
                                         this.m_List.SetGroup();
                                         this.m_List.CheckInNote(this.m_List.m_nCurrIndex, -1);
                                     }
                                     note.Remove(cNoteObject);
                                 }
-                                else if ((cNoteObject.m_nStartTime < num8) && (num8 < cNoteObject.m_nEndTime))
+                                else if ((cNoteObject.m_nStartTime < nRemovedEnd) && (nRemovedEnd < cNoteObject.m_nEndTime))
                                 {
-                                    if (!flag)
+                                    if (!bNoteCheckedIn)
                                     {
-                                        flag = true;
+                                        bNoteCheckedIn = true;
                                         this.m_List.SetGroup();
                                         this.m_List.CheckInNote(this.m_List.m_nCurrIndex, -1);
                                     }
-                                    cNoteObject.SplitTrim(num8, false);
+                                    cNoteObject.SplitTrim(nRemovedEnd, false);
                                 }
-                                else if ((cNoteObject.m_nStartTime < num7) && (num7 < cNoteObject.m_nEndTime))
+                                else if ((cNoteObject.m_nStartTime < nRemovedBegin) && (nRemovedBegin < cNoteObject.m_nEndTime))
                                 {
-                                    if (!flag)
+                                    if (!bNoteCheckedIn)
                                     {
-                                        flag = true;
+                                        bNoteCheckedIn = true;
                                         this.m_List.SetGroup();
                                         this.m_List.CheckInNote(this.m_List.m_nCurrIndex, -1);
                                     }
-                                    cNoteObject.SplitTrim(num7, true);
+                                    cNoteObject.SplitTrim(nRemovedBegin, true);
                                 }
                             }
                         }
@@ -111,17 +111,17 @@ namespace Editor
                 }
                 if (this.m_List.m_listZoomPosInfo.Count > 0)
                 {
-                    List<ZoomPosInfo> list3 = new List<ZoomPosInfo>();
+                    List<ZoomPosInfo> listZoomInCut = new List<ZoomPosInfo>();
                     foreach (ZoomPosInfo info in this.m_List.m_listZoomPosInfo)
                     {
                         // Zoom keys in the half-open range [begin, end) fall inside the cut. A key
                         // exactly at the end marker survives.
                         if ((this.m_nTrimBeginMarker <= info.nTime) && (info.nTime < this.m_nTrimEndMarker))
                         {
-                            list3.Add(info);
+                            listZoomInCut.Add(info);
                         }
                     }
-                    if (list3.Count > 0)
+                    if (listZoomInCut.Count > 0)
                     {
                         this.m_List.SetGroup();
                         this.m_List.CheckInZoom(-1);
@@ -129,58 +129,58 @@ namespace Editor
                         // one of them when RemoveAllZoomKeysInCut returns false.
                         if (!this.RemoveAllZoomKeysInCut())
                         {
-                            ZoomPosInfo info2 = null;
-                            ZoomPosInfo info3 = null;
-                            int num10 = Convert.ToInt32(this.m_List.GetPos(this.m_List.m_nCurrIndex));
-                            // info3 ends as the last key between the slide start and the cut.
-                            // info2 is a key sitting exactly on the end marker, if there is one.
-                            foreach (ZoomPosInfo info4 in this.m_List.m_listZoomPosInfo)
+                            ZoomPosInfo infoAtEnd = null;
+                            ZoomPosInfo infoBeforeCut = null;
+                            int nSlideBegin = Convert.ToInt32(this.m_List.GetPos(this.m_List.m_nCurrIndex));
+                            // infoBeforeCut ends as the last key between the slide start and the cut.
+                            // infoAtEnd is a key sitting exactly on the end marker, if there is one.
+                            foreach (ZoomPosInfo zoomInfo in this.m_List.m_listZoomPosInfo)
                             {
-                                if ((num10 <= info4.nTime) && (info4.nTime < this.m_nTrimBeginMarker))
+                                if ((nSlideBegin <= zoomInfo.nTime) && (zoomInfo.nTime < this.m_nTrimBeginMarker))
                                 {
-                                    info3 = info4;
+                                    infoBeforeCut = zoomInfo;
                                 }
-                                if (info4.nTime == this.m_nTrimEndMarker)
+                                if (zoomInfo.nTime == this.m_nTrimEndMarker)
                                 {
-                                    info2 = info4;
+                                    infoAtEnd = zoomInfo;
                                     break;
                                 }
                             }
                             // If no key starts exactly where the cut ends, the last key inside the
                             // cut is moved to the end marker and kept. This only happens when its
                             // rectangle differs from the one in effect before the cut, which is
-                            // info3's rectangle or, failing that, the full source size. That way
+                            // infoBeforeCut's rectangle or, failing that, the full source size. That way
                             // the zoom state after the cut stays as it was.
-                            if (info2 == null)
+                            if (infoAtEnd == null)
                             {
-                                ZoomPosInfo info5 = list3[list3.Count - 1];
+                                ZoomPosInfo infoLastInCut = listZoomInCut[listZoomInCut.Count - 1];
                                 Rectangle rectangle = new Rectangle();
-                                if (info3 != null)
+                                if (infoBeforeCut != null)
                                 {
-                                    rectangle = info3.rcZoomPos;
+                                    rectangle = infoBeforeCut.rcZoomPos;
                                 }
                                 else
                                 {
-                                    int num12;
-                                    int num13;
-                                    int num14;
-                                    int num15;
-                                    int num16;
-                                    int num17;
-                                    this.fsPlayer.GetFsSrcPosition(this.m_nTrimBeginMarker, out num12, out num13, out num14, out num15, out num16, out num17);
-                                    rectangle.Width = num16;
-                                    rectangle.Height = num17;
+                                    int nLeft;
+                                    int nTop;
+                                    int nWidth;
+                                    int nHeight;
+                                    int nSrcWidth;
+                                    int nSrcHeight;
+                                    this.fsPlayer.GetFsSrcPosition(this.m_nTrimBeginMarker, out nLeft, out nTop, out nWidth, out nHeight, out nSrcWidth, out nSrcHeight);
+                                    rectangle.Width = nSrcWidth;
+                                    rectangle.Height = nSrcHeight;
                                 }
-                                if (rectangle != info5.rcZoomPos)
+                                if (rectangle != infoLastInCut.rcZoomPos)
                                 {
-                                    info5.nTime = this.m_nTrimEndMarker;
-                                    list3.Remove(info5);
+                                    infoLastInCut.nTime = this.m_nTrimEndMarker;
+                                    listZoomInCut.Remove(infoLastInCut);
                                 }
                             }
                         }
-                        foreach (ZoomPosInfo info6 in list3)
+                        foreach (ZoomPosInfo infoInCut in listZoomInCut)
                         {
-                            this.m_List.m_listZoomPosInfo.Remove(info6);
+                            this.m_List.m_listZoomPosInfo.Remove(infoInCut);
                         }
                         // The player is stopped before the rebuilt zoom buffer is handed to it.
                         this.fsPlayer.Stop();
@@ -190,84 +190,84 @@ namespace Editor
                 List<QuizInfo> quiz = this.m_List.GetQuiz(this.m_List.m_nCurrIndex);
                 if ((quiz != null) && (quiz.Count > 0))
                 {
-                    List<QuizInfo> list5 = new List<QuizInfo>();
-                    foreach (QuizInfo info7 in quiz)
+                    List<QuizInfo> listQuizInCut = new List<QuizInfo>();
+                    foreach (QuizInfo quizInfo in quiz)
                     {
                         // Quizzes use the same half-open range as zooms and are only removed,
                         // never moved.
-                        if ((this.m_nTrimBeginMarker <= info7.m_nQuizTime) && (info7.m_nQuizTime < this.m_nTrimEndMarker))
+                        if ((this.m_nTrimBeginMarker <= quizInfo.m_nQuizTime) && (quizInfo.m_nQuizTime < this.m_nTrimEndMarker))
                         {
-                            list5.Add(info7);
+                            listQuizInCut.Add(quizInfo);
                         }
                     }
-                    if (list5.Count > 0)
+                    if (listQuizInCut.Count > 0)
                     {
                         this.m_List.SetGroup();
                         this.m_List.CheckInQuiz(this.m_List.m_nCurrIndex, -1);
-                        foreach (QuizInfo info8 in list5)
+                        foreach (QuizInfo quizInCut in listQuizInCut)
                         {
-                            quiz.Remove(info8);
+                            quiz.Remove(quizInCut);
                         }
                     }
                     this.UpdateQuizList();
                 }
-                List<SubTitleInfo> list6 = this.m_List.GetSubTitle(this.m_List.m_nCurrIndex);
-                if ((list6 != null) && (list6.Count > 0))
+                List<SubTitleInfo> listSubTitle = this.m_List.GetSubTitle(this.m_List.m_nCurrIndex);
+                if ((listSubTitle != null) && (listSubTitle.Count > 0))
                 {
-                    bool flag2 = false;
-                    List<int> list7 = new List<int>();
-                    List<bool> list8 = new List<bool>();
-                    this.m_List.GenerateSegInfo(this.m_List.m_nCurrIndex, list8, list7);
-                    for (int m = list8.Count - 2; m >= 0; m--)
+                    bool bSubTitleCheckedIn = false;
+                    List<int> listPos = new List<int>();
+                    List<bool> listKeep = new List<bool>();
+                    this.m_List.GenerateSegInfo(this.m_List.m_nCurrIndex, listKeep, listPos);
+                    for (int m = listKeep.Count - 2; m >= 0; m--)
                     {
-                        if (list8[m] == list8[m + 1])
+                        if (listKeep[m] == listKeep[m + 1])
                         {
-                            list8.RemoveAt(m + 1);
-                            list7.RemoveAt(m + 1);
+                            listKeep.RemoveAt(m + 1);
+                            listPos.RemoveAt(m + 1);
                         }
                     }
-                    for (int n = list6.Count - 1; n >= 0; n--)
+                    for (int n = listSubTitle.Count - 1; n >= 0; n--)
                     {
-                        SubTitleInfo item = list6[n];
-                        for (int num20 = 0; num20 < list8.Count; num20++)
+                        SubTitleInfo item = listSubTitle[n];
+                        for (int k = 0; k < listKeep.Count; k++)
                         {
-                            if (!list8[num20])
+                            if (!listKeep[k])
                             {
-                                int num21 = list7[num20];
-                                int num22 = list7[num20 + 1];
+                                int nRemovedBegin = listPos[k];
+                                int nRemovedEnd = listPos[k + 1];
                                 // Subtitles follow the same rules as notes, but instead of being
                                 // split they are clipped. One crossing the end of a removed run
                                 // now begins at that end, and one crossing its start now ends at
                                 // that start.
-                                if ((num21 <= item.m_nBeginTime) && (item.m_nEndTime <= num22))
+                                if ((nRemovedBegin <= item.m_nBeginTime) && (item.m_nEndTime <= nRemovedEnd))
                                 {
-                                    if (!flag2)
+                                    if (!bSubTitleCheckedIn)
                                     {
-                                        flag2 = true;
+                                        bSubTitleCheckedIn = true;
                                         this.m_List.SetGroup();
                                         this.m_List.CheckInSubTitle(this.m_List.m_nCurrIndex, -1);
                                     }
-                                    list6.Remove(item);
+                                    listSubTitle.Remove(item);
                                 }
-                                else if ((item.m_nBeginTime < num22) && (num22 < item.m_nEndTime))
+                                else if ((item.m_nBeginTime < nRemovedEnd) && (nRemovedEnd < item.m_nEndTime))
                                 {
-                                    if (!flag2)
+                                    if (!bSubTitleCheckedIn)
                                     {
-                                        flag2 = true;
+                                        bSubTitleCheckedIn = true;
                                         this.m_List.SetGroup();
                                         this.m_List.CheckInSubTitle(this.m_List.m_nCurrIndex, -1);
                                     }
-                                    item.m_nBeginTime = num22;
+                                    item.m_nBeginTime = nRemovedEnd;
                                 }
-                                else if ((item.m_nBeginTime < num21) && (num21 < item.m_nEndTime))
+                                else if ((item.m_nBeginTime < nRemovedBegin) && (nRemovedBegin < item.m_nEndTime))
                                 {
-                                    if (!flag2)
+                                    if (!bSubTitleCheckedIn)
                                     {
-                                        flag2 = true;
+                                        bSubTitleCheckedIn = true;
                                         this.m_List.SetGroup();
                                         this.m_List.CheckInSubTitle(this.m_List.m_nCurrIndex, -1);
                                     }
-                                    item.m_nEndTime = num21;
+                                    item.m_nEndTime = nRemovedBegin;
                                 }
                             }
                         }
@@ -286,28 +286,28 @@ namespace Editor
                 // view is zoomed in, that is, while VisibleBegin < VisibleEnd.
                 if (this.ProgCtrl.VisibleBegin < this.ProgCtrl.VisibleEnd)
                 {
-                    this.UpdateVisibleRange(num2);
+                    this.UpdateVisibleRange(fsEnd);
                 }
                 this.ConfigProgCtrl();
                 // The play position is rounded down to a multiple of 100, for example 12345
                 // becomes 12300, and then clamped to the slide end.
-                num3 -= num3 % 100;
-                num3 = Math.Min(num3, Convert.ToInt32(this.m_List.GetEnd(this.m_List.m_nCurrIndex)));
+                nPlaySrcPos -= nPlaySrcPos % 100;
+                nPlaySrcPos = Math.Min(nPlaySrcPos, Convert.ToInt32(this.m_List.GetEnd(this.m_List.m_nCurrIndex)));
                 // If the cut reached the slide end and the playhead was inside it, playback seeks
                 // to 100 before the cut start so it stays on the slide. If the playhead was inside
                 // a cut that does not reach the end, it seeks to the cut end. Otherwise it keeps
                 // its place.
-                if (((this.m_nTrimBeginMarker <= num3) && (num3 <= this.m_nTrimEndMarker)) && (this.m_nTrimEndMarker == Convert.ToInt32(this.m_List.GetEnd(this.m_List.m_nCurrIndex))))
+                if (((this.m_nTrimBeginMarker <= nPlaySrcPos) && (nPlaySrcPos <= this.m_nTrimEndMarker)) && (this.m_nTrimEndMarker == Convert.ToInt32(this.m_List.GetEnd(this.m_List.m_nCurrIndex))))
                 {
                     this.fsSeekTo(this.m_List.SrcPosToFsPos(this.m_nTrimBeginMarker - 100, false));
                 }
-                else if ((this.m_nTrimBeginMarker <= num3) && (num3 < this.m_nTrimEndMarker))
+                else if ((this.m_nTrimBeginMarker <= nPlaySrcPos) && (nPlaySrcPos < this.m_nTrimEndMarker))
                 {
                     this.fsSeekTo(this.m_List.SrcPosToFsPos(this.m_nTrimEndMarker, false));
                 }
                 else
                 {
-                    this.fsSeekTo(this.m_List.SrcPosToFsPos(num3, false));
+                    this.fsSeekTo(this.m_List.SrcPosToFsPos(nPlaySrcPos, false));
                 }
                 // -1 marks "no marker". CanRemoveSegment treats it as unset.
                 this.m_nTrimBeginMarker = -1;
