@@ -370,8 +370,8 @@ namespace Editor
 
         private bool CheckSplit()
         {
-            bool flag = true;
-            bool flag2 = false;
+            bool bFirstRow = true;
+            bool bFoundRow = false;
             foreach (ProjectFileInfo info in this.m_fsp1.FileList)
             {
                 // Any file whose media starts at a non-zero offset, or has a negative end, counts
@@ -383,31 +383,31 @@ namespace Editor
             }
             for (int i = 0; i < this.m_List.Rows(); i++)
             {
-                int num2;
+                int nNextRow;
                 if (this.m_List.GetUrl(i) == "")
                 {
                     // Only rows with an empty URL are checked. The first such row must start at 0,
                     // each must end where the next one begins, and the last must end at the
                     // project duration. Any gap, or a slide with more than two segment boundaries
                     // (more than one run), means the project is split.
-                    if (flag && (Convert.ToInt32(this.m_List.GetPos(i)) != 0))
+                    if (bFirstRow && (Convert.ToInt32(this.m_List.GetPos(i)) != 0))
                     {
                         return true;
                     }
-                    flag = false;
-                    if (!flag2)
+                    bFirstRow = false;
+                    if (!bFoundRow)
                     {
-                        flag2 = true;
+                        bFoundRow = true;
                     }
-                    num2 = this.m_List.GetNextFs(i);
-                    if (num2 == -1)
+                    nNextRow = this.m_List.GetNextFs(i);
+                    if (nNextRow == -1)
                     {
                         if (Convert.ToInt32(this.m_List.GetEnd(i)) != this.m_fsp1.Duration)
                         {
                             return true;
                         }
                     }
-                    else if (Convert.ToInt32(this.m_List.GetEnd(i)) != Convert.ToInt32(this.m_List.GetPos(num2)))
+                    else if (Convert.ToInt32(this.m_List.GetEnd(i)) != Convert.ToInt32(this.m_List.GetPos(nNextRow)))
                     {
                         return true;
                     }
@@ -549,36 +549,36 @@ namespace Editor
                 // back after the slides are reordered.
                 int fsCurrPos = this.m_List.FsPosToSlidePos(this.m_List.m_nCurrIndex, this.fsPlayer.GetPos());
                 this.m_List.Redraw = false;
-                List<int> list5 = new List<int>();
-                foreach (int num in this.m_ListView.SelectedIndices)
+                List<int> listSelected = new List<int>();
+                foreach (int nSelected in this.m_ListView.SelectedIndices)
                 {
-                    list5.Add(num);
+                    listSelected.Add(nSelected);
                 }
                 if (this.m_bWriteLog)
                 {
                     string str = "";
-                    foreach (int num3 in list5)
+                    foreach (int nSelected in listSelected)
                     {
                         if (str != "")
                         {
                             str = str + ", ";
                         }
-                        str = str + num3.ToString();
+                        str = str + nSelected.ToString();
                     }
                     this.WriteLog("m_ListView_DragDrop\tselected slide: " + str + " to insert before " + insertBeforeSlidePos.ToString());
                 }
                 // When the selection moves up, each moved slide goes after the one moved before
                 // it, so the target index goes up by one each time.
-                if (insertBeforeSlidePos < list5[0])
+                if (insertBeforeSlidePos < listSelected[0])
                 {
-                    for (int i = 0; i < list5.Count; i++)
+                    for (int i = 0; i < listSelected.Count; i++)
                     {
                         if (i > 0)
                         {
                             // From the second move on, SetGroup is called before each Move.
                             this.m_List.SetGroup();
                         }
-                        this.m_List.Move(list5[i], insertBeforeSlidePos);
+                        this.m_List.Move(listSelected[i], insertBeforeSlidePos);
                         insertBeforeSlidePos++;
                     }
                 }
@@ -587,13 +587,13 @@ namespace Editor
                     // When the selection moves down, each earlier move shifts the later selected
                     // indices left by one. Subtracting j compensates for that, while the target
                     // stays the same.
-                    for (int j = 0; j < list5.Count; j++)
+                    for (int j = 0; j < listSelected.Count; j++)
                     {
                         if (j > 0)
                         {
                             this.m_List.SetGroup();
                         }
-                        this.m_List.Move(list5[j] - j, insertBeforeSlidePos);
+                        this.m_List.Move(listSelected[j] - j, insertBeforeSlidePos);
                     }
                 }
                 this.m_List.Redraw = true;
@@ -621,25 +621,25 @@ namespace Editor
             doc.AppendChild(node);
             for (int i = 0; i < segl0.Count; i++)
             {
-                XmlElement element2;
+                XmlElement segElement;
                 // Only the kept runs are written as segment elements. Volume segments are written
                 // for the whole project.
                 if (segl0[i])
                 {
-                    element2 = doc.CreateElement("segment");
-                    element2.SetAttribute("start", pos[i].ToString());
-                    element2.SetAttribute("end", pos[i + 1].ToString());
-                    node.AppendChild(element2);
+                    segElement = doc.CreateElement("segment");
+                    segElement.SetAttribute("start", pos[i].ToString());
+                    segElement.SetAttribute("end", pos[i + 1].ToString());
+                    node.AppendChild(segElement);
                 }
             }
             FS_AudioSegment[] segmentInfo = this.m_pAudioVolSegment.GetSegmentInfo(this.m_fsp1.Duration);
             for (int j = 0; j < segmentInfo.Length; j++)
             {
-                XmlElement element3 = doc.CreateElement("volsegment");
-                element3.SetAttribute("start", segmentInfo[j].srcPos.ToString());
-                element3.SetAttribute("end", segmentInfo[j].srcPosEnd.ToString());
-                element3.SetAttribute("vol", segmentInfo[j].volPercent.ToString());
-                node.AppendChild(element3);
+                XmlElement volElement = doc.CreateElement("volsegment");
+                volElement.SetAttribute("start", segmentInfo[j].srcPos.ToString());
+                volElement.SetAttribute("end", segmentInfo[j].srcPosEnd.ToString());
+                volElement.SetAttribute("vol", segmentInfo[j].volPercent.ToString());
+                node.AppendChild(volElement);
             }
             // The wave drawer is detached while it reloads its XML and attached again afterwards.
             this.ProgCtrl.SetWaveDraw(null);
