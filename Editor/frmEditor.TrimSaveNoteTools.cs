@@ -720,9 +720,8 @@ namespace Editor
             // The last character of the menu text is dropped and the rest is parsed as a number,
             // which is stored times ten: "1.5x" becomes 15. The texts use a dot whatever the
             // culture.
-            string str = item.Text.Substring(0, item.Text.Length - 1);
-            float num = Convert.ToSingle(str, CultureInfo.InvariantCulture);
-            this.fsPlayer.Speed = (int) Math.Round((double) (num * 10f));
+            float fSpeed = Convert.ToSingle(item.Text.Substring(0, item.Text.Length - 1), CultureInfo.InvariantCulture);
+            this.fsPlayer.Speed = (int) Math.Round(fSpeed * 10f);
             this.cmdSpeed.Text = item.Text;
         }
 
