@@ -22,32 +22,32 @@ namespace Editor
         /// </summary>
         private void RemoveRow(string op = "remove")
         {
-            // num counts every row with a real position, and num2 counts the selected ones among
-            // them. A position of "-1" marks a row that is not counted here.
-            int num = 0;
-            int num2 = 0;
-            List<int> list = new List<int>();
+            // nPositioned counts every row with a real position, and nSelectedPositioned counts the
+            // selected ones among them. A position of "-1" marks a row that is not counted here.
+            int nPositioned = 0;
+            int nSelectedPositioned = 0;
+            List<int> listSelected = new List<int>();
             // The loop walks from the bottom up, so the list holds indices in descending order.
             // Removing a higher row first leaves the lower indices still in the list valid.
             for (int i = this.m_List.Rows() - 1; i >= 0; i--)
             {
                 if (this.m_List.Selected(i))
                 {
-                    list.Add(i);
+                    listSelected.Add(i);
                     if (this.m_List.GetPos(i) != "-1")
                     {
-                        num2++;
+                        nSelectedPositioned++;
                     }
                 }
                 if (this.m_List.GetPos(i) != "-1")
                 {
-                    num++;
+                    nPositioned++;
                 }
             }
             // If the selection covers every positioned row, nothing would remain, so the operation
             // is refused. This also catches the case where no row has a position, since both
             // counts are zero.
-            if (num == num2)
+            if (nPositioned == nSelectedPositioned)
             {
                 MessageBox.Show(Lang.GetResource(base.Name, "msgDeleteAll", ""));
             }
@@ -56,19 +56,19 @@ namespace Editor
                 // A positioned row can only be merged if a previous row exists and that row's end
                 // equals this row's start. The check runs for all rows before any change, so the
                 // operation stops before anything is modified.
-                if ((op == "remove") && (list.Count >= 1))
+                if ((op == "remove") && (listSelected.Count >= 1))
                 {
-                    foreach (int num4 in list)
+                    foreach (int nSelected in listSelected)
                     {
-                        if (this.m_List.GetPos(num4) != "-1")
+                        if (this.m_List.GetPos(nSelected) != "-1")
                         {
-                            int n = this.m_List.GetPrevFs(num4);
-                            if (n == -1)
+                            int nPrevRow = this.m_List.GetPrevFs(nSelected);
+                            if (nPrevRow == -1)
                             {
                                 MessageBox.Show(Lang.GetResource(base.Name, "msgRemoveFirstRow", ""));
                                 return;
                             }
-                            if (this.m_List.GetEnd(n) != this.m_List.GetPos(num4))
+                            if (this.m_List.GetEnd(nPrevRow) != this.m_List.GetPos(nSelected))
                             {
                                 MessageBox.Show(Lang.GetResource(base.Name, "msgRemoveSave", ""));
                                 return;
@@ -78,69 +78,69 @@ namespace Editor
                 }
                 // This records whether zoom points existed before the edit. If they did, the
                 // player's zoom buffer must be rebuilt afterwards.
-                bool flag = this.m_List.m_listZoomPosInfo.Count > 0;
+                bool bHadZoom = this.m_List.m_listZoomPosInfo.Count > 0;
                 this.m_List.Redraw = false;
-                int num5 = 0;
+                int nRow = 0;
                 // SetGroup before each step after the first joins all the steps into one undo
                 // group. The same pattern is used by the other batch edits below.
-                for (int j = 0; j < list.Count; j++)
+                for (int j = 0; j < listSelected.Count; j++)
                 {
                     if (j > 0)
                     {
                         this.m_List.SetGroup();
                     }
-                    num5 = list[j];
+                    nRow = listSelected[j];
                     if (op == "remove")
                     {
                         // Notes, quizzes and subtitles are read before Remove, because after it
                         // the row index refers to a different row.
-                        List<CNoteObject> note = this.m_List.GetNote(num5);
-                        List<QuizInfo> quiz = this.m_List.GetQuiz(num5);
-                        List<SubTitleInfo> subTitle = this.m_List.GetSubTitle(num5);
-                        this.m_List.Remove(num5, "remove");
+                        List<CNoteObject> note = this.m_List.GetNote(nRow);
+                        List<QuizInfo> quiz = this.m_List.GetQuiz(nRow);
+                        List<SubTitleInfo> subTitle = this.m_List.GetSubTitle(nRow);
+                        this.m_List.Remove(nRow, "remove");
                         // Row 0 has no predecessor, so its notes are not carried over. Each item
                         // is duplicated rather than shared with the removed row.
-                        if (((note != null) && (note.Count > 0)) && (num5 > 0))
+                        if (((note != null) && (note.Count > 0)) && (nRow > 0))
                         {
                             this.m_List.SetGroup();
-                            this.m_List.CheckInNote(num5 - 1, -1);
-                            List<CNoteObject> list3 = this.m_List.GetNote(num5 - 1);
-                            foreach (CNoteObject obj2 in note)
+                            this.m_List.CheckInNote(nRow - 1, -1);
+                            List<CNoteObject> listPrevNote = this.m_List.GetNote(nRow - 1);
+                            foreach (CNoteObject noteObj in note)
                             {
-                                list3.Add(obj2.Duplicate());
+                                listPrevNote.Add(noteObj.Duplicate());
                             }
                         }
-                        if (((quiz != null) && (quiz.Count > 0)) && (num5 > 0))
+                        if (((quiz != null) && (quiz.Count > 0)) && (nRow > 0))
                         {
                             this.m_List.SetGroup();
-                            this.m_List.CheckInQuiz(num5 - 1, -1);
-                            List<QuizInfo> list4 = this.m_List.GetQuiz(num5 - 1);
-                            foreach (QuizInfo info in quiz)
+                            this.m_List.CheckInQuiz(nRow - 1, -1);
+                            List<QuizInfo> listPrevQuiz = this.m_List.GetQuiz(nRow - 1);
+                            foreach (QuizInfo quizInfo in quiz)
                             {
-                                list4.Add(new QuizInfo(info));
+                                listPrevQuiz.Add(new QuizInfo(quizInfo));
                             }
                         }
-                        if (((subTitle != null) && (subTitle.Count > 0)) && (num5 > 0))
+                        if (((subTitle != null) && (subTitle.Count > 0)) && (nRow > 0))
                         {
                             this.m_List.SetGroup();
-                            this.m_List.CheckInSubTitle(num5 - 1, -1);
-                            List<SubTitleInfo> list5 = this.m_List.GetSubTitle(num5 - 1);
-                            foreach (SubTitleInfo info2 in subTitle)
+                            this.m_List.CheckInSubTitle(nRow - 1, -1);
+                            List<SubTitleInfo> listPrevSubTitle = this.m_List.GetSubTitle(nRow - 1);
+                            foreach (SubTitleInfo subTitleInfo in subTitle)
                             {
-                                list5.Add(new SubTitleInfo(info2));
+                                listPrevSubTitle.Add(new SubTitleInfo(subTitleInfo));
                             }
                             // The previous row now spans the merged time, so its subtitle end
                             // times are recomputed.
-                            this.UpdateSlideSubTitleDrawEndTime(num5 - 1);
+                            this.UpdateSlideSubTitleDrawEndTime(nRow - 1);
                         }
-                        else if (num5 > 0)
+                        else if (nRow > 0)
                         {
-                            List<SubTitleInfo> list6 = this.m_List.GetSubTitle(num5 - 1);
-                            if ((list6 != null) && (list6.Count > 0))
+                            List<SubTitleInfo> listPrevSubTitle = this.m_List.GetSubTitle(nRow - 1);
+                            if ((listPrevSubTitle != null) && (listPrevSubTitle.Count > 0))
                             {
                                 this.m_List.SetGroup();
-                                this.m_List.CheckInSubTitle(num5 - 1, -1);
-                                this.UpdateSlideSubTitleDrawEndTime(num5 - 1);
+                                this.m_List.CheckInSubTitle(nRow - 1, -1);
+                                this.UpdateSlideSubTitleDrawEndTime(nRow - 1);
                             }
                         }
                     }
@@ -148,30 +148,30 @@ namespace Editor
                     {
                         // The row's start and end are read before Delete, because the row is gone
                         // afterwards.
-                        int num6 = Convert.ToInt32(this.m_List.GetPos(num5));
-                        int num7 = Convert.ToInt32(this.m_List.GetEnd(num5));
-                        this.m_List.Delete(num5);
-                        List<ZoomPosInfo> list7 = new List<ZoomPosInfo>();
-                        foreach (ZoomPosInfo info3 in this.m_List.m_listZoomPosInfo)
+                        int nDelBegin = Convert.ToInt32(this.m_List.GetPos(nRow));
+                        int nDelEnd = Convert.ToInt32(this.m_List.GetEnd(nRow));
+                        this.m_List.Delete(nRow);
+                        List<ZoomPosInfo> listZoomInRange = new List<ZoomPosInfo>();
+                        foreach (ZoomPosInfo zoomInfo in this.m_List.m_listZoomPosInfo)
                         {
                             // A zoom point is dropped when its time falls in [start, end). For
                             // example, with a start of 1000 and an end of 3000, a point at 3000 is
                             // kept.
-                            if ((num6 <= info3.nTime) && (info3.nTime < num7))
+                            if ((nDelBegin <= zoomInfo.nTime) && (zoomInfo.nTime < nDelEnd))
                             {
-                                list7.Add(info3);
+                                listZoomInRange.Add(zoomInfo);
                             }
                         }
-                        if (list7.Count > 0)
+                        if (listZoomInRange.Count > 0)
                         {
                             this.m_List.SetGroup();
                             this.m_List.CheckInZoom(-1);
                             // Matches are collected first and removed in a second pass, because
                             // removing inside the foreach would change the list while it is being
                             // enumerated.
-                            foreach (ZoomPosInfo info4 in list7)
+                            foreach (ZoomPosInfo zoomInRange in listZoomInRange)
                             {
-                                this.m_List.m_listZoomPosInfo.Remove(info4);
+                                this.m_List.m_listZoomPosInfo.Remove(zoomInRange);
                             }
                         }
                     }
@@ -181,22 +181,22 @@ namespace Editor
                 {
                     // After a merge the selection moves to the row that absorbed the removed one.
                     // It is then clamped to the range [0, Rows-1].
-                    num5--;
+                    nRow--;
                 }
-                if (num5 >= this.m_List.Rows())
+                if (nRow >= this.m_List.Rows())
                 {
-                    num5 = this.m_List.Rows() - 1;
+                    nRow = this.m_List.Rows() - 1;
                 }
-                if (num5 < 0)
+                if (nRow < 0)
                 {
-                    num5 = 0;
+                    nRow = 0;
                 }
-                if (flag)
+                if (bHadZoom)
                 {
                     this.fsPlayer.Stop();
                     this.fsPlayer.SetZoomBuffer(this.ExportZoomPosXmlBuff());
                 }
-                this.m_List.SelectedRow = num5;
+                this.m_List.SelectedRow = nRow;
             }
         }
 
@@ -236,13 +236,13 @@ namespace Editor
                 if (this.m_bWriteLog)
                 {
                     string str = "";
-                    foreach (int num2 in ((ListView)this.m_ListView).SelectedIndices)
+                    foreach (int nSelected in ((ListView)this.m_ListView).SelectedIndices)
                     {
                         if (str != "")
                         {
                             str = str + ", ";
                         }
-                        str = str + num2.ToString();
+                        str = str + nSelected.ToString();
                     }
                     this.WriteLog("ToolbarUp_Click\tselected slide: " + str);
                 }
@@ -282,13 +282,13 @@ namespace Editor
                 if (this.m_bWriteLog)
                 {
                     string str = "";
-                    foreach (int num2 in ((ListView)this.m_ListView).SelectedIndices)
+                    foreach (int nSelected in ((ListView)this.m_ListView).SelectedIndices)
                     {
                         if (str != "")
                         {
                             str = str + ", ";
                         }
-                        str = str + num2.ToString();
+                        str = str + nSelected.ToString();
                     }
                     this.WriteLog("ToolbarDown_Click\tselected slide: " + str);
                 }
@@ -313,7 +313,7 @@ namespace Editor
             if (!this.m_bSeeking && (this.fsPlayer.PlayState != 5))
             {
                 this.ExecStop(false);
-                bool flag = false;
+                bool bChanged = false;
                 this.m_List.Redraw = false;
                 for (int i = 0; i < this.m_List.Rows(); i++)
                 {
@@ -326,12 +326,12 @@ namespace Editor
                         {
                             // The flag makes SetGroup run only after the first change that
                             // actually happens, so skipped rows do not start an undo group.
-                            if (flag)
+                            if (bChanged)
                             {
                                 this.m_List.SetGroup();
                             }
                             this.m_List.SetTitle(i, str.Substring(3), false);
-                            flag = true;
+                            bChanged = true;
                         }
                     }
                 }
@@ -346,7 +346,7 @@ namespace Editor
             if (!this.m_bSeeking && (this.fsPlayer.PlayState != 5))
             {
                 this.ExecStop(false);
-                bool flag = false;
+                bool bChanged = false;
                 this.m_List.Redraw = false;
                 for (int i = 0; i < this.m_List.Rows(); i++)
                 {
@@ -357,12 +357,12 @@ namespace Editor
                         // skipped, so this adds at most one level per click.
                         if ((str.Length < 3) || (str.Substring(0, 3) != "..."))
                         {
-                            if (flag)
+                            if (bChanged)
                             {
                                 this.m_List.SetGroup();
                             }
                             this.m_List.SetTitle(i, "..." + str, false);
-                            flag = true;
+                            bChanged = true;
                         }
                     }
                 }
@@ -401,12 +401,12 @@ namespace Editor
             {
                 MessageBox.Show(Lang.GetResource(base.Name, "msgConvertNeedTime", ""));
             }
-            string resource = Lang.GetResource(base.Name, "msgConvertVideoToFs", "");
-            string str2 = Lang.GetResource(base.Name, "msgEncodeFrame", "");
-            string str3 = Lang.GetResource(base.Name, "msgEncodeAudio", "");
-            string str4 = Lang.GetResource(base.Name, "msgMergeAV", "");
+            string strTitle = Lang.GetResource(base.Name, "msgConvertVideoToFs", "");
+            string strEncodeFrame = Lang.GetResource(base.Name, "msgEncodeFrame", "");
+            string strEncodeAudio = Lang.GetResource(base.Name, "msgEncodeAudio", "");
+            string strMergeAV = Lang.GetResource(base.Name, "msgMergeAV", "");
             int percent = 0;
-            frmProgress progress = new frmProgress(resource + " - " + str2, str2 + percent.ToString() + " %");
+            frmProgress progress = new frmProgress(strTitle + " - " + strEncodeFrame, strEncodeFrame + percent.ToString() + " %");
             progress.SetProgress(0);
             progress.Show(this);
             string fileName = Global.ProjectFolder + "/media.fsv";
@@ -414,44 +414,44 @@ namespace Editor
             {
                 File.Delete(fileName);
             }
-            int num2 = info.Height;
-            int num3 = info.Width;
+            int nHeight = info.Height;
+            int nWidth = info.Width;
             // The width is recomputed from the display aspect ratio. For example, a height of 480
             // with a 16:9 ratio gives round(480*16/9) = 853.
             if ((info.DisplayRatioH > 0) && (info.DisplayRatioW > 0))
             {
-                num3 = (int) Math.Round((double) ((((float) num2) * ((float) info.DisplayRatioW)) / ((float) info.DisplayRatioH)));
+                nWidth = (int) Math.Round((double) ((((float) nHeight) * ((float) info.DisplayRatioW)) / ((float) info.DisplayRatioH)));
             }
             // Both dimensions are rounded down to a multiple of 4. For example, 853 becomes 852.
-            num2 -= num2 % 4;
-            num3 -= num3 % 4;
-            FsApi.fsImportVideo(strVideoFile, Global.AppPath, fileName, num3, num2, info.DurationInSec);
+            nHeight -= nHeight % 4;
+            nWidth -= nWidth % 4;
+            FsApi.fsImportVideo(strVideoFile, Global.AppPath, fileName, nWidth, nHeight, info.DurationInSec);
             // Polls the native import until it reaches 100. DoEvents keeps the UI and the progress
             // form responsive, and the loop never exits if the progress stays below 100.
             while (percent < 100)
             {
                 percent = FsApi.GetImportVideoProgress();
                 progress.SetProgress(percent);
-                progress.SetStatus(str2 + percent.ToString() + " %");
+                progress.SetStatus(strEncodeFrame + percent.ToString() + " %");
                 Application.DoEvents();
                 Thread.Sleep(100);
             }
             string path = Global.ProjectFolder + "/media.wav";
-            string str7 = Global.ProjectFolder + "/media.fsa";
+            string strFsaFile = Global.ProjectFolder + "/media.fsa";
             if (File.Exists(path))
             {
                 File.Delete(path);
             }
-            if (File.Exists(str7))
+            if (File.Exists(strFsaFile))
             {
-                File.Delete(str7);
+                File.Delete(strFsaFile);
             }
             // ffmpeg writes 32 kHz mono 16-bit WAV, which is the input for fsImportWave.
             Global.ShExecAndWait(Global.AppPath + "/ffmpeg.exe", "-i \"" + strVideoFile + "\" -ar 32000 -ac 1 -sample_fmt s16 \"" + path + "\"", true);
-            progress.Text = resource + " - " + str3;
+            progress.Text = strTitle + " - " + strEncodeAudio;
             percent = 0;
             progress.SetProgress(0);
-            progress.SetStatus(str3 + percent.ToString() + " %");
+            progress.SetStatus(strEncodeAudio + percent.ToString() + " %");
             // The video length is rounded up to a multiple of 100 to give the audio length. For
             // example, 12345 becomes 12400.
             int fsLength = FsApi.GetLength(fileName);
@@ -461,30 +461,30 @@ namespace Editor
             }
             int audioBitrate = Global.Fsp.GetAudioBitrate();
             FsApi.fsSetAudioBitrate(audioBitrate);
-            FsApi.fsImportWave(path, str7, fsLength);
+            FsApi.fsImportWave(path, strFsaFile, fsLength);
             while (percent < 100)
             {
                 percent = FsApi.GetImportProgress();
                 progress.SetProgress(percent);
-                progress.SetStatus(str3 + percent.ToString() + " %");
+                progress.SetStatus(strEncodeAudio + percent.ToString() + " %");
                 Application.DoEvents();
                 Thread.Sleep(100);
             }
-            string str9 = Global.ProjectFolder + "/media.fs";
-            if (File.Exists(str9))
+            string strFsFile = Global.ProjectFolder + "/media.fs";
+            if (File.Exists(strFsFile))
             {
-                File.Delete(str9);
+                File.Delete(strFsFile);
             }
-            progress.Text = resource + " - " + str4;
+            progress.Text = strTitle + " - " + strMergeAV;
             progress.SetProgress(0);
-            progress.SetStatus(str4 + percent.ToString() + " %");
+            progress.SetStatus(strMergeAV + percent.ToString() + " %");
             percent = 0;
-            FsApi.fsMergeAVFile(fileName, str7, str9, audioBitrate);
+            FsApi.fsMergeAVFile(fileName, strFsaFile, strFsFile, audioBitrate);
             while (percent < 100)
             {
                 percent = FsApi.GetMergeAVProgress();
                 progress.SetProgress(percent);
-                progress.SetStatus(str4 + percent.ToString() + " %");
+                progress.SetStatus(strMergeAV + percent.ToString() + " %");
                 Application.DoEvents();
                 Thread.Sleep(100);
             }
@@ -497,14 +497,14 @@ namespace Editor
             {
                 File.Delete(path);
             }
-            if (File.Exists(str7))
+            if (File.Exists(strFsaFile))
             {
-                File.Delete(str7);
+                File.Delete(strFsaFile);
             }
             progress.Close();
             progress.Dispose();
             progress = null;
-            return str9;
+            return strFsFile;
         }
 
         /// <summary>
@@ -720,22 +720,22 @@ namespace Editor
             {
                 id = this.m_strDefaultThemeID;
             }
-            bool flag = false;
+            bool bFound = false;
             for (int i = 0; i < this.ApplyThemeListView.Items.Count; i++)
             {
                 ApplyThemeTag tag = (ApplyThemeTag) this.ApplyThemeListView.Items[i].Tag;
                 if (tag.strThemeID == id)
                 {
                     index = i;
-                    flag = true;
+                    bFound = true;
                     break;
                 }
             }
-            if (!flag)
+            if (!bFound)
             {
                 this.m_List.SetThemeID(this.m_List.m_nCurrIndex, null, false);
             }
-            // The flag stops SelectedIndexChanged from applying the theme again while the
+            // The bFound stops SelectedIndexChanged from applying the theme again while the
             // selection is set from code.
             this.m_bUpdatingThemeListView = true;
             this.ApplyThemeListView.Items[index].Selected = true;
@@ -881,18 +881,18 @@ namespace Editor
                     list.Add(item);
                 }
             }
-            string str2 = "";
-            foreach (string str3 in list)
+            string strThemeIDs = "";
+            foreach (string strThemeID in list)
             {
-                if (str2 != "")
+                if (strThemeIDs != "")
                 {
-                    str2 = str2 + ",";
+                    strThemeIDs = strThemeIDs + ",";
                 }
-                str2 = str2 + str3;
+                strThemeIDs = strThemeIDs + strThemeID;
             }
             // The editor window is hidden while the external tool runs, then shown again.
             base.Hide();
-            frmExecCmd.Start(Global.AppPath + "/fsThemeEditor.exe", "\"" + Global.SingleProjectFile + "\" \"" + Global.ProjectFolder + "\" from:editor " + str2);
+            frmExecCmd.Start(Global.AppPath + "/fsThemeEditor.exe", "\"" + Global.SingleProjectFile + "\" \"" + Global.ProjectFolder + "\" from:editor " + strThemeIDs);
             base.Show();
             base.BringToFront();
             // Afterwards the project data and theme images are re-extracted and project.fsp is
