@@ -213,7 +213,7 @@ namespace Editor
                 // Rows whose URL contains "fs_attach.html" cannot be renamed inline.
                 if (this.m_List.GetUrl(this.m_List.SelectedRow).IndexOf("fs_attach.html") < 0)
                 {
-                    ((ListView)this.m_ListView).Items[this.m_List.SelectedRow].BeginEdit();
+                    this.m_ListView.Items[this.m_List.SelectedRow].BeginEdit();
                 }
             }
         }
@@ -236,7 +236,7 @@ namespace Editor
                 if (this.m_bWriteLog)
                 {
                     string str = "";
-                    foreach (int nSelected in ((ListView)this.m_ListView).SelectedIndices)
+                    foreach (int nSelected in this.m_ListView.SelectedIndices)
                     {
                         if (str != "")
                         {
@@ -282,7 +282,7 @@ namespace Editor
                 if (this.m_bWriteLog)
                 {
                     string str = "";
-                    foreach (int nSelected in ((ListView)this.m_ListView).SelectedIndices)
+                    foreach (int nSelected in this.m_ListView.SelectedIndices)
                     {
                         if (str != "")
                         {
@@ -420,7 +420,7 @@ namespace Editor
             // with a 16:9 ratio gives round(480*16/9) = 853.
             if ((info.DisplayRatioH > 0) && (info.DisplayRatioW > 0))
             {
-                nWidth = (int) Math.Round((double) ((((float) nHeight) * ((float) info.DisplayRatioW)) / ((float) info.DisplayRatioH)));
+                nWidth = (int) Math.Round((((float) nHeight) * ((float) info.DisplayRatioW)) / ((float) info.DisplayRatioH));
             }
             // Both dimensions are rounded down to a multiple of 4. For example, 853 becomes 852.
             nHeight -= nHeight % 4;
@@ -592,7 +592,7 @@ namespace Editor
                 // before the panel changes.
                 if (this.fsPlayer.PlayState == 1)
                 {
-                    ((Button) this.cmdPlay).PerformClick();
+                    this.cmdPlay.PerformClick();
                 }
                 this.ShowRightPanel(this.ToolbarNoteList);
                 this.InitialNoteEditLayout();
@@ -609,7 +609,7 @@ namespace Editor
                 this.WriteLog("ToolbarQuizList_Click");
                 if (this.fsPlayer.PlayState == 1)
                 {
-                    ((Button) this.cmdPlay).PerformClick();
+                    this.cmdPlay.PerformClick();
                 }
                 this.ShowRightPanel(this.ToolbarQuizList);
                 this.InitialNoteEditLayout();
@@ -624,7 +624,7 @@ namespace Editor
                 this.WriteLog("ToolbarSubTitleList_Click");
                 if (this.fsPlayer.PlayState == 1)
                 {
-                    ((Button) this.cmdPlay).PerformClick();
+                    this.cmdPlay.PerformClick();
                 }
                 this.ShowRightPanel(this.ToolbarSubTitleList);
                 this.InitialNoteEditLayout();
@@ -637,7 +637,7 @@ namespace Editor
             // Unlike the other panels, the theme panel opens even while seeking or in state 5.
             if (this.fsPlayer.PlayState == 1)
             {
-                ((Button) this.cmdPlay).PerformClick();
+                this.cmdPlay.PerformClick();
             }
             this.ShowRightPanel(this.ToolbarThemeList);
             this.SwitchThemePreviewMode();
@@ -671,7 +671,7 @@ namespace Editor
                 this.WriteLog("btnQuizListClose_Click");
                 if (this.fsPlayer.PlayState == 1)
                 {
-                    ((Button) this.cmdPlay).PerformClick();
+                    this.cmdPlay.PerformClick();
                 }
                 this.QuizRightPanel.Visible = false;
                 this.ToolbarQuizList.Enabled = true;
@@ -687,7 +687,7 @@ namespace Editor
                 this.WriteLog("btnSubTitleListClose_Click");
                 if (this.fsPlayer.PlayState == 1)
                 {
-                    ((Button) this.cmdPlay).PerformClick();
+                    this.cmdPlay.PerformClick();
                 }
                 this.SubTitleRightPanel.Visible = false;
                 this.ToolbarSubTitleList.Enabled = true;
@@ -700,7 +700,7 @@ namespace Editor
         {
             if (this.fsPlayer.PlayState == 1)
             {
-                ((Button) this.cmdPlay).PerformClick();
+                this.cmdPlay.PerformClick();
             }
             this.ThemeRightPanel.Visible = false;
             this.ToolbarThemeList.Enabled = true;
