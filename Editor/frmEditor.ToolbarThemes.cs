@@ -203,7 +203,7 @@ namespace Editor
         private void ToolbarEdit_Click(object sender, EventArgs e)
         {
             // These actions are ignored while seeking or in player state 5.
-            if (!this.m_bSeeking && (this.fsPlayer.PlayState != 5))
+            if (!this.m_bSeeking && (this.fsPlayer.PlayState != FsPlayStateExecuting))
             {
                 if (this.m_bWriteLog)
                 {
@@ -220,7 +220,7 @@ namespace Editor
 
         private void ToolbarUp_Click(object sender, EventArgs e)
         {
-            if (!this.m_bSeeking && (this.fsPlayer.PlayState != 5))
+            if (!this.m_bSeeking && (this.fsPlayer.PlayState != FsPlayStateExecuting))
             {
                 this.ExecStop(false);
                 // Indices are collected in ascending order, so rows higher up move first and
@@ -266,7 +266,7 @@ namespace Editor
 
         private void ToolbarDown_Click(object sender, EventArgs e)
         {
-            if (!this.m_bSeeking && (this.fsPlayer.PlayState != 5))
+            if (!this.m_bSeeking && (this.fsPlayer.PlayState != FsPlayStateExecuting))
             {
                 this.ExecStop(false);
                 List<int> list = new List<int>();
@@ -310,7 +310,7 @@ namespace Editor
         private void ToolbarLeft_Click(object sender, EventArgs e)
         {
             this.WriteLog("ToolbarLeft_Click");
-            if (!this.m_bSeeking && (this.fsPlayer.PlayState != 5))
+            if (!this.m_bSeeking && (this.fsPlayer.PlayState != FsPlayStateExecuting))
             {
                 this.ExecStop(false);
                 bool bChanged = false;
@@ -343,7 +343,7 @@ namespace Editor
         private void ToolbarRight_Click(object sender, EventArgs e)
         {
             this.WriteLog("ToolbarRight_Click");
-            if (!this.m_bSeeking && (this.fsPlayer.PlayState != 5))
+            if (!this.m_bSeeking && (this.fsPlayer.PlayState != FsPlayStateExecuting))
             {
                 this.ExecStop(false);
                 bool bChanged = false;
@@ -585,12 +585,12 @@ namespace Editor
 
         private void ToolbarNoteList_Click(object sender, EventArgs e)
         {
-            if (!(this.m_bSeeking || (this.fsPlayer.PlayState == 5)))
+            if (!(this.m_bSeeking || (this.fsPlayer.PlayState == FsPlayStateExecuting)))
             {
                 this.WriteLog("ToolbarNoteList_Click");
                 // Player state 1 is treated as playing, so clicking the play button toggles it off
                 // before the panel changes.
-                if (this.fsPlayer.PlayState == 1)
+                if (this.fsPlayer.PlayState == FsPlayStatePlay)
                 {
                     this.cmdPlay.PerformClick();
                 }
@@ -604,10 +604,10 @@ namespace Editor
 
         private void ToolbarQuizList_Click(object sender, EventArgs e)
         {
-            if (!(this.m_bSeeking || (this.fsPlayer.PlayState == 5)))
+            if (!(this.m_bSeeking || (this.fsPlayer.PlayState == FsPlayStateExecuting)))
             {
                 this.WriteLog("ToolbarQuizList_Click");
-                if (this.fsPlayer.PlayState == 1)
+                if (this.fsPlayer.PlayState == FsPlayStatePlay)
                 {
                     this.cmdPlay.PerformClick();
                 }
@@ -619,10 +619,10 @@ namespace Editor
 
         private void ToolbarSubTitleList_Click(object sender, EventArgs e)
         {
-            if (!(this.m_bSeeking || (this.fsPlayer.PlayState == 5)))
+            if (!(this.m_bSeeking || (this.fsPlayer.PlayState == FsPlayStateExecuting)))
             {
                 this.WriteLog("ToolbarSubTitleList_Click");
-                if (this.fsPlayer.PlayState == 1)
+                if (this.fsPlayer.PlayState == FsPlayStatePlay)
                 {
                     this.cmdPlay.PerformClick();
                 }
@@ -635,7 +635,7 @@ namespace Editor
         private void ToolbarThemeList_Click(object sender, EventArgs e)
         {
             // Unlike the other panels, the theme panel opens even while seeking or in state 5.
-            if (this.fsPlayer.PlayState == 1)
+            if (this.fsPlayer.PlayState == FsPlayStatePlay)
             {
                 this.cmdPlay.PerformClick();
             }
@@ -666,10 +666,10 @@ namespace Editor
 
         private void btnQuizListClose_Click(object sender, EventArgs e)
         {
-            if (!(this.m_bSeeking || (this.fsPlayer.PlayState == 5)))
+            if (!(this.m_bSeeking || (this.fsPlayer.PlayState == FsPlayStateExecuting)))
             {
                 this.WriteLog("btnQuizListClose_Click");
-                if (this.fsPlayer.PlayState == 1)
+                if (this.fsPlayer.PlayState == FsPlayStatePlay)
                 {
                     this.cmdPlay.PerformClick();
                 }
@@ -682,10 +682,10 @@ namespace Editor
 
         private void btnSubTitleListClose_Click(object sender, EventArgs e)
         {
-            if (!(this.m_bSeeking || (this.fsPlayer.PlayState == 5)))
+            if (!(this.m_bSeeking || (this.fsPlayer.PlayState == FsPlayStateExecuting)))
             {
                 this.WriteLog("btnSubTitleListClose_Click");
-                if (this.fsPlayer.PlayState == 1)
+                if (this.fsPlayer.PlayState == FsPlayStatePlay)
                 {
                     this.cmdPlay.PerformClick();
                 }
@@ -698,7 +698,7 @@ namespace Editor
 
         private void btnThemeListClose_Click(object sender, EventArgs e)
         {
-            if (this.fsPlayer.PlayState == 1)
+            if (this.fsPlayer.PlayState == FsPlayStatePlay)
             {
                 this.cmdPlay.PerformClick();
             }
