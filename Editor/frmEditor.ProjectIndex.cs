@@ -52,7 +52,7 @@ namespace Editor
 
                     //解析套用佈景列表
                     BaseEditWnd.ParseXmlToNote((XmlElement)themeNode, m_fsp1.XmlDoc, listFsNote, liststNote, listSubTitle, listQuiz, "", PowerCam.Global.ProjectFolder + "/images", "", false);
-                    string strThemeTilte = themeNode.Attributes["title"].InnerText;
+                    string strThemeTitle = themeNode.Attributes["title"].InnerText;
                     string strThemeID;
                     if (themeNode.Attributes["themeID"] != null)
                     {
@@ -66,7 +66,7 @@ namespace Editor
                         ((XmlElement)themeNode).SetAttribute("themeID", strThemeID);
                     }
 
-                    ApplyThemeListView.Items.Add(strThemeTilte);
+                    ApplyThemeListView.Items.Add(strThemeTitle);
                     ApplyThemeTag themeTagB = new ApplyThemeTag();
                     themeTagB.bmpThumb = new Bitmap(dstRect.Width, dstRect.Height);
                     NoteEditUtility.DrawThumbnail(themeTagB.bmpThumb, listFsNote);
@@ -96,16 +96,16 @@ namespace Editor
 
             int w = picVideo.Width - 2;	//-2 是為了消除 video window 邊緣的亮線
             // Rounds the width up to the next multiple of 4, as the existing note on 4-byte
-            // alignment requires. For example, w = 637 gives w4 = 640. The extra width is split on
+            // alignment requires. For example, w = 637 gives wAligned = 640. The extra width is split on
             // both sides, so diffW = 3 / 2 = 1 and the window moves one pixel left to stay
             // centred. With odd padding the leftover pixel falls on the right.
-            int w4 = ((int)w + 3) / 4 * 4;
+            int wAligned = ((int)w + 3) / 4 * 4;
             int h = picVideo.Height - 2;
-            int h4 = ((int)h + 3) / 4 * 4;
-            int diffW = (w4 - w) / 2;
-            int diffH = (h4 - h) / 2;
+            int hAligned = ((int)h + 3) / 4 * 4;
+            int diffW = (wAligned - w) / 2;
+            int diffH = (hAligned - h) / 2;
 
-            fsPlayer.SetVideoWindowOffset(locVideo.X - locPlayer.X - diffW, locVideo.Y - locPlayer.Y - diffH, w4, h4);
+            fsPlayer.SetVideoWindowOffset(locVideo.X - locPlayer.X - diffW, locVideo.Y - locPlayer.Y - diffH, wAligned, hAligned);
         }
         /// <summary>
         /// Loads the project into the editor. Slides must be appended before quizzes, subtitles and
@@ -553,8 +553,8 @@ namespace Editor
                     int nToolOutputOffsetX, nToolOutputOffsetY, nToolWidthOutput, nToolHeightOutput,
                             nToolWidthSource, nToolHeightSource;
                     // 取得當前視窗設定之影片輸入輸出區域
-                    fsPlayer.GetFsSrcPosition(iFsPosition, out nToolOutputOffsetX, out nToolOutputOffsetY, out nToolHeightOutput,
-                         out nToolWidthOutput, out nToolWidthSource, out nToolHeightSource);
+                    fsPlayer.GetFsSrcPosition(iFsPosition, out nToolOutputOffsetX, out nToolOutputOffsetY, out nToolWidthOutput,
+                         out nToolHeightOutput, out nToolWidthSource, out nToolHeightSource);
 
                     // Falls back to a default ZoomPosInfo when no entry lies before the boundary.
                     // This keeps the rcZoomPos comparisons below from ever reading null.
@@ -562,11 +562,11 @@ namespace Editor
                     // The backward scan finds the latest entry before the boundary. It relies on
                     // m_listZoomPosInfo staying sorted by nTime, which every insert in this file
                     // maintains.
-                    for (int nSingleZoomPosList = m_List.m_listZoomPosInfo.Count - 1; nSingleZoomPosList >= 0; nSingleZoomPosList--)
+                    for (int nZoomIndex = m_List.m_listZoomPosInfo.Count - 1; nZoomIndex >= 0; nZoomIndex--)
                     {
-                        if (m_List.m_listZoomPosInfo[nSingleZoomPosList].nTime < iFsPosition)
+                        if (m_List.m_listZoomPosInfo[nZoomIndex].nTime < iFsPosition)
                         {
-                            beforeZoomPos = m_List.m_listZoomPosInfo[nSingleZoomPosList];
+                            beforeZoomPos = m_List.m_listZoomPosInfo[nZoomIndex];
                             break;
                         }
                     }
@@ -613,12 +613,12 @@ namespace Editor
         private Boolean HasZoomInSlide(int nIndex)
         {
             // Uses the same half-open slide range as the other slide checks.
-            int IBeginTime = Convert.ToInt32(m_List.GetPos(nIndex));
+            int iBeginTime = Convert.ToInt32(m_List.GetPos(nIndex));
             int iEndTime = Convert.ToInt32(m_List.GetEnd(nIndex));
 
             foreach (ZoomPosInfo zoomPosInfo in m_List.m_listZoomPosInfo)
             {
-                if (IBeginTime <= zoomPosInfo.nTime && zoomPosInfo.nTime < iEndTime)
+                if (iBeginTime <= zoomPosInfo.nTime && zoomPosInfo.nTime < iEndTime)
                     return true;
             }
             return false;
