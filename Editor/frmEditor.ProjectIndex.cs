@@ -99,9 +99,9 @@ namespace Editor
             // alignment requires. For example, w = 637 gives wAligned = 640. The extra width is split on
             // both sides, so diffW = 3 / 2 = 1 and the window moves one pixel left to stay
             // centred. With odd padding the leftover pixel falls on the right.
-            int wAligned = ((int)w + 3) / 4 * 4;
+            int wAligned = (w + 3) / 4 * 4;
             int h = picVideo.Height - 2;
-            int hAligned = ((int)h + 3) / 4 * 4;
+            int hAligned = (h + 3) / 4 * 4;
             int diffW = (wAligned - w) / 2;
             int diffH = (hAligned - h) / 2;
 
@@ -123,12 +123,12 @@ namespace Editor
             if (m_fsp1.IndexType == "UL")
             {
                 chkIndexType.Checked = true;
-                ((CustomListView)m_ListView).SetShowIndex(false);
+                m_ListView.SetShowIndex(false);
             }
             else
             {
                 chkIndexType.Checked = false;
-                ((CustomListView)m_ListView).SetShowIndex(true);
+                m_ListView.SetShowIndex(true);
             }
 
             if (m_fsp1.RealCursor == "1")
