@@ -14,11 +14,6 @@ namespace Editor
 {
     public partial class frmEditor : System.Windows.Forms.Form, IProjectOp, IUndoMgr, IFramePainter, IModeChecker
     {
-        /// <summary>
-        /// PlayState value that means the player is playing.
-        /// </summary>
-        private const int PLAYSTATE_PLAY = 5;
-
         private void InitialApplyThemeListView()
         {
             // Frame painting is detached while the theme list is rebuilt and reattached at the
@@ -375,8 +370,8 @@ namespace Editor
 
         private void ToolbarDelete_Click(object sender, System.EventArgs e)
         {   // 取消索引
-            // Editing is ignored while seeking or playing.
-            if (m_bSeeking || fsPlayer.PlayState == PLAYSTATE_PLAY)
+            // Editing is ignored while seeking or while the player is busy.
+            if (m_bSeeking || fsPlayer.PlayState == FsPlayStateExecuting)
                 return;
             if (m_bWriteLog)
             {
@@ -404,7 +399,7 @@ namespace Editor
 
         private void ToolbarAddIndex_Click(object sender, System.EventArgs e)
         {   // 新增索引
-            if (m_bSeeking || fsPlayer.PlayState == PLAYSTATE_PLAY)
+            if (m_bSeeking || fsPlayer.PlayState == FsPlayStateExecuting)
                 return;
             // 停止,回到背景
             ExecStop(false);
@@ -519,7 +514,7 @@ namespace Editor
 
         private void ToolbarRemoveIndex_Click(object sender, EventArgs e)
         {   //移除分頁
-            if (m_bSeeking || fsPlayer.PlayState == PLAYSTATE_PLAY)
+            if (m_bSeeking || fsPlayer.PlayState == FsPlayStateExecuting)
                 return;
 
             // 停止,回到背景
