@@ -42,9 +42,9 @@ namespace Editor
             }
             else
             {
-                foreach (ToolStripItem item2 in this.ToolBar.Items)
+                foreach (ToolStripItem item in this.ToolBar.Items)
                 {
-                    item2.Enabled = true;
+                    item.Enabled = true;
                 }
                 if (this.m_List.CanUndo())
                 {
@@ -137,24 +137,24 @@ namespace Editor
                 this.ToolbarRemoveIndex.Enabled = true;
                 // Both buttons are disabled if any selected row has no recording. Remove is
                 // disabled if there is no recorded row above a selected row to merge into.
-                foreach (int num in this.m_ListView.SelectedIndices)
+                foreach (int nSelected in this.m_ListView.SelectedIndices)
                 {
-                    if (this.m_List.GetPos(num) == "-1")
+                    if (this.m_List.GetPos(nSelected) == "-1")
                     {
                         this.ToolbarAddIndex.Enabled = false;
                         this.ToolbarRemoveIndex.Enabled = false;
                         break;
                     }
-                    bool flag = false;
-                    for (int i = num - 1; i >= 0; i--)
+                    bool bRecordedAbove = false;
+                    for (int i = nSelected - 1; i >= 0; i--)
                     {
                         if (this.m_List.GetPos(i) != "-1")
                         {
-                            flag = true;
+                            bRecordedAbove = true;
                             break;
                         }
                     }
-                    if (!flag)
+                    if (!bRecordedAbove)
                     {
                         this.ToolbarRemoveIndex.Enabled = false;
                         continue;
@@ -273,13 +273,13 @@ namespace Editor
 
         private void TmrFrame_Tick(object sender, EventArgs e)
         {
-            int num = this.fsPlayer.GetPos();
+            int nFsPos = this.fsPlayer.GetPos();
             this.ConfigEditZoom();
-            int num2 = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, this.m_nSlideLen);
+            int nSlideEndFsPos = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, this.m_nSlideLen);
             // Acts 200 ms before the slide end so the stop or advance is handled before playback
             // runs into the next slide. With a slide end at fs position 60000, this branch starts
             // at 59800.
-            if (num >= (num2 - 200))
+            if (nFsPos >= (nSlideEndFsPos - 200))
             {
                 // Auto mode moves on to the next slide, except on the last row, where playback
                 // stops at the end instead.
@@ -287,9 +287,9 @@ namespace Editor
                 {
                     // Only switches once the end is actually passed, so that GetIndexByFsPos
                     // returns the following slide rather than the current one.
-                    if (num >= num2)
+                    if (nFsPos >= nSlideEndFsPos)
                     {
-                        this.m_List.m_nCurrIndex = this.m_List.GetIndexByFsPos(num);
+                        this.m_List.m_nCurrIndex = this.m_List.GetIndexByFsPos(nFsPos);
                         // m_bSeeking stays set while the selection changes, so the selection
                         // handler's LoadSlide returns early and does not seek or stop the running
                         // playback.
@@ -315,7 +315,7 @@ namespace Editor
                         this.m_nSlideLen = this.m_List.GetRemoveSegLen(this.m_List.m_nCurrIndex);
                         this.ProgCtrl.SetTotalDuration(this.m_nSlideLen);
                         this.ConfigProgCtrl();
-                        this.SetSliderPos(num);
+                        this.SetSliderPos(nFsPos);
                         int left;
                         int top;
                         int playerWidth;
@@ -340,13 +340,13 @@ namespace Editor
                 {
                     // Pins the display to the slide end even when the player overshot, so the
                     // label never shows a time past the slide length.
-                    this.SetPosInfo(num2);
-                    if (num >= num2)
+                    this.SetPosInfo(nSlideEndFsPos);
+                    if (nFsPos >= nSlideEndFsPos)
                     {
                         // Pulls the player back 100 ms inside the slide, so it rests on the last
                         // frame of this slide and not the first frame of the next.
                         this.fsPlayer.Pause();
-                        this.fsPlayer.SetPos(num2 - 100);
+                        this.fsPlayer.SetPos(nSlideEndFsPos - 100);
                     }
                     this.ExecStop(false);
                     this.WriteLog("TmrFrame_Tick\tStop");
@@ -358,17 +358,17 @@ namespace Editor
                 // whenever the playhead leaves it. The step back is clamped at 0.
                 if (this.ProgCtrl.VisibleBegin < this.ProgCtrl.VisibleEnd)
                 {
-                    int num3 = this.m_List.FsPosToSlidePos(this.m_List.m_nCurrIndex, num);
-                    if (this.ProgCtrl.VisibleEnd < num3)
+                    int nSlidePos = this.m_List.FsPosToSlidePos(this.m_List.m_nCurrIndex, nFsPos);
+                    if (this.ProgCtrl.VisibleEnd < nSlidePos)
                     {
                         this.UpdateVisibleRange(this.ProgCtrl.VisibleEnd + 0x3a98);
                     }
-                    else if (num3 < this.ProgCtrl.VisibleBegin)
+                    else if (nSlidePos < this.ProgCtrl.VisibleBegin)
                     {
                         this.UpdateVisibleRange(Math.Max((int) (this.ProgCtrl.VisibleBegin - 0x3a98), 0));
                     }
                 }
-                this.SetPosInfo(num);
+                this.SetPosInfo(nFsPos);
             }
         }
 
@@ -483,17 +483,17 @@ namespace Editor
                     this.TmrFrame.Enabled = false;
                 }
                 int nFsPos = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, slidePos);
-                int num3 = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, this.m_nSlideLen);
-                int num4 = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, 0);
+                int nSlideEndFsPos = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, this.m_nSlideLen);
+                int nSlideBeginFsPos = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, 0);
                 // Keeps the seek inside the current slide: at most 1 ms before its end and no
                 // earlier than its start. It then rounds down to 100 ms.
-                if (nFsPos >= num3)
+                if (nFsPos >= nSlideEndFsPos)
                 {
-                    nFsPos = num3 - 1;
+                    nFsPos = nSlideEndFsPos - 1;
                 }
-                else if (nFsPos < num4)
+                else if (nFsPos < nSlideBeginFsPos)
                 {
-                    nFsPos = num4;
+                    nFsPos = nSlideBeginFsPos;
                 }
                 nFsPos -= nFsPos % 100;
                 this.WriteLog("ProgCtrl_ValueChange\tFsPos " + nFsPos.ToString());
@@ -514,15 +514,15 @@ namespace Editor
                 }
                 this.WriteLog("ProgCtrl_OnSeekZoomPos\tSlide Pos " + slidePos.ToString());
                 int nFsPos = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, slidePos);
-                int num3 = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, this.m_nSlideLen);
-                int num4 = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, 0);
-                if (nFsPos >= num3)
+                int nSlideEndFsPos = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, this.m_nSlideLen);
+                int nSlideBeginFsPos = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, 0);
+                if (nFsPos >= nSlideEndFsPos)
                 {
-                    nFsPos = num3 - 1;
+                    nFsPos = nSlideEndFsPos - 1;
                 }
-                else if (nFsPos < num4)
+                else if (nFsPos < nSlideBeginFsPos)
                 {
-                    nFsPos = num4;
+                    nFsPos = nSlideBeginFsPos;
                 }
                 nFsPos -= nFsPos % 100;
                 this.fsSeekTo(nFsPos);
@@ -565,11 +565,11 @@ namespace Editor
             {
                 int nTime = this.m_List.FsPosToSrcPos(this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, e.AdjustPos), false);
                 ZoomPosInfo info = null;
-                foreach (ZoomPosInfo info2 in this.m_List.m_listZoomPosInfo)
+                foreach (ZoomPosInfo zoomInfo in this.m_List.m_listZoomPosInfo)
                 {
-                    if (info2.nTime == nTime)
+                    if (zoomInfo.nTime == nTime)
                     {
-                        info = info2;
+                        info = zoomInfo;
                         break;
                     }
                 }
@@ -626,9 +626,9 @@ namespace Editor
             // value of -1 means the marker is not set and is left alone.
             if (((this.m_nTrimBeginMarker != -1) && (this.m_nTrimEndMarker != -1)) && (this.m_nTrimEndMarker < this.m_nTrimBeginMarker))
             {
-                int num3 = this.m_nTrimEndMarker;
+                int nOldEndMarker = this.m_nTrimEndMarker;
                 this.m_nTrimEndMarker = this.m_nTrimBeginMarker;
-                this.m_nTrimBeginMarker = num3;
+                this.m_nTrimBeginMarker = nOldEndMarker;
             }
             if (this.m_frmTrimSetting != null)
             {
@@ -641,16 +641,16 @@ namespace Editor
             int slidePos = this.SlidePercentToSlidePos(e.MarkInValue);
             // Moving the trim range keeps its length fixed. The start is capped so the range still
             // ends within the slide, and a drag to the very end (1.0) pins it there.
-            int num3 = this.m_List.SrcPosToFsPos(this.m_nTrimEndMarker, true) - this.m_List.SrcPosToFsPos(this.m_nTrimBeginMarker, false);
-            slidePos = Math.Min(slidePos, this.m_nSlideLen - num3);
+            int nTrimLen = this.m_List.SrcPosToFsPos(this.m_nTrimEndMarker, true) - this.m_List.SrcPosToFsPos(this.m_nTrimBeginMarker, false);
+            slidePos = Math.Min(slidePos, this.m_nSlideLen - nTrimLen);
             if (e.MarkOutValue == 1f)
             {
-                slidePos = this.m_nSlideLen - num3;
+                slidePos = this.m_nSlideLen - nTrimLen;
             }
-            int num4 = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, slidePos);
-            num4 -= num4 % 100;
-            this.m_nTrimBeginMarker = this.m_List.FsPosToSrcPos(num4, false);
-            this.m_nTrimEndMarker = this.m_List.FsPosToSrcPos(num4 + num3, true);
+            int nBeginFsPos = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, slidePos);
+            nBeginFsPos -= nBeginFsPos % 100;
+            this.m_nTrimBeginMarker = this.m_List.FsPosToSrcPos(nBeginFsPos, false);
+            this.m_nTrimEndMarker = this.m_List.FsPosToSrcPos(nBeginFsPos + nTrimLen, true);
         }
 
         private void ProgCtrl_OnModifyNoteBeginEnd(object sender, ProgCtrlModifyNoteBeginEndEventArgs e)
@@ -660,10 +660,10 @@ namespace Editor
             {
                 int nFsPos = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, e.Value);
                 nFsPos -= nFsPos % 100;
-                int num3 = this.m_List.FsPosToSrcPos(nFsPos, !e.IsNoteBegin);
+                int nSrcPos = this.m_List.FsPosToSrcPos(nFsPos, !e.IsNoteBegin);
                 if (e.IsNoteBegin)
                 {
-                    selectedNote.m_nStartTime = num3;
+                    selectedNote.m_nStartTime = nSrcPos;
                     if (selectedNote.m_bPauseVideo)
                     {
                         // A note that pauses the video keeps the length set in the duration box,
@@ -673,13 +673,13 @@ namespace Editor
                 }
                 else
                 {
-                    selectedNote.m_nEndTime = num3;
+                    selectedNote.m_nEndTime = nSrcPos;
                     // The end position is only clamped for seeking, one ms inside the slide. The
                     // note end stored above keeps the unclamped time.
-                    int num4 = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, this.m_nSlideLen);
-                    if (nFsPos >= num4)
+                    int nSlideEndFsPos = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, this.m_nSlideLen);
+                    if (nFsPos >= nSlideEndFsPos)
                     {
-                        nFsPos = num4 - 1;
+                        nFsPos = nSlideEndFsPos - 1;
                     }
                     nFsPos -= nFsPos % 100;
                 }
@@ -697,19 +697,19 @@ namespace Editor
                 int nSlidePos = e.NoteBeginValue;
                 // Same rule as moving the trim range: the note keeps its length and cannot run
                 // past the slide end.
-                int num2 = this.m_List.SrcPosToFsPos(selectedNote.m_nEndTime, true) - this.m_List.SrcPosToFsPos(selectedNote.m_nStartTime, false);
-                nSlidePos = Math.Min(nSlidePos, this.m_nSlideLen - num2);
+                int nNoteLen = this.m_List.SrcPosToFsPos(selectedNote.m_nEndTime, true) - this.m_List.SrcPosToFsPos(selectedNote.m_nStartTime, false);
+                nSlidePos = Math.Min(nSlidePos, this.m_nSlideLen - nNoteLen);
                 if (e.NoteEndValue == this.m_nSlideLen)
                 {
-                    nSlidePos = this.m_nSlideLen - num2;
+                    nSlidePos = this.m_nSlideLen - nNoteLen;
                 }
-                int num3 = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, nSlidePos);
-                num3 -= num3 % 100;
-                selectedNote.m_nStartTime = this.m_List.FsPosToSrcPos(num3, false);
-                selectedNote.m_nEndTime = this.m_List.FsPosToSrcPos(num3 + num2, true);
+                int nBeginFsPos = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, nSlidePos);
+                nBeginFsPos -= nBeginFsPos % 100;
+                selectedNote.m_nStartTime = this.m_List.FsPosToSrcPos(nBeginFsPos, false);
+                selectedNote.m_nEndTime = this.m_List.FsPosToSrcPos(nBeginFsPos + nNoteLen, true);
                 this.UpdateAnimationTab();
                 this.UpdateNoteList();
-                this.fsSeekTo(num3);
+                this.fsSeekTo(nBeginFsPos);
             }
         }
 
@@ -722,50 +722,50 @@ namespace Editor
 
         private void ConfigProgCtrl()
         {
-            int num = Convert.ToInt32(this.m_List.GetPos(this.m_List.m_nCurrIndex));
-            int num2 = Convert.ToInt32(this.m_List.GetEnd(this.m_List.m_nCurrIndex));
-            List<int> list = new List<int>();
+            int nSlideBegin = Convert.ToInt32(this.m_List.GetPos(this.m_List.m_nCurrIndex));
+            int nSlideEnd = Convert.ToInt32(this.m_List.GetEnd(this.m_List.m_nCurrIndex));
+            List<int> listZoomPos = new List<int>();
             foreach (ZoomPosInfo info in this.m_List.m_listZoomPosInfo)
             {
                 // Only zoom points inside this slide's half-open source range [begin, end) are
                 // shown on its timeline.
-                if ((num <= info.nTime) && (info.nTime < num2))
+                if ((nSlideBegin <= info.nTime) && (info.nTime < nSlideEnd))
                 {
                     int item = this.m_List.FsPosToSlidePos(this.m_List.m_nCurrIndex, this.m_List.SrcPosToFsPos(info.nTime, false));
-                    list.Add(item);
+                    listZoomPos.Add(item);
                 }
             }
-            this.ProgCtrl.ListZoomPos = list;
+            this.ProgCtrl.ListZoomPos = listZoomPos;
         }
 
         private void ConfigFsFrame()
         {
             if (this.m_pFsFrame != IntPtr.Zero)
             {
-                int num = -1;
-                List<int> list = new List<int>();
+                int nLastTime = -1;
+                List<int> listTime = new List<int>();
                 // Samples about one preview time for every two pixels of timeline width. The -3
                 // presumably allows for border pixels.
-                float num2 = (1f / ((float) (this.ProgCtrl.Width - 3))) * 2f;
-                float num3 = 0f;
-                while (num3 < 1f)
+                float fStep = (1f / ((float) (this.ProgCtrl.Width - 3))) * 2f;
+                float fPercent = 0f;
+                while (fPercent < 1f)
                 {
-                    int num4 = this.SlidePercentToSlidePos(num3);
-                    int nTime = this.m_List.FsPosToSrcPos(this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, num4), false);
+                    int nSlidePos = this.SlidePercentToSlidePos(fPercent);
+                    int nTime = this.m_List.FsPosToSrcPos(this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, nSlidePos), false);
                     nTime -= nTime % 100;
-                    if (num < 0)
+                    if (nLastTime < 0)
                     {
-                        list.Add(nTime);
-                        num = nTime;
+                        listTime.Add(nTime);
+                        nLastTime = nTime;
                     }
-                    else if ((nTime - num) > 0)
+                    else if ((nTime - nLastTime) > 0)
                     {
-                        list.Add(nTime);
-                        num = nTime;
+                        listTime.Add(nTime);
+                        nLastTime = nTime;
                     }
-                    num3 += num2;
+                    fPercent += fStep;
                 }
-                int[] array = list.ToArray();
+                int[] array = listTime.ToArray();
                 FsApi.FsFrameSetTime(this.m_pFsFrame, array, array.Length);
             }
         }
@@ -866,10 +866,10 @@ namespace Editor
             int playerHeight;
             this.fsPlayer.GetPreviewPosition(out left, out top, out playerWidth, out playerHeight);
             this.EditNoteWnd.SetSizeInfo(left, top, playerWidth, playerHeight, NoteEditUtility.nSlideCanvasWidth, NoteEditUtility.nSlideCanvasHeight);
-            int fsSrcPosLeft;
-            int fsSrcPosTop;
-            this.fsPlayer.GetFsSrcPosition(nCurrentSrcPos, out left, out top, out playerWidth, out playerHeight, out fsSrcPosLeft, out fsSrcPosTop);
-            this.EditNoteWnd.SetFsSrcPosition(left, top, playerWidth, playerHeight, fsSrcPosLeft, fsSrcPosTop);
+            int nSrcWidth;
+            int nSrcHeight;
+            this.fsPlayer.GetFsSrcPosition(nCurrentSrcPos, out left, out top, out playerWidth, out playerHeight, out nSrcWidth, out nSrcHeight);
+            this.EditNoteWnd.SetFsSrcPosition(left, top, playerWidth, playerHeight, nSrcWidth, nSrcHeight);
             this.EditNoteWnd.SetCurPos(nCurrentSrcPos, beginPos, endPos);
             this.ConfigEditZoom();
             nFsPos = this.m_List.FsPosToSlidePos(this.m_List.m_nCurrIndex, nFsPos);
@@ -903,10 +903,10 @@ namespace Editor
             int playerHeight;
             this.fsPlayer.GetPreviewPosition(out left, out top, out playerWidth, out playerHeight);
             this.EditNoteWnd.SetSizeInfo(left, top, playerWidth, playerHeight, NoteEditUtility.nSlideCanvasWidth, NoteEditUtility.nSlideCanvasHeight);
-            int fsSrcPosLeft;
-            int fsSrcPosTop;
-            this.fsPlayer.GetFsSrcPosition(nCurrentSrcPos, out left, out top, out playerWidth, out playerHeight, out fsSrcPosLeft, out fsSrcPosTop);
-            this.EditNoteWnd.SetFsSrcPosition(left, top, playerWidth, playerHeight, fsSrcPosLeft, fsSrcPosTop);
+            int nSrcWidth;
+            int nSrcHeight;
+            this.fsPlayer.GetFsSrcPosition(nCurrentSrcPos, out left, out top, out playerWidth, out playerHeight, out nSrcWidth, out nSrcHeight);
+            this.EditNoteWnd.SetFsSrcPosition(left, top, playerWidth, playerHeight, nSrcWidth, nSrcHeight);
             this.EditNoteWnd.SetCurPos(nCurrentSrcPos, beginPos, endPos);
             this.EditNoteWnd.Visible = true;
             this.EditNoteWnd.Refresh();
