@@ -242,8 +242,7 @@ namespace Editor
                     }
                     else
                     {
-                        int num = this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, 0);
-                        this.fsSeekTo(num);
+                        this.fsSeekTo(this.m_List.SliderPosToFsPos(this.m_List.m_nCurrIndex, 0));
                     }
                     this.ConfigFsFrame();
                     this.m_List.SetFocus();
@@ -365,7 +364,7 @@ namespace Editor
                     }
                     else if (nSlidePos < this.ProgCtrl.VisibleBegin)
                     {
-                        this.UpdateVisibleRange(Math.Max((int) (this.ProgCtrl.VisibleBegin - 0x3a98), 0));
+                        this.UpdateVisibleRange(Math.Max(this.ProgCtrl.VisibleBegin - 0x3a98, 0));
                     }
                 }
                 this.SetPosInfo(nFsPos);
@@ -381,9 +380,9 @@ namespace Editor
                 // A percent maps onto the visible window when zoomed, and onto the whole slide
                 // otherwise. With a view of 10000..25000 ms, 0.5 gives 17500; unzoomed with a
                 // 40000 ms slide, 0.5 gives 20000.
-                return (int) Math.Floor((double) ((fPos * (visibleEnd - visibleBegin)) + visibleBegin));
+                return (int) Math.Floor((fPos * (visibleEnd - visibleBegin)) + visibleBegin);
             }
-            return (int) Math.Floor((double) (this.m_nSlideLen * fPos));
+            return (int) Math.Floor(this.m_nSlideLen * fPos);
         }
 
         private float SlidePosToSlidePercent(int nPos)
@@ -731,8 +730,7 @@ namespace Editor
                 // shown on its timeline.
                 if ((nSlideBegin <= info.nTime) && (info.nTime < nSlideEnd))
                 {
-                    int item = this.m_List.FsPosToSlidePos(this.m_List.m_nCurrIndex, this.m_List.SrcPosToFsPos(info.nTime, false));
-                    listZoomPos.Add(item);
+                    listZoomPos.Add(this.m_List.FsPosToSlidePos(this.m_List.m_nCurrIndex, this.m_List.SrcPosToFsPos(info.nTime, false)));
                 }
             }
             this.ProgCtrl.ListZoomPos = listZoomPos;
