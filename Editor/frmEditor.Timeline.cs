@@ -264,10 +264,9 @@ namespace Editor
         private void TmrFrame_Elapsed(object sender, ElapsedEventArgs e)
         {
             // Hands the timer tick to the UI thread: System.Timers.Timer fires on a pool thread,
-            // and SendMessage blocks until WndProc runs TmrFrame_Tick there. 0x8001 is WM_APP + 1
-            // (Mono itself sends WM_USER + 1 as its mouse-enter message) and must match
-            // WM_USER_FRAMETICK.
-            WinApi.SendMessage(this.m_hWndForThreadUse, 0x8001u, IntPtr.Zero, IntPtr.Zero);
+            // and SendMessage blocks until WndProc runs TmrFrame_Tick there. WM_USER_FRAMETICK is
+            // WM_APP + 1 (Mono itself sends WM_USER + 1 as its mouse-enter message).
+            WinApi.SendMessage(this.m_hWndForThreadUse, WM_USER_FRAMETICK, IntPtr.Zero, IntPtr.Zero);
         }
 
         private void TmrFrame_Tick(object sender, EventArgs e)
