@@ -471,11 +471,11 @@ namespace Editor
             ThemeRightPanel.Left = this.ClientSize.Width - ThemeRightPanel.Width;
             // The button and gap heights are measured before the resize, so both keep their size
             // when the panel height changes.
-            int nBottonButtonHeight = ThemeRightPanel.Height - cmdOpenThemeEditor.Top;            // 下方按鈕高度
+            int nBottomButtonHeight = ThemeRightPanel.Height - cmdOpenThemeEditor.Top;            // 下方按鈕高度
             int nBarHeight = ThemeRightPanel.Height - ApplyThemeListView.Bottom;                  // ListView 與下方按鈕差距
             ThemeRightPanel.Height = ClientSize.Height - ToolBar.Height - FSUtility.ScaleY_ByDpi(45);   // 重新調整它的高度
             ApplyThemeListView.Height = ThemeRightPanel.Height - nBarHeight - ApplyThemeListView.Top;   // 重新調整ListView的高度
-            cmdOpenThemeEditor.Top = ThemeRightPanel.Height - nBottonButtonHeight;
+            cmdOpenThemeEditor.Top = ThemeRightPanel.Height - nBottomButtonHeight;
             cmdEnableModifyThemeNoteLocation.Top = cmdOpenThemeEditor.Top;
             cmdDisableModifyThemeNoteLocation.Location = cmdEnableModifyThemeNoteLocation.Location;
 
@@ -620,9 +620,9 @@ namespace Editor
                     continue;
                 }
                 // 介於兩者之間
-                int nShiftIdx = listAllSeg[nMediaSegIdx].nDstPos - listAllSeg[nMediaSegIdx].nPos;
+                int nShift = listAllSeg[nMediaSegIdx].nDstPos - listAllSeg[nMediaSegIdx].nPos;
                 CInteItem item = new CInteItem();
-                item.m_nPos = listOrg[nOrgInteIdx].m_nPos + nShiftIdx;
+                item.m_nPos = listOrg[nOrgInteIdx].m_nPos + nShift;
                 item.m_strTitle = listOrg[nOrgInteIdx].m_strTitle;
                 listDst.Add(item);
                 nOrgInteIdx++;
@@ -651,9 +651,9 @@ namespace Editor
             foreach (TMediaSeg target in listAllSeg)
                 nTotalFsPosEnd += target.nPosEnd - target.nPos;
 
-            CInteList SrcList = new CInteList();
-            SrcList.LoadAry(listDst, nTotalFsPosEnd);
-            SrcList.Save(dstFile);
+            CInteList dstInteList = new CInteList();
+            dstInteList.LoadAry(listDst, nTotalFsPosEnd);
+            dstInteList.Save(dstFile);
             bBuildInteIndex = true;
 
             return bBuildInteIndex;
@@ -687,9 +687,9 @@ namespace Editor
             bool bRmMedia = true;
             // Rows with a real position must run back to back from 0, each starting where the
             // previous one ended. Any gap or reorder means media was removed or moved.
-            for (int i1 = 0; i1 < m_List.Rows(); i1++)
+            for (int nRow = 0; nRow < m_List.Rows(); nRow++)
             {
-                int nSegPos = Convert.ToInt32(m_List.GetPos(i1));
+                int nSegPos = Convert.ToInt32(m_List.GetPos(nRow));
                 if (nSegPos >= 0)
                 {
                     if (nSegPos != nTotalPos)
@@ -697,7 +697,7 @@ namespace Editor
                         bRmMedia = false;
                         break;
                     }
-                    nTotalPos = Convert.ToInt32(m_List.GetEnd(i1));
+                    nTotalPos = Convert.ToInt32(m_List.GetEnd(nRow));
                 }
             }
             if (!bRmMedia)
@@ -722,16 +722,16 @@ namespace Editor
                 return;
             }
 
-            // nLeft is the side border width and nButtom is the caption plus bottom border. They
+            // nLeft is the side border width and nBottom is the caption plus bottom border. They
             // convert client coordinates of the label into window-relative placement of the popup.
             int nLeft = (Width - ClientSize.Width) / 2;
-            int nButtom = Height - ClientSize.Height - nLeft;
+            int nBottom = Height - ClientSize.Height - nLeft;
             frmInteIndex frm = new frmInteIndex(m_InteList, m_List);
             frm.Load += new EventHandler(frmInteIndex_Load);
             frm.FormClosed += new FormClosedEventHandler(frmInteIndex_FormClosed);
             frm.OnSetPos += new EventHandler<SetPosEventArgs>(frmInteIndex_OnSetPos);
             frm.Left = lImportInteIndex.Right + nLeft;
-            int nTop = lImportInteIndex.Bottom - frm.Height + nButtom;
+            int nTop = lImportInteIndex.Bottom - frm.Height + nBottom;
             // Clamped so the popup's top edge never goes above the screen's top.
             nTop = Math.Max(0, nTop);
             frm.Top = nTop;
