@@ -799,7 +799,7 @@ namespace Editor
                     // The new slide runs from the entry position to the old slide's end and
                     // inherits its theme.
                     m_List.Insert(nIndex + 1, title, item.m_nPosShift.ToString(), DateTime.Now.ToString("yyyy/M/d HH:mm:ss"), "",
-                                m_List.GetEnd(nIndex), next_note, next_quiz, next_subtitle, m_List.GetThemeID(nIndex), (List<CNoteObject>)null, true);
+                                m_List.GetEnd(nIndex), next_note, next_quiz, next_subtitle, m_List.GetThemeID(nIndex), null, true);
 
                     // The original slide's items are replaced only when a split actually happened,
                     // each in its own undo group after the insert.
@@ -901,7 +901,7 @@ namespace Editor
                 int nCurrSlidePos = m_List.FsPosToSlidePos(m_List.m_nCurrIndex, m_List.SrcPosToFsPos(m_nTrimBeginMarker, false));
                 // The pixel is the slide fraction times (width - 3), floored, plus 1. With width
                 // 403 and 50%, floor(400 * 0.5) + 1 = 201.
-                int nPos = (int)Math.Floor((double)((ProgCtrl.Width - 3) * SlidePosToSlidePercent(nCurrSlidePos)));
+                int nPos = (int)Math.Floor((ProgCtrl.Width - 3) * SlidePosToSlidePercent(nCurrSlidePos));
                 ProgCtrl.MarkInPos = nPos + 1;
             }
             else
@@ -913,7 +913,7 @@ namespace Editor
             if (m_nTrimEndMarker != -1)
             {
                 int nCurrSlidePos = m_List.FsPosToSlidePos(m_List.m_nCurrIndex, m_List.SrcPosToFsPos(m_nTrimEndMarker, true));
-                int nPos = (int)Math.Floor((double)((ProgCtrl.Width - 3) * SlidePosToSlidePercent(nCurrSlidePos)));         
+                int nPos = (int)Math.Floor((ProgCtrl.Width - 3) * SlidePosToSlidePercent(nCurrSlidePos));         
                 ProgCtrl.MarkOutPos = nPos + 1;
             }
             else
@@ -950,7 +950,7 @@ namespace Editor
             //exit the BUG: prjnote 4267
             if (m_nTrimEndMarker > Convert.ToInt32(m_List.GetEnd(m_List.m_nCurrIndex)))
             {
-                m_nTrimEndMarker = (int)Convert.ToInt32(m_List.GetEnd(m_List.m_nCurrIndex));
+                m_nTrimEndMarker = Convert.ToInt32(m_List.GetEnd(m_List.m_nCurrIndex));
             }
 
             UpdateTrimMarker();
