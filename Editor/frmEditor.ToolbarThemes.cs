@@ -813,17 +813,17 @@ namespace Editor
             // The flag inverts the usual pattern: SetGroup runs only after the first reset.
             // Selected rows that held the new default have their ID cleared, so they track the
             // default.
-            bool flag = true;
+            bool bNoneReset = true;
             for (int j = 0; j < list.Count; j++)
             {
-                if (!flag)
+                if (!bNoneReset)
                 {
                     this.m_List.SetGroup();
                 }
                 if (this.m_List.GetThemeID(list[j]) == this.m_strDefaultThemeID)
                 {
                     this.m_List.SetThemeID(list[j], null, false);
-                    flag = false;
+                    bNoneReset = false;
                 }
             }
             this.ExecStop(false);

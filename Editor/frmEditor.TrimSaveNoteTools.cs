@@ -780,12 +780,12 @@ namespace Editor
                 {
                     listThemeNoteModified = new List<CNoteObject>();
                 }
-                bool flag = false;
+                bool bFound = false;
                 foreach (CNoteObject cNoteObject in listThemeNoteModified)
                 {
                     if (cNoteObject.m_strAlias == selectedNote.m_strAlias)
                     {
-                        flag = true;
+                        bFound = true;
                         if ((cNoteObject is CNoteShape) && (selectedNote is CNoteShape))
                         {
                             ((CNoteShape) cNoteObject).m_ntNoteText.m_strText = ((CNoteShape) selectedNote).m_ntNoteText.m_strText;
@@ -794,7 +794,7 @@ namespace Editor
                         break;
                     }
                 }
-                if (!flag)
+                if (!bFound)
                 {
                     listThemeNoteModified.Add(selectedNote.Duplicate());
                 }
