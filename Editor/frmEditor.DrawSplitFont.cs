@@ -693,7 +693,7 @@ namespace Editor
                 float fBuffer = Convert.ToSingle(cmbFontSize.Text);
 
                 if (fBuffer > 0)
-                    EditNoteWnd.SetFontSize(Convert.ToSingle(fBuffer));
+                    EditNoteWnd.SetFontSize(fBuffer);
                 else
                     UpdateFontSizeCmb();
             }

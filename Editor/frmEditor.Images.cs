@@ -58,27 +58,27 @@ namespace Editor
             cmdAlignRight.BmpNormal = FSUtility.LoadImageByDpi(@"Editor\FontTools\align_right.png");
             cmdFontColor.BmpNormal = FSUtility.LoadImageByDpi(@"Editor\FontTools\fontcolor.png");
 
-            ToolbarDelete.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\delete.png");
-            ToolbarAddIndex.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\AddIndex.png");
-            ToolbarRemoveIndex.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\RemoveIndex.png");
-            ToolbarEdit.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\Edit.png");
-            ToolbarUp.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\Up.png");
-            ToolbarDown.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\Down.png");
-            ToolbarLeft.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\Left.png");
-            ToolbarRight.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\Right.png");
-            ToolbarNoteList.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\NoteLlist.png");
-            ToolbarQuizList.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\quiz.png");
-            ToolbarSubTitleList.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\subtitle.png");
-            ToolbarInsertVideo.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\InsertVideo.png");
-            ToolbarThemeList.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\ApplyTheme.png");
-            ToolbarImport.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\Import.png");
-            ToolbarExport.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\Export.png");
-            ToolbarUndo.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\Undo.png");
-            ToolbarRedo.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\Redo.png");
-            ToolbarSave.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\Save.png");
-            ToolbarExit.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\Exit.png");
+            ToolbarDelete.Image = FSUtility.LoadImageByDpi(@"Editor\delete.png");
+            ToolbarAddIndex.Image = FSUtility.LoadImageByDpi(@"Editor\AddIndex.png");
+            ToolbarRemoveIndex.Image = FSUtility.LoadImageByDpi(@"Editor\RemoveIndex.png");
+            ToolbarEdit.Image = FSUtility.LoadImageByDpi(@"Editor\Edit.png");
+            ToolbarUp.Image = FSUtility.LoadImageByDpi(@"Editor\Up.png");
+            ToolbarDown.Image = FSUtility.LoadImageByDpi(@"Editor\Down.png");
+            ToolbarLeft.Image = FSUtility.LoadImageByDpi(@"Editor\Left.png");
+            ToolbarRight.Image = FSUtility.LoadImageByDpi(@"Editor\Right.png");
+            ToolbarNoteList.Image = FSUtility.LoadImageByDpi(@"Editor\NoteLlist.png");
+            ToolbarQuizList.Image = FSUtility.LoadImageByDpi(@"Editor\quiz.png");
+            ToolbarSubTitleList.Image = FSUtility.LoadImageByDpi(@"Editor\subtitle.png");
+            ToolbarInsertVideo.Image = FSUtility.LoadImageByDpi(@"Editor\InsertVideo.png");
+            ToolbarThemeList.Image = FSUtility.LoadImageByDpi(@"Editor\ApplyTheme.png");
+            ToolbarImport.Image = FSUtility.LoadImageByDpi(@"Editor\Import.png");
+            ToolbarExport.Image = FSUtility.LoadImageByDpi(@"Editor\Export.png");
+            ToolbarUndo.Image = FSUtility.LoadImageByDpi(@"Editor\Undo.png");
+            ToolbarRedo.Image = FSUtility.LoadImageByDpi(@"Editor\Redo.png");
+            ToolbarSave.Image = FSUtility.LoadImageByDpi(@"Editor\Save.png");
+            ToolbarExit.Image = FSUtility.LoadImageByDpi(@"Editor\Exit.png");
 
-            chkDefaultCursor.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\pen.png");
+            chkDefaultCursor.Image = FSUtility.LoadImageByDpi(@"Editor\pen.png");
             SetSubTitleBeginTimeBtn.BmpNormal = FSUtility.LoadImageByDpi(@"Editor\clock.png");
             SetSubTitleEndTimeBtn.BmpNormal = FSUtility.LoadImageByDpi(@"Editor\clock.png");
 

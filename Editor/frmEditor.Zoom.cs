@@ -60,7 +60,7 @@ namespace Editor
                 cmdBold.Checked = note.m_ntNoteText.m_bBold;
                 cmdItalic.Checked = note.m_ntNoteText.m_bItalic;
                 cmdUnderline.Checked = note.m_ntNoteText.m_bUnderline;
-                cmdFontShadow.Checked = ((CNoteShadow)note.m_ntNoteText.m_TextShadow).Visible;
+                cmdFontShadow.Checked = note.m_ntNoteText.m_TextShadow.Visible;
 
                 cmdAlignLeft.Checked = note.m_ntNoteText.m_Alignment == StringAlignment.Near;
                 cmdAlignCenter.Checked = note.m_ntNoteText.m_Alignment == StringAlignment.Center;
