@@ -303,12 +303,12 @@ namespace Editor
 			if (bEnabled)
 			{
 				// 系統選單（MF_ENABLED）
-				WinApi.EnableMenuItem(WinApi.GetSystemMenu(this.Handle, false), (uint)61536, (uint)0);
+				WinApi.EnableMenuItem(WinApi.GetSystemMenu(this.Handle, false), SysMenuCloseCommand, SysMenuItemEnabled);
 			}
 			else
 			{
 				// 系統選單（MF_GRAYED）使功能變為灰色無法作用
-				WinApi.EnableMenuItem(WinApi.GetSystemMenu(this.Handle, false), (uint)61536, (uint)1);
+				WinApi.EnableMenuItem(WinApi.GetSystemMenu(this.Handle, false), SysMenuCloseCommand, SysMenuItemGrayed);
 			}
 
 			// The zoom dialogs are optional and may not exist.

@@ -147,11 +147,11 @@ namespace Editor
             {
                 // Grey out the window's Close item while a zoom is being edited, so the form
                 // cannot close during the edit; it is turned back on when the edit ends.
-                WinApi.EnableMenuItem(WinApi.GetSystemMenu(this.Handle, false), 0xF060u, 0x0u); // SC_CLOSE, MF_ENABLED
+                WinApi.EnableMenuItem(WinApi.GetSystemMenu(this.Handle, false), SysMenuCloseCommand, SysMenuItemEnabled);
             }
             else
             {
-                WinApi.EnableMenuItem(WinApi.GetSystemMenu(this.Handle, false), 0xF060u, 0x1u); // SC_CLOSE, MF_GRAYED
+                WinApi.EnableMenuItem(WinApi.GetSystemMenu(this.Handle, false), SysMenuCloseCommand, SysMenuItemGrayed);
             }
         }
 
