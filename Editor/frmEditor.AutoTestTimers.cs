@@ -528,9 +528,9 @@ namespace Editor
                         cmdPlay.PerformClick();
                         break;
                     case "pause":
-                        // Pause is replayed only if the player is running (PlayState 1); the
-                        // logged position is then restored in either case.
-                        if (fsPlayer.PlayState == 1) //AX_RUN
+                        // Pause is replayed only if the player is running; the logged position
+                        // is then restored in either case.
+                        if (fsPlayer.PlayState == FsPlayerStatePlaying)
                         {
                             cmdPlay.PerformClick();
                         }

@@ -589,15 +589,15 @@ namespace Editor
                 CNoteObject noteObj = (CNoteObject)NoteObjListView.SelectedItems[0].Tag;
                 int nNoteStartPos = noteObj.m_nStartTime;
 
-                // Seeking is ignored while a seek is running or the player is in state 5; playback
-                // in state 1 is toggled off first through the play button.
-                if (m_bSeeking || fsPlayer.PlayState == 5)
+                // Seeking is ignored while a seek is running or the player is busy; playback is
+                // toggled off first through the play button.
+                if (m_bSeeking || fsPlayer.PlayState == FsPlayerStateSeeking)
                     return;
 
                 if (m_List.GetPos(m_List.m_nCurrIndex) == "-1")
                     return;
 
-                if (fsPlayer.PlayState == 1)
+                if (fsPlayer.PlayState == FsPlayerStatePlaying)
                     cmdPlay.PerformClick();
                 
                 // The note's source time is converted to the project timeline before being clamped
@@ -618,7 +618,7 @@ namespace Editor
 
         private void mnuNLEdit_Click(object sender, EventArgs e)
         {
-            if (m_bSeeking || fsPlayer.PlayState == 5)
+            if (m_bSeeking || fsPlayer.PlayState == FsPlayerStateSeeking)
                 return;
 
             ExecStop(false);
@@ -628,7 +628,7 @@ namespace Editor
 
         private void mnuNLDelete_Click(object sender, EventArgs e)
         {
-            if (m_bSeeking || fsPlayer.PlayState == 5)
+            if (m_bSeeking || fsPlayer.PlayState == FsPlayerStateSeeking)
                 return;
 
             ExecStop(false);
@@ -645,7 +645,7 @@ namespace Editor
         private void btnObjectListClose_Click(object sender, EventArgs e)
         {
             WriteLog("btnObjectListClose_Click");
-            if (fsPlayer.PlayState == 1)
+            if (fsPlayer.PlayState == FsPlayerStatePlaying)
                 cmdPlay.PerformClick();
 
             RightPanel.Visible = false;

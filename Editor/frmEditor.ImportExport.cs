@@ -406,8 +406,8 @@ namespace Editor
 		/// </summary>
 		private void ToolbarExport_Click(object sender, EventArgs e)
 		{
-            // Export is refused while seeking or when the player is in state 5.
-            if (m_bSeeking || fsPlayer.PlayState == 5)
+            // Export is refused while seeking or while the player is busy.
+            if (m_bSeeking || fsPlayer.PlayState == FsPlayerStateSeeking)
             {
                 return;
             }
