@@ -238,10 +238,9 @@ namespace Editor
             BitmapData bmpDstData = bmpDst.LockBits(new Rectangle(0, 0, bmpDst.Width, bmpDst.Height),
                     ImageLockMode.ReadWrite, bmpDst.PixelFormat);
 
-            int bmpStride = bmpSrcData.Stride;
             // Both bitmaps must stay locked while ChromaKey runs, since it reads and writes
             // through the raw Scan0 pointers; they are unlocked only after it returns.
-            NoteEditApi.ChromaKey(bmpSrcData.Scan0, bmpSrc.Width, bmpSrc.Height, bmpStride, 24,
+            NoteEditApi.ChromaKey(bmpSrcData.Scan0, bmpSrc.Width, bmpSrc.Height, bmpSrcData.Stride, 24,
                                                       bmpDstData.Scan0, aChroma, aChroma.Length, nChromakeyTeacherIndex, IntPtr.Zero);
             bmpSrc.UnlockBits(bmpSrcData);
             bmpDst.UnlockBits(bmpDstData);

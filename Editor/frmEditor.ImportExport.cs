@@ -56,24 +56,21 @@ namespace Editor
                 if (listFilePath.IndexOf(strFilePath) < 0)
                 {
                     listFilePath.Add(strFilePath);
-                    System.IO.FileInfo fInfo = new System.IO.FileInfo(strFilePath);
-                    nTotalFileSize += fInfo.Length;
+                    nTotalFileSize += new System.IO.FileInfo(strFilePath).Length;
                 }
 
                 string strVideoPath = strFolder1 + @"/" + fileInfo.strVideoPath;
                 if ((fileInfo.strVideoPath.Length > 0) && (listVideoPath.IndexOf(strVideoPath) < 0))
                 {
                     listVideoPath.Add(strVideoPath);
-                    System.IO.FileInfo fInfo = new System.IO.FileInfo(strVideoPath);
-                    nTotalFileSize += fInfo.Length;
+                    nTotalFileSize += new System.IO.FileInfo(strVideoPath).Length;
                 }
 
                 string strCursorPath = strFolder1 + @"/" + fileInfo.strCursorPath;
                 if ((fileInfo.strCursorPath.Length > 0) && (listCursorPath.IndexOf(strCursorPath) < 0))
                 {
                     listCursorPath.Add(strCursorPath);
-                    System.IO.FileInfo fInfo = new System.IO.FileInfo(strCursorPath);
-                    nTotalFileSize += fInfo.Length;
+                    nTotalFileSize += new System.IO.FileInfo(strCursorPath).Length;
                 }
             }
 

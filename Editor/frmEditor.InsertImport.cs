@@ -280,11 +280,10 @@ namespace Editor
             FsApi.FsFrameCancel(m_pFsFrame);
             
             m_pWaveDraw.ResetWaveInfo();
-            int total = m_fsp1.Duration;
             int oldIndex = m_List.m_nCurrIndex;
             // The new video is appended after the whole current project, so its start position is
             // the old total duration.
-            int pos = total;
+            int pos = m_fsp1.Duration;
             int len = FsApi.GetMediaDuration(path);
             if (len == 0)
             {

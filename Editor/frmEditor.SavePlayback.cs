@@ -430,8 +430,7 @@ namespace Editor
         {
             if (m_bSeeking || fsPlayer.PlayState == (int)PLAYERLib_x64.PlayState.psUnInit) return;
 
-            int nState = fsPlayer.PlayState;
-            if (nState == (int)PLAYERLib_x64.PlayState.psPlaying)
+            if (fsPlayer.PlayState == (int)PLAYERLib_x64.PlayState.psPlaying)
             {
                 fsPlayer.Pause();
 
