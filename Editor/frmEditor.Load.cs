@@ -223,11 +223,11 @@ namespace Editor
             {
                 // The label is auto-sized once to measure the width its text needs. AutoSize is
                 // then turned off so the label keeps that width but its original height.
-                Size temp = EndAniLbl.ClientSize;
+                Size sizeOld = EndAniLbl.ClientSize;
                 EndAniLbl.AutoSize = true;
-                int w = EndAniLbl.Width;
+                int nFitWidth = EndAniLbl.Width;
                 EndAniLbl.AutoSize = false;
-                EndAniLbl.ClientSize = new Size(w, temp.Height);
+                EndAniLbl.ClientSize = new Size(nFitWidth, sizeOld.Height);
             }
             ToolbarThemeList.Visible = false;
             chkDefaultCursor.Visible = false;
