@@ -28,10 +28,10 @@ namespace Editor
             int nPosX=0, nPosY=0, nWidth=0, nHeight=0, nTotalWidth=0, nTotalHeight=0;
             fsPlayer.GetFsSrcPosition(nSrcPos, out nPosX, out nPosY, out nWidth, out nHeight, out nTotalWidth, out nTotalHeight);
 
-            string strFolder = Global.ProjectFolder + "/project.fsp";
+            string strProjectFile = Global.ProjectFolder + "/project.fsp";
             // A frame reader is opened on the project file at full source size, asked for one
             // timestamp, and waited on so the frame exists before it is drawn into the bitmap.
-            IntPtr pFsFrame = FsApi.CreateFsFrame(strFolder, nTotalWidth, nTotalHeight, "");
+            IntPtr pFsFrame = FsApi.CreateFsFrame(strProjectFile, nTotalWidth, nTotalHeight, "");
             int[] nPositionArr = { nSrcPos };
             FsApi.FsFrameSetTime(pFsFrame, nPositionArr, 1);
             FsApi.FsFrameWaitFrameReady(pFsFrame);
@@ -229,16 +229,16 @@ namespace Editor
             }
             else
             {
-                OpenFileDialog dlg1 = new OpenFileDialog();
-                dlg1.FileName = "";
-                dlg1.Filter = "All supported files (*.wmv, *.mp4, *.m4v, *.mpg, *.mpeg, *.avi, *.m2ts, *.m2t, *.mts, *.flv, *.mov, *.mkv, *.3gp, *.vob, *.f4v)|*.wmv;*.mp4;*.m4v;*.mpg;*.mpeg;*.avi;*.m2ts;*.m2t;*.mts;*.flv;*.mov;*.mkv;*.3gp;*.vob;*.f4v";
-                dlg1.Title = "Open Video File";
-                dlg1.ShowDialog();
-                if (dlg1.FileName == "")
+                OpenFileDialog dlgOpen = new OpenFileDialog();
+                dlgOpen.FileName = "";
+                dlgOpen.Filter = "All supported files (*.wmv, *.mp4, *.m4v, *.mpg, *.mpeg, *.avi, *.m2ts, *.m2t, *.mts, *.flv, *.mov, *.mkv, *.3gp, *.vob, *.f4v)|*.wmv;*.mp4;*.m4v;*.mpg;*.mpeg;*.avi;*.m2ts;*.m2t;*.mts;*.flv;*.mov;*.mkv;*.3gp;*.vob;*.f4v";
+                dlgOpen.Title = "Open Video File";
+                dlgOpen.ShowDialog();
+                if (dlgOpen.FileName == "")
                 {
                     return;
                 }
-                strVideoPath = dlg1.FileName;
+                strVideoPath = dlgOpen.FileName;
             }
 
             FileInfo fi = new FileInfo(strVideoPath);
@@ -267,8 +267,8 @@ namespace Editor
             // The form stays disabled during normalization and is re-enabled on both the failure
             // path and the normal end.
             this.Enabled = false;
-            int w = 0, h = 0, duration = 0;
-            string path = NormalizeVideo(strVideoPath, out w, out h, out duration);
+            int nVideoWidth = 0, nVideoHeight = 0, duration = 0;
+            string path = NormalizeVideo(strVideoPath, out nVideoWidth, out nVideoHeight, out duration);
 
             if (File.Exists(path) == false)
             {
@@ -333,7 +333,7 @@ namespace Editor
             {
                 m_fsp1.AddIndex(m_List.GetTitle(i), m_List.GetPos(i), m_List.GetDate(i), m_List.GetUrl(i), m_List.GetLen(i), m_List.GetEnd(i), false, -1);
             }
-            m_fsp1.AddFile(path, w, h, len, "", 0, 0, "");
+            m_fsp1.AddFile(path, nVideoWidth, nVideoHeight, len, "", 0, 0, "");
 
             int maxWidth = 0;
             int maxHeight = 0;
@@ -600,9 +600,9 @@ namespace Editor
             }
 
             long lForStorageSize = new FileInfo(Global.SingleProjectFile).Length;
-            long lForSourceSource = new FileInfo(ecmxPath).Length;
+            long lForSourceSize = new FileInfo(ecmxPath).Length;
             // Temp space must hold twice the current project plus twice the source file.
-            if (Global.CheckFreeSpace(Path.GetTempPath(), lForStorageSize * 2 + lForSourceSource*2, false) == false) // check temp folder
+            if (Global.CheckFreeSpace(Path.GetTempPath(), lForStorageSize * 2 + lForSourceSize*2, false) == false) // check temp folder
             {
                 return;
             }
