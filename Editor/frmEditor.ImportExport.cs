@@ -28,10 +28,10 @@ namespace Editor
         /// Returns early, deleting the unpacked folder, if a listed path leaves that folder or the
         /// media would exceed the size limit.
         /// </summary>
-        private void ImportFile(string strFolder1, List<FspIndex> ImportIndex, List<FS_FrameSegment> listSegment, List<List<CNoteObject>> listEachIndexNote, int nImportedNoteCanvasWidth, int nImportedNoteCanvasHeight, List<ZoomPosInfo> listZoom = null, List<List<QuizInfo>> listEachIndexQuiz = null, List<List<SubTitleInfo>> listEachIndexSubTitle = null)
+        private void ImportFile(string strImportFolder, List<FspIndex> ImportIndex, List<FS_FrameSegment> listSegment, List<List<CNoteObject>> listEachIndexNote, int nImportedNoteCanvasWidth, int nImportedNoteCanvasHeight, List<ZoomPosInfo> listZoom = null, List<List<QuizInfo>> listEachIndexQuiz = null, List<List<SubTitleInfo>> listEachIndexSubTitle = null)
         {
             ProjectFsp importProject = new ProjectFsp();
-            importProject.Load(strFolder1 + @"/project.fsp", false, "project/");
+            importProject.Load(strImportFolder + @"/project.fsp", false, "project/");
             importProject.AdjustPosForSplit(listSegment);
             long nTotalFileSize = 0;	// 匯入後的檔案大小
             List<string> listFilePath = new List<string>();
@@ -39,15 +39,15 @@ namespace Editor
             List<string> listCursorPath = new List<string>();
             foreach (ProjectFileInfo fileInfo in importProject.FileList)
             {
-                string strFilePath = strFolder1 + @"/" + fileInfo.strFsPath;
+                string strFilePath = strImportFolder + @"/" + fileInfo.strFsPath;
                 // Each file, video and cursor path named by the package must resolve inside the
                 // unpacked folder. Otherwise the whole import is dropped and the folder deleted
                 // before anything in the project changes.
-                if (!IsPathInFolder(strFolder1, strFilePath) ||
-                    (fileInfo.strVideoPath.Length > 0 && !IsPathInFolder(strFolder1, strFolder1 + @"/" + fileInfo.strVideoPath)) ||
-                    (fileInfo.strCursorPath.Length > 0 && !IsPathInFolder(strFolder1, strFolder1 + @"/" + fileInfo.strCursorPath)))
+                if (!IsPathInFolder(strImportFolder, strFilePath) ||
+                    (fileInfo.strVideoPath.Length > 0 && !IsPathInFolder(strImportFolder, strImportFolder + @"/" + fileInfo.strVideoPath)) ||
+                    (fileInfo.strCursorPath.Length > 0 && !IsPathInFolder(strImportFolder, strImportFolder + @"/" + fileInfo.strCursorPath)))
                 {
-                    Global.FsDeleteFolder(strFolder1);
+                    Global.FsDeleteFolder(strImportFolder);
                     return;
                 }
 
@@ -59,14 +59,14 @@ namespace Editor
                     nTotalFileSize += new System.IO.FileInfo(strFilePath).Length;
                 }
 
-                string strVideoPath = strFolder1 + @"/" + fileInfo.strVideoPath;
+                string strVideoPath = strImportFolder + @"/" + fileInfo.strVideoPath;
                 if ((fileInfo.strVideoPath.Length > 0) && (listVideoPath.IndexOf(strVideoPath) < 0))
                 {
                     listVideoPath.Add(strVideoPath);
                     nTotalFileSize += new System.IO.FileInfo(strVideoPath).Length;
                 }
 
-                string strCursorPath = strFolder1 + @"/" + fileInfo.strCursorPath;
+                string strCursorPath = strImportFolder + @"/" + fileInfo.strCursorPath;
                 if ((fileInfo.strCursorPath.Length > 0) && (listCursorPath.IndexOf(strCursorPath) < 0))
                 {
                     listCursorPath.Add(strCursorPath);
@@ -78,7 +78,7 @@ namespace Editor
             // rejected import leaves the open project untouched.
             if (!Global.CheckMediaSize(Global.SingleProjectFile, nTotalFileSize))
             {
-                Global.FsDeleteFolder(strFolder1);
+                Global.FsDeleteFolder(strImportFolder);
                 return;
             }
 
@@ -178,18 +178,18 @@ namespace Editor
                     m_List.SetGroup();
                 }
 
-                List<CNoteObject> li = null;
+                List<CNoteObject> listNote = null;
                 if (listEachIndexNote != null)
                 {
-                    li = listEachIndexNote[i];
-                    foreach (CNoteObject no in li)
+                    listNote = listEachIndexNote[i];
+                    foreach (CNoteObject note in listNote)
                     {
-                        no.m_nStartTime += nPos;
-                        no.m_nEndTime += nPos;
+                        note.m_nStartTime += nPos;
+                        note.m_nEndTime += nPos;
                     }
                     // Called after the times are shifted, so pasted image objects are checked
                     // against the project's own images folder.
-                    NoteEditEngine.BaseEditWnd.CheckPastedObject(li, "", Global.ProjectFolder + "/images");
+                    NoteEditEngine.BaseEditWnd.CheckPastedObject(listNote, "", Global.ProjectFolder + "/images");
                 }
 
                 List<QuizInfo> quizInfoList = null;
@@ -221,7 +221,7 @@ namespace Editor
                 // Each row is inserted below the current selection, and the selection then moves
                 // to it. That is why the next row lands after this one and the original selection
                 // is restored afterwards.
-                m_List.Import(m_List.SelectedRow + 1, importIndex.Title, importIndex.Pos.ToString(), importIndex.RecDate, importIndex.Url, importIndex.PosEnd, li, quizInfoList, subTitleInfoList, null, null);
+                m_List.Import(m_List.SelectedRow + 1, importIndex.Title, importIndex.Pos.ToString(), importIndex.RecDate, importIndex.Url, importIndex.PosEnd, listNote, quizInfoList, subTitleInfoList, null, null);
                 UpdateSlideSubTitleDrawEndTime(m_List.SelectedRow);
                 // The appended duration is the sum of each row's end minus its start. It is read
                 // after both values were shifted, so the offset cancels out.
@@ -281,7 +281,7 @@ namespace Editor
             // 若匯入後的螢幕尺寸與原本不同, 則調整註記區和Quiz中的註記物件
             if (nWidth != NoteEditUtility.nSlideCanvasWidth || nHeight != NoteEditUtility.nSlideCanvasHeight)
             {
-                List<CNoteObject> li = new List<CNoteObject>();
+                List<CNoteObject> listNote = new List<CNoteObject>();
                 List<QuizInfo> listQuiz = new List<QuizInfo>();
                 foreach (ListViewItem item in m_ListView.Items)
                 {
@@ -293,10 +293,10 @@ namespace Editor
                         continue;
                     }
                     EditorTag tag = ((EditorTag)item.Tag);
-                    li.AddRange(tag.listNote);
+                    listNote.AddRange(tag.listNote);
                     listQuiz.AddRange(tag.listQuiz);
                 }
-                AdjustPosWhileResolutionChange(li, listQuiz, NoteEditUtility.nSlideCanvasWidth, NoteEditUtility.nSlideCanvasHeight, nWidth, nHeight);
+                AdjustPosWhileResolutionChange(listNote, listQuiz, NoteEditUtility.nSlideCanvasWidth, NoteEditUtility.nSlideCanvasHeight, nWidth, nHeight);
 
                 // The slide canvas size is updated only after both groups are scaled, so the old
                 // size is still available as the scaling source.
@@ -309,18 +309,18 @@ namespace Editor
             // changed.
             if (nImportedNoteCanvasWidth != nWidth || nImportedNoteCanvasHeight != nHeight)
             {
-                List<CNoteObject> li = new List<CNoteObject>();
+                List<CNoteObject> listNote = new List<CNoteObject>();
                 List<QuizInfo> listQuiz = new List<QuizInfo>();
                 foreach (ListViewItem item in m_ListView.Items)
                 {
                     if (nCurrIndex + 1 <= item.Index && (item.Index < nCurrIndex + 1 + ImportIndex.Count))
                     {
                         EditorTag tag = ((EditorTag)item.Tag);
-                        li.AddRange(tag.listNote);
+                        listNote.AddRange(tag.listNote);
                         listQuiz.AddRange(tag.listQuiz);
                     }
                 }
-                AdjustPosWhileResolutionChange(li, listQuiz, nImportedNoteCanvasWidth, nImportedNoteCanvasHeight, nWidth, nHeight);
+                AdjustPosWhileResolutionChange(listNote, listQuiz, nImportedNoteCanvasWidth, nImportedNoteCanvasHeight, nWidth, nHeight);
             }
 
             // The project is saved before the media is reloaded, so the reload reads the new file
@@ -501,14 +501,14 @@ namespace Editor
 						listSegmentPos[listSegmentPos.Count - 1] = seg;
                     }
 
-					List<CNoteObject> li = new List<CNoteObject>();
-					foreach (CNoteObject no in m_List.GetNote(i))
+					List<CNoteObject> listNote = new List<CNoteObject>();
+					foreach (CNoteObject note in m_List.GetNote(i))
 					{
 						// Notes, quizzes and subtitles are copied, because UpdatePos shifts their
 						// times and must not change the live rows.
-						li.Add(no.Duplicate());
+						listNote.Add(note.Duplicate());
 					}
-                    listEachIndexNote.Add(li);
+                    listEachIndexNote.Add(listNote);
 
                     List<QuizInfo> quizInfoList = new List<QuizInfo>();
                     foreach (QuizInfo quizInfo in m_List.GetQuiz(i))
@@ -526,14 +526,14 @@ namespace Editor
 
                     listEachIndexThemeID.Add(m_List.GetThemeID(i));
 
-                    int nWay = 0;
-                    // The same nWay variable receives both chroma key ranges. It is stored right
-                    // after each call, before it is reused.
-                    listEachIndexTeacherChromaKeyInfo.Add(m_List.GetTeacherChromaKey(i, ref nWay));
-                    listEachIndexTeacherTransformRange.Add(nWay);
+                    int nTransformRange = 0;
+                    // The same nTransformRange variable receives both chroma key ranges. It is
+                    // stored right after each call, before it is reused.
+                    listEachIndexTeacherChromaKeyInfo.Add(m_List.GetTeacherChromaKey(i, ref nTransformRange));
+                    listEachIndexTeacherTransformRange.Add(nTransformRange);
 
-                    listEachIndexFsChromaKeyInfo.Add(m_List.GetFsChromaKey(i, ref nWay));
-                    listEachIndexFsTransformRange.Add(nWay);
+                    listEachIndexFsChromaKeyInfo.Add(m_List.GetFsChromaKey(i, ref nTransformRange));
+                    listEachIndexFsTransformRange.Add(nTransformRange);
                 }
             }
 
@@ -579,9 +579,9 @@ namespace Editor
                 project.XmlDoc.DocumentElement["project"].AppendChild(xNote);
             }
             List<CNoteObject> listStaticObject = new List<CNoteObject>();
-            foreach (List<CNoteObject> li in listEachIndexNote)
+            foreach (List<CNoteObject> listNote in listEachIndexNote)
             {
-                listStaticObject.AddRange(li);
+                listStaticObject.AddRange(listNote);
             }
             int nWidth = 0;
             int nHeight = 0;
@@ -618,9 +618,9 @@ namespace Editor
                 project.XmlDoc.DocumentElement["project"].AppendChild(xQuiz);
             }
             List<QuizInfo> listStaticQuiz = new List<QuizInfo>();
-            foreach (List<QuizInfo> li in listEachIndexQuiz)
+            foreach (List<QuizInfo> listQuiz in listEachIndexQuiz)
             {
-                listStaticQuiz.AddRange(li);
+                listStaticQuiz.AddRange(listQuiz);
             }
             PowerCam.Helper.DumpQuizToXml(project.XmlDoc, listStaticQuiz, xQuiz);
 
@@ -635,9 +635,9 @@ namespace Editor
                 project.XmlDoc.DocumentElement["project"].AppendChild(xSubTil);
             }
             List<SubTitleInfo> listStaticSubTitle = new List<SubTitleInfo>();
-            foreach (List<SubTitleInfo> li in listEachIndexSubTitle)
+            foreach (List<SubTitleInfo> listSubTitle in listEachIndexSubTitle)
             {
-                listStaticSubTitle.AddRange(li);
+                listStaticSubTitle.AddRange(listSubTitle);
             }
             PowerCam.Helper.DumpSubTitleToXml(project.XmlDoc, listStaticSubTitle, xSubTil, EditNoteWnd.m_nSubTitleFontSize, EditNoteWnd.m_SubTitleType, EditNoteWnd.m_clrFill, EditNoteWnd.m_clrBorder, false);
 
