@@ -94,10 +94,10 @@ namespace Editor
 
             string strZipFile = Global.SingleProjectFile;
             string strSaveFolder = Directory.GetParent(strZipFile).FullName;
-            string strPrjFs2 = Path.GetTempPath() + "_fs2";
-            if (!Directory.Exists(strPrjFs2))
+            string strTempSaveFolder = Path.GetTempPath() + "_fs2";
+            if (!Directory.Exists(strTempSaveFolder))
             {
-                Directory.CreateDirectory(strPrjFs2);
+                Directory.CreateDirectory(strTempSaveFolder);
             }
 
             bool bRepack = false;
@@ -108,7 +108,7 @@ namespace Editor
                 // The repack needs room in the temp folder for about three times the current
                 // project file. If there is not enough, the save is dropped with nothing changed
                 // yet.
-                if (!Global.CheckFreeSpace(strPrjFs2, fileInfo.Length * 3, false))
+                if (!Global.CheckFreeSpace(strTempSaveFolder, fileInfo.Length * 3, false))
                 {
                     ToolbarSave.Enabled = true;
                     return;
@@ -124,7 +124,7 @@ namespace Editor
                     // i begins right after the kept material of the slides before it, or at 0 for
                     // the first slide.
                     int nNewBeginTime = fs_FrameSeg.Count > 0 ? (int)fs_FrameSeg[fs_FrameSeg.Count - 1].posEnd : 0;
-                    int off = Convert.ToInt32(m_List.GetPos(i));
+                    int nOldBeginTime = Convert.ToInt32(m_List.GetPos(i));
                     int nRemovedLen = 0;
                     for (int k = 0; k < vecFlag.Count; ++k)
                     {
@@ -156,10 +156,10 @@ namespace Editor
                             {
                                 // FS_FrameSegment is copied out, changed and written back, because
                                 // changing a list element in place only works for reference types.
-                                FS_FrameSegment fs_FrameSeg2 = fs_FrameSeg[fs_FrameSeg.Count - 1];
-                                fs_FrameSeg2.posEnd = fs_FrameSegement.posEnd;
-                                fs_FrameSeg2.srcPosEnd = fs_FrameSegement.srcPosEnd;
-                                fs_FrameSeg[fs_FrameSeg.Count - 1] = fs_FrameSeg2;
+                                FS_FrameSegment fs_FrameSegPrev = fs_FrameSeg[fs_FrameSeg.Count - 1];
+                                fs_FrameSegPrev.posEnd = fs_FrameSegement.posEnd;
+                                fs_FrameSegPrev.srcPosEnd = fs_FrameSegement.srcPosEnd;
+                                fs_FrameSeg[fs_FrameSeg.Count - 1] = fs_FrameSegPrev;
                             }
                         }
                         else
@@ -194,7 +194,7 @@ namespace Editor
                     // Every item on the slide moves by the same amount, from source time to output
                     // time. For example, a slide at source 60000 whose kept material now starts at
                     // 45000 shifts by -15000.
-                    int nOffset = nNewBeginTime - off;
+                    int nOffset = nNewBeginTime - nOldBeginTime;
                     foreach (NoteEditEngine.Notes.CNoteObject note in ((EditorTag)m_ListView.Items[i].Tag).listNote)
                     {
                         note.m_nStartTime += nOffset;
@@ -233,7 +233,7 @@ namespace Editor
                 bSaveFlag = DoFsAdvSaveEx();
                 if (!bSaveFlag)
                 {
-                    Global.FsDeleteFolder(strPrjFs2);
+                    Global.FsDeleteFolder(strTempSaveFolder);
                     ToolbarSave.Enabled = true;
                     return;
                 }
@@ -769,8 +769,8 @@ namespace Editor
                                 // For example, mean 990 gives ratio 200. With max 20000 that would
                                 // be 40000, which is too high, so the target becomes
                                 // 32768*990/20000, about 1622.
-                                int nRadio = nNewMeanTarget * 100 / nMean;
-                                int nNewMax = nMax * nRadio / 100;
+                                int nRatio = nNewMeanTarget * 100 / nMean;
+                                int nNewMax = nMax * nRatio / 100;
                                 if (nNewMax > nSrcMaxAllow)
                                 {
                                     int nMin = nSrcMaxAllow * nMean / nMax;
@@ -809,18 +809,18 @@ namespace Editor
                             // This is the same rule for one slide: 198000/mean is 1980*100/mean.
                             // On clipping, the gain is the larger of 3276800/max (the 32768 limit)
                             // and 99000/mean (the 990 floor).
-                            int nRadio = 198000 / nMean;
-                            int nNewMax = nMax * nRadio / 100;
+                            int nRatio = 198000 / nMean;
+                            int nNewMax = nMax * nRatio / 100;
                             if (nNewMax > 32768)
                             {
-                                int nMin = 3276800 / nMax;
-                                int nSrcMean = 99000 / nMean;
-                                nRadio = Math.Max(nMin, nSrcMean);
+                                int nClipRatio = 3276800 / nMax;
+                                int nFloorRatio = 99000 / nMean;
+                                nRatio = Math.Max(nClipRatio, nFloorRatio);
                             }
                             // Slides with a mean under 198, a tenth of the target, are not
                             // changed.
                             if (nMean >= 198)
-                                m_pAudioVolSegment.SetSegmentVol(nCurSlidePos, nCurSlideEnd, nRadio);
+                                m_pAudioVolSegment.SetSegmentVol(nCurSlidePos, nCurSlideEnd, nRatio);
                         }
                         else
                         {
