@@ -312,7 +312,7 @@ namespace Editor
             m_List.SelectedRow = oldIndex;
             string strTitle = m_List.GetTitle(0);
             // A leading "..." on the first title is stripped before the index is written, both
-            // here and in SaveFsp1.
+            // here and in SaveProjectFsp.
             if (strTitle.Length >= 3 && strTitle.Substring(0, 3) == "...")
             {
                 m_List.SetTitle(0, strTitle.Substring(3), false);
@@ -372,7 +372,7 @@ namespace Editor
         #endregion
 
         #region "Save"
-        private void SaveFsp1()
+        private void SaveProjectFsp()
         {
             string strFirst = m_List.GetTitle(0);
             if (strFirst.Length >= 3 && strFirst.Substring(0, 3) == "...")

@@ -250,7 +250,7 @@ namespace Editor
             }
 
             //save new fsp
-            SaveFsp1();
+            SaveProjectFsp();
 
 
             if (bChangeInteFile)
