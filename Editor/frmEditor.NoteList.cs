@@ -186,17 +186,17 @@ namespace Editor
 
 			// These locals record which zoom windows were visible, so that only those are shown
 			// again after the capture.
-			bool m_bZoomImageVisible = false;
-			bool m_bAddZoomVisible = false;
+			bool bEditZoomVisible = false;
+			bool bAddZoomVisible = false;
 			if(m_frmEditZoom != null && m_frmEditZoom.Visible)
 			{
 				m_frmEditZoom.Visible = false;
-				m_bZoomImageVisible = true;
+				bEditZoomVisible = true;
 			}
 			if(m_frmAddZoom !=null && m_frmAddZoom.Visible)
 			{
 				m_frmAddZoom.Visible = false;
-				m_bAddZoomVisible = true;
+				bAddZoomVisible = true;
 			}
 			// The editor and its zoom windows must be hidden before the screen is copied, or they
 			// would appear in the captured image.
@@ -267,11 +267,11 @@ namespace Editor
 			// Show runs only after every try/finally has completed. If the picker throws, the
 			// window stays hidden.
 			Show();
-			if(m_bZoomImageVisible)
+			if(bEditZoomVisible)
 			{
 				m_frmEditZoom.Visible = true;
 			}
-			if(m_bAddZoomVisible)
+			if(bAddZoomVisible)
 			{
 				m_frmAddZoom.Visible = true;
 			}
@@ -460,7 +460,7 @@ namespace Editor
             // Update note list...
             NoteObjListView.Items.Clear();
             NoteObjListView.ListViewItemSorter = new CNoteListviewSorter();
-            Font boldFont = new Font(NoteObjListView.Font.FontFamily,
+            Font smallFont = new Font(NoteObjListView.Font.FontFamily,
                 NoteObjListView.Font.SizeInPoints - 0.5f, GraphicsUnit.Point);
             foreach (CNoteObject note in EditNoteWnd.m_listNote)
             {
@@ -511,7 +511,7 @@ namespace Editor
                 int nStartPos = m_List.FsPosToSlidePos(m_List.m_nCurrIndex, m_List.SrcPosToFsPos(note.m_nStartTime, false));
                 item.SubItems.Add(FsTime.GetString(nStartPos, "ms", true, true));
                 item.SubItems[1].ForeColor = Color.Gray;
-                item.SubItems[1].Font = boldFont;
+                item.SubItems[1].Font = smallFont;
                 item.UseItemStyleForSubItems = false;
                 item.Tag = note;
                 NoteObjListView.Items.Add(item);
@@ -614,13 +614,13 @@ namespace Editor
 			{
 				// in case some note's time is over the page's time range, and is not in pause mode
 				// adjust the note's endtime to not detlete those notes.
-				int last = Convert.ToInt32(m_List.GetEnd(m_List.m_nCurrIndex));
+				int nPageEnd = Convert.ToInt32(m_List.GetEnd(m_List.m_nCurrIndex));
 				// A note that does not pause the video is clipped to the end of the current page,
 				// so it is not lost outside the page's range. Paused notes can run past the page
 				// end.
-				if((last < note.m_nEndTime) && !note.m_bPauseVideo)
+				if((nPageEnd < note.m_nEndTime) && !note.m_bPauseVideo)
 				{
-					note.m_nEndTime = last;
+					note.m_nEndTime = nPageEnd;
 				}
 				// The previous value of the flag is saved and restored because this method can run
 				// while another update already holds it. Note that UpdateStartEndSpinBoundary,
@@ -716,12 +716,12 @@ namespace Editor
 				CheckInUndo(Undo.undoModifyAttribute, null);
 				// The old start time is kept so the end time can be shifted by the same amount,
 				// which keeps the duration unchanged when a note is moved.
-				int nTimeDelta = note.m_nStartTime;
+				int nOldStartTime = note.m_nStartTime;
 				note.m_nStartTime = m_List.FsPosToSrcPos(m_List.SliderPosToFsPos(m_List.m_nCurrIndex, StartTimeSpinEdit.TimespanInMs), false);
 				// This rounding happens before the end time is shifted, so the end time moves by
 				// the rounded amount.
 				note.m_nStartTime = note.m_nStartTime - (note.m_nStartTime % 100);
-				note.m_nEndTime += note.m_nStartTime - nTimeDelta;
+				note.m_nEndTime += note.m_nStartTime - nOldStartTime;
 				WriteLog("StartTimeSpinEdit_ValueChanged\tStart Time Spin value change to " + note.m_nStartTime.ToString()); 
 				UpdateStartEndSpinBoundary();
 				UpdateNoteList();
