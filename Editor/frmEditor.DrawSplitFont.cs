@@ -219,8 +219,8 @@ namespace Editor
                 gBmpSrc.ReleaseHdc(hdc);
             }
 
-            int nChromakeyTeacherIndex = 0;
-            NoteEditApi.ChromaKeyInfo[] aChroma = m_List.GetTeacherChromaKey(m_List.m_nCurrIndex, ref nChromakeyTeacherIndex);
+            int nColorSpaceType = 0;
+            NoteEditApi.ChromaKeyInfo[] aChroma = m_List.GetTeacherChromaKey(m_List.m_nCurrIndex, ref nColorSpaceType);
             // With no chroma key entries the captured frame is drawn as it is, without the alpha
             // pass.
             if (aChroma.Length == 0)
@@ -241,7 +241,7 @@ namespace Editor
             // Both bitmaps must stay locked while ChromaKey runs, since it reads and writes
             // through the raw Scan0 pointers; they are unlocked only after it returns.
             NoteEditApi.ChromaKey(bmpSrcData.Scan0, bmpSrc.Width, bmpSrc.Height, bmpSrcData.Stride, 24,
-                                                      bmpDstData.Scan0, aChroma, aChroma.Length, nChromakeyTeacherIndex, IntPtr.Zero);
+                                                      bmpDstData.Scan0, aChroma, aChroma.Length, nColorSpaceType, IntPtr.Zero);
             bmpSrc.UnlockBits(bmpSrcData);
             bmpDst.UnlockBits(bmpDstData);
             bmpSrc.Dispose();
@@ -689,10 +689,10 @@ namespace Editor
             {
                 // Text that does not parse or is not positive restores the combo from the selected
                 // note.
-                float fBuffer = Convert.ToSingle(cmbFontSize.Text);
+                float fFontSize = Convert.ToSingle(cmbFontSize.Text);
 
-                if (fBuffer > 0)
-                    EditNoteWnd.SetFontSize(fBuffer);
+                if (fFontSize > 0)
+                    EditNoteWnd.SetFontSize(fFontSize);
                 else
                     UpdateFontSizeCmb();
             }
@@ -706,38 +706,38 @@ namespace Editor
         {
             // Steps to the next larger preset size; past the largest preset the current size is
             // applied again unchanged.
-            float fBuffer = Convert.ToSingle(cmbFontSize.Text);
+            float fFontSize = Convert.ToSingle(cmbFontSize.Text);
 
             for (int i = 0; i < cmbFontSize.Items.Count; i++)
             {
-                if (fBuffer < Convert.ToSingle(cmbFontSize.Items[i].ToString()))
+                if (fFontSize < Convert.ToSingle(cmbFontSize.Items[i].ToString()))
                 {
-                    fBuffer = Convert.ToSingle(cmbFontSize.Items[i].ToString());
+                    fFontSize = Convert.ToSingle(cmbFontSize.Items[i].ToString());
                     cmbFontSize.SelectedItem = cmbFontSize.Items[i];
                     break;
                 }
             }
 
-            WriteLog("cmdFontSizeIncrease_Click\t" + fBuffer.ToString());
-            EditNoteWnd.SetFontSize(fBuffer);
+            WriteLog("cmdFontSizeIncrease_Click\t" + fFontSize.ToString());
+            EditNoteWnd.SetFontSize(fFontSize);
         }
 
         private void cmdFontSizeDecrease_Click(object sender, EventArgs e)
         {
-            float fBuffer = Convert.ToSingle(cmbFontSize.Text);
+            float fFontSize = Convert.ToSingle(cmbFontSize.Text);
 
             for (int i = cmbFontSize.Items.Count - 1; i >= 0; i--)
             {
-                if (fBuffer > Convert.ToSingle(cmbFontSize.Items[i].ToString()))
+                if (fFontSize > Convert.ToSingle(cmbFontSize.Items[i].ToString()))
                 {
-                    fBuffer = Convert.ToSingle(cmbFontSize.Items[i].ToString());
+                    fFontSize = Convert.ToSingle(cmbFontSize.Items[i].ToString());
                     cmbFontSize.SelectedItem = cmbFontSize.Items[i];
                     break;
                 }
             }
 
-            WriteLog("cmdFontSizeDecrease_Click\t" + fBuffer.ToString());
-            EditNoteWnd.SetFontSize(fBuffer);
+            WriteLog("cmdFontSizeDecrease_Click\t" + fFontSize.ToString());
+            EditNoteWnd.SetFontSize(fFontSize);
         }
 
         private void cmdBold_Click(object sender, EventArgs e)
@@ -821,9 +821,9 @@ namespace Editor
                 return;
 
             m_PPTColorPickerDropDown = new PowerPointColorPickerDropDown();
-            Point p = new Point(cmdFontColor.Location.X - m_PPTColorPickerDropDown.Width, cmdFontColor.Location.Y);
-            p = cmdFontColor.Parent.PointToScreen(p);
-            m_PPTColorPickerDropDown.Location = p;
+            Point ptDropDown = new Point(cmdFontColor.Location.X - m_PPTColorPickerDropDown.Width, cmdFontColor.Location.Y);
+            ptDropDown = cmdFontColor.Parent.PointToScreen(ptDropDown);
+            m_PPTColorPickerDropDown.Location = ptDropDown;
             // The picker shows the colour as opaque; the note's own alpha is put back when it
             // closes.
             m_PPTColorPickerDropDown.SelectedColor = Color.FromArgb(255, ((CNoteShape)noteObj).m_ntNoteText.m_clrColor);
