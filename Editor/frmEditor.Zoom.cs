@@ -192,8 +192,8 @@ namespace Editor
             fsPlayer.SetZoomBuffer("");
             int nFsPos = fsPlayer.GetPos();
             int nSrcPos = m_List.FsPosToSrcPos(nFsPos, false);
-            int l, t, w, h, nSrcWidth, nSrcHeight;
-            fsPlayer.GetFsSrcPosition(nSrcPos, out l, out t, out w, out h, out nSrcWidth, out nSrcHeight);
+            int nLeft, nTop, nWidth, nHeight, nSrcWidth, nSrcHeight;
+            fsPlayer.GetFsSrcPosition(nSrcPos, out nLeft, out nTop, out nWidth, out nHeight, out nSrcWidth, out nSrcHeight);
 
             Rectangle rt;
             rt = new Rectangle();
@@ -318,8 +318,8 @@ namespace Editor
             bool bShowRect = false;
             if (HasEditedZoom(out rt))
             {
-                int l, t, w, h, nSrcWidth, nSrcHeight;
-                fsPlayer.GetFsSrcPosition(nFsPos, out l, out t, out w, out h, out nSrcWidth, out nSrcHeight);
+                int nLeft, nTop, nWidth, nHeight, nSrcWidth, nSrcHeight;
+                fsPlayer.GetFsSrcPosition(nFsPos, out nLeft, out nTop, out nWidth, out nHeight, out nSrcWidth, out nSrcHeight);
                 m_frmEditZoom.SetZoomRect(rt, new Rectangle(0, 0, nSrcWidth, nSrcHeight));
                 // Show the edit-zoom box only when the stored zoom really crops the frame; an
                 // empty or full-frame rectangle counts as no zoom.
@@ -369,8 +369,8 @@ namespace Editor
                 // An empty rectangle means no zoom, and it is stored as the full source frame.
                 if (rcZoom.IsEmpty)
                 {
-                    int l, t, w, h, nSrcWidth, nSrcHeight;
-                    fsPlayer.GetFsSrcPosition(nSrcPos, out l, out t, out w, out h, out nSrcWidth, out nSrcHeight);
+                    int nLeft, nTop, nWidth, nHeight, nSrcWidth, nSrcHeight;
+                    fsPlayer.GetFsSrcPosition(nSrcPos, out nLeft, out nTop, out nWidth, out nHeight, out nSrcWidth, out nSrcHeight);
                     rcZoom.Width = nSrcWidth;
                     rcZoom.Height = nSrcHeight;
                 }
@@ -409,8 +409,8 @@ namespace Editor
                     {
                         ZoomPosInfo aZoomPosTemp = new ZoomPosInfo();
                         aZoomPosTemp.nTime = nNextResChangeIndexPos;
-                        int l, t, w, h, nSrcWidth, nSrcHeight;
-                        fsPlayer.GetFsSrcPosition(nNextResChangeIndexPos, out l, out t, out w, out h, out nSrcWidth, out nSrcHeight);
+                        int nLeft, nTop, nWidth, nHeight, nSrcWidth, nSrcHeight;
+                        fsPlayer.GetFsSrcPosition(nNextResChangeIndexPos, out nLeft, out nTop, out nWidth, out nHeight, out nSrcWidth, out nSrcHeight);
                         aZoomPosTemp.rcZoomPos.Width = nSrcWidth;
                         aZoomPosTemp.rcZoomPos.Height = nSrcHeight;
                         m_List.m_listZoomPosInfo.Add(aZoomPosTemp);
@@ -467,67 +467,67 @@ namespace Editor
             {
                 if (nSlide == -1 || nSlide == i)
                 {
-                    String setting = m_List.GetThemeID(i);
-                    int extra = 0;
-                    NoteEditEngine.NoteEditApi.ChromaKeyInfo[] teacher_chk_info = m_List.GetTeacherChromaKey(i, ref extra);
-                    int extraCam = 0;
-                    NoteEditEngine.NoteEditApi.ChromaKeyInfo[] cam_chk_info = m_List.GetFsChromaKey(i, ref extraCam);
-                    if (String.IsNullOrEmpty(setting))
+                    String strThemeID = m_List.GetThemeID(i);
+                    int nTeacherColorSpaceType = 0;
+                    NoteEditEngine.NoteEditApi.ChromaKeyInfo[] teacher_chk_info = m_List.GetTeacherChromaKey(i, ref nTeacherColorSpaceType);
+                    int nFsColorSpaceType = 0;
+                    NoteEditEngine.NoteEditApi.ChromaKeyInfo[] cam_chk_info = m_List.GetFsChromaKey(i, ref nFsColorSpaceType);
+                    if (String.IsNullOrEmpty(strThemeID))
                     {
-                        setting = m_strDefaultThemeID;
+                        strThemeID = m_strDefaultThemeID;
                     }
                     // An empty theme ID means the default theme. The empty GUID means no theme at
                     // all, and that slide gets no overlay notes.
-                    if (setting != Guid.Empty.ToString())
+                    if (strThemeID != Guid.Empty.ToString())
                     {
                         foreach (ListViewItem item in ApplyThemeListView.Items)
                         {
                             ApplyThemeTag tag = (ApplyThemeTag)item.Tag;
 
-                            if (tag.strThemeID == setting)
+                            if (tag.strThemeID == strThemeID)
                             {
                                 List<CNoteObject> note_list_slide = m_List.GetThemeNoteModified(i);
                                 int nStart = Convert.ToInt32(m_List.GetPos(i));
                                 int nEnd = Convert.ToInt32(m_List.GetEnd(i));
-                                foreach (NoteEditEngine.Notes.CNoteObject note1 in tag.listThemeNote)
+                                foreach (NoteEditEngine.Notes.CNoteObject noteTheme in tag.listThemeNote)
                                 {
                                     // Theme notes are duplicated, given this slide's start and
                                     // end, and given this slide's chroma key settings, so the
                                     // shared theme template is not changed.
-                                    CNoteObject note = note1.Duplicate();
+                                    CNoteObject note = noteTheme.Duplicate();
                                     note.m_nStartTime = nStart;
                                     note.m_nEndTime = nEnd;
                                     if (note is CNoteTeacherGrid)
                                     {
-                                        CNoteTeacherGrid t = (CNoteTeacherGrid)note;
-                                        t.m_nChromaKeyColorSpaceType = extra;
-                                        t.m_arrayChromaKeyInfo = new NoteEditEngine.NoteEditApi.ChromaKeyInfo[teacher_chk_info.Length];
-                                        for (int ii = 0; ii < t.m_arrayChromaKeyInfo.Length; ii++)
+                                        CNoteTeacherGrid gridTeacher = (CNoteTeacherGrid)note;
+                                        gridTeacher.m_nChromaKeyColorSpaceType = nTeacherColorSpaceType;
+                                        gridTeacher.m_arrayChromaKeyInfo = new NoteEditEngine.NoteEditApi.ChromaKeyInfo[teacher_chk_info.Length];
+                                        for (int ii = 0; ii < gridTeacher.m_arrayChromaKeyInfo.Length; ii++)
                                         {
-                                            t.m_arrayChromaKeyInfo[ii] = teacher_chk_info[ii];
+                                            gridTeacher.m_arrayChromaKeyInfo[ii] = teacher_chk_info[ii];
                                         }
-                                        note.m_bVisible = !t.m_bHide;
+                                        note.m_bVisible = !gridTeacher.m_bHide;
                                     }
                                     else if (note is CNoteFsGrid)
                                     {
-                                        CNoteFsGrid t = (CNoteFsGrid)note;
-                                        t.m_nChromaKeyColorSpaceType = extraCam;
-                                        t.m_arrayChromaKeyInfo = new NoteEditEngine.NoteEditApi.ChromaKeyInfo[cam_chk_info.Length];
-                                        for (int ii = 0; ii < t.m_arrayChromaKeyInfo.Length; ii++)
+                                        CNoteFsGrid gridFs = (CNoteFsGrid)note;
+                                        gridFs.m_nChromaKeyColorSpaceType = nFsColorSpaceType;
+                                        gridFs.m_arrayChromaKeyInfo = new NoteEditEngine.NoteEditApi.ChromaKeyInfo[cam_chk_info.Length];
+                                        for (int ii = 0; ii < gridFs.m_arrayChromaKeyInfo.Length; ii++)
                                         {
-                                            t.m_arrayChromaKeyInfo[ii] = cam_chk_info[ii];
+                                            gridFs.m_arrayChromaKeyInfo[ii] = cam_chk_info[ii];
                                         }
-                                        note.m_bVisible = !t.m_bHide;
+                                        note.m_bVisible = !gridFs.m_bHide;
                                     }
                                     // A per-slide note with the same alias keeps its own position,
                                     // and its text too when both notes are shapes.
-                                    foreach (NoteEditEngine.Notes.CNoteObject note2 in note_list_slide)
+                                    foreach (NoteEditEngine.Notes.CNoteObject noteSlide in note_list_slide)
                                     {
-                                        if (note2.m_strAlias == note.m_strAlias)
+                                        if (noteSlide.m_strAlias == note.m_strAlias)
                                         {
-                                            if(note2 is CNoteShape && note is CNoteShape)
-                                                ((CNoteShape)note).m_ntNoteText.m_strText = ((CNoteShape)note2).m_ntNoteText.m_strText;
-                                            note.m_rcRect = note2.m_rcRect;
+                                            if(noteSlide is CNoteShape && note is CNoteShape)
+                                                ((CNoteShape)note).m_ntNoteText.m_strText = ((CNoteShape)noteSlide).m_ntNoteText.m_strText;
+                                            note.m_rcRect = noteSlide.m_rcRect;
                                             break;
                                         }
                                     }
@@ -612,15 +612,15 @@ namespace Editor
                 // earlier zoom ends there.
                 for (; nZoomListIndex < listSlideAndFspPos.Count && listSlideAndFspPos[nZoomListIndex] < item.nTime; nZoomListIndex++)
                 {
-                    int Wdith = 0, Height = 0;
-                    m_fsp1.GetKeyframeDim(listSlideAndFspPos[nZoomListIndex], ref Wdith, ref Height);
+                    int nWidth = 0, nHeight = 0;
+                    m_fsp1.GetKeyframeDim(listSlideAndFspPos[nZoomListIndex], ref nWidth, ref nHeight);
 
                     XmlElement ele = xDoc.CreateElement("item");
                     ele.SetAttribute("time", listSlideAndFspPos[nZoomListIndex].ToString());
                     ele.SetAttribute("x", "0");
                     ele.SetAttribute("y", "0");
-                    ele.SetAttribute("width", Wdith.ToString());
-                    ele.SetAttribute("height", Height.ToString());
+                    ele.SetAttribute("width", nWidth.ToString());
+                    ele.SetAttribute("height", nHeight.ToString());
                     ele.SetAttribute("slideBegin", "True");
                     nodeZoom.AppendChild(ele);
                 }
@@ -647,15 +647,15 @@ namespace Editor
             // full-frame items.
             for (; nZoomListIndex < listSlideAndFspPos.Count; nZoomListIndex++)
             {
-                int Wdith = 0, Height = 0;
-                m_fsp1.GetKeyframeDim(listSlideAndFspPos[nZoomListIndex], ref Wdith, ref Height);
+                int nWidth = 0, nHeight = 0;
+                m_fsp1.GetKeyframeDim(listSlideAndFspPos[nZoomListIndex], ref nWidth, ref nHeight);
 
                 XmlElement ele = xDoc.CreateElement("item");
                 ele.SetAttribute("time", listSlideAndFspPos[nZoomListIndex].ToString());
                 ele.SetAttribute("x", "0");
                 ele.SetAttribute("y", "0");
-                ele.SetAttribute("width", Wdith.ToString());
-                ele.SetAttribute("height", Height.ToString());
+                ele.SetAttribute("width", nWidth.ToString());
+                ele.SetAttribute("height", nHeight.ToString());
                 ele.SetAttribute("slideBegin", "True");
                 nodeZoom.AppendChild(ele);
             }
@@ -754,8 +754,8 @@ namespace Editor
 
                 if (rcZoom.IsEmpty)
                 {
-                    int l, t, w, h, nSrcWidth, nSrcHeight;
-                    fsPlayer.GetFsSrcPosition(m_List.m_listZoomPosInfo[nCurIndex].nTime, out l, out t, out w, out h, out nSrcWidth, out nSrcHeight);
+                    int nLeft, nTop, nWidth, nHeight, nSrcWidth, nSrcHeight;
+                    fsPlayer.GetFsSrcPosition(m_List.m_listZoomPosInfo[nCurIndex].nTime, out nLeft, out nTop, out nWidth, out nHeight, out nSrcWidth, out nSrcHeight);
                     rcZoom.Width = nSrcWidth;
                     rcZoom.Height = nSrcHeight;
                 }
