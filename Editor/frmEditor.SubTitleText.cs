@@ -199,13 +199,13 @@ namespace Editor
 			else
 			{
                 // 將字幕面板寬度暫存起來
-				int nTemp = SubTitleRightPanel.Width;
+				int nPanelWidth = SubTitleRightPanel.Width;
 				// 再把字幕面板寬度恢復成先前儲存的寬度
 				SubTitleRightPanel.Width = m_nOldSubTitlePanelWidth;
                 // 重新計算字幕面板的Left位置
 				SubTitleRightPanel.Left = this.ClientSize.Width - SubTitleRightPanel.Width;
 				// 將字幕面板寬度存起來
-				m_nOldSubTitlePanelWidth = nTemp;
+				m_nOldSubTitlePanelWidth = nPanelWidth;
 			}
 			
 			// Layout is rebuilt after the panel resize, and the player is reset to its own
@@ -242,10 +242,10 @@ namespace Editor
 			// 調整字幕面板大小
 			if (m_nOldSubTitlePanelWidth != 0)
 			{
-				int nTemp = SubTitleRightPanel.Width;
+				int nPanelWidth = SubTitleRightPanel.Width;
 				SubTitleRightPanel.Width = m_nOldSubTitlePanelWidth;
 				SubTitleRightPanel.Left = this.ClientSize.Width - SubTitleRightPanel.Width;
-				m_nOldSubTitlePanelWidth = nTemp;
+				m_nOldSubTitlePanelWidth = nPanelWidth;
 			}
 
 			InitialNoteEditLayout();
@@ -568,8 +568,8 @@ namespace Editor
 			for (int i = 0; i < strLines.Length; i++)
 			{
 				string strLine = strLines[i];
-				int nTempInt = 0;
-				if (int.TryParse(strLine, out nTempInt))			// 表示為字幕編號(第幾個字幕)
+				int nSubTitleNumber = 0;
+				if (int.TryParse(strLine, out nSubTitleNumber))			// 表示為字幕編號(第幾個字幕)
 				{
 					// 判斷是否是最後一行
 					i++;
@@ -740,12 +740,12 @@ namespace Editor
 			int nTotalTime = 0;
 			// Each clip counts once for its screen file and once more when it has a camera video,
 			// matching how nTimeSum advances below. Cursor files are not counted.
-			foreach (ProjectFileInfo FileInfo in pFsp.FileList)
+			foreach (ProjectFileInfo fileInfo in pFsp.FileList)
 			{
-				nTotalTime += FileInfo.nSrcPosEnd - FileInfo.nSrcPos;
-				if (FileInfo.strVideoPath.Length > 0)
+				nTotalTime += fileInfo.nSrcPosEnd - fileInfo.nSrcPos;
+				if (fileInfo.strVideoPath.Length > 0)
 				{
-					nTotalTime += FileInfo.nSrcPosEnd - FileInfo.nSrcPos;
+					nTotalTime += fileInfo.nSrcPosEnd - fileInfo.nSrcPos;
 				}
 			}
 
@@ -754,17 +754,17 @@ namespace Editor
 			try
 			{
 				int nTimeSum = 0;
-				foreach (ProjectFileInfo FileInfo in pFsp.FileList)
+				foreach (ProjectFileInfo fileInfo in pFsp.FileList)
 				{
 					// nStartTime and nEndTime are kept before the offsets are reset to 0, because the
 					// cursor split below still needs the original range.
-					if (FileInfo.nMediaSrcPos != 0 || FileInfo.nMediaSrcPosEnd < 0)
+					if (fileInfo.nMediaSrcPos != 0 || fileInfo.nMediaSrcPosEnd < 0)
 					{
-						int nStartTime = FileInfo.nMediaSrcPos;
-						int nEndTime = FileInfo.nMediaSrcPos + FileInfo.nSrcPosEnd - FileInfo.nSrcPos;
+						int nStartTime = fileInfo.nMediaSrcPos;
+						int nEndTime = fileInfo.nMediaSrcPos + fileInfo.nSrcPosEnd - fileInfo.nSrcPos;
 						CSplitVideoHandler splitFs = new CSplitVideoHandler();
 						string strFsPath = Global.GenerateFileName(strDstDir, "Fs", ".mp4");
-						splitFs.SplitVideo(strSrcDir + @"/" + FileInfo.strFsPath, strFsPath, FileInfo.nMediaSrcPos, FileInfo.nMediaSrcPos + FileInfo.nSrcPosEnd - FileInfo.nSrcPos, false);
+						splitFs.SplitVideo(strSrcDir + @"/" + fileInfo.strFsPath, strFsPath, fileInfo.nMediaSrcPos, fileInfo.nMediaSrcPos + fileInfo.nSrcPosEnd - fileInfo.nSrcPos, false);
 						// Polls so the dialog and the form keep painting. The form is disabled, so
 						// DoEvents cannot start another edit.
 						while (splitFs.IsSplitFinished() == false)
@@ -773,41 +773,41 @@ namespace Editor
 							Application.DoEvents();
 							Thread.Sleep(100);
 						}
-						nTimeSum += FileInfo.nSrcPosEnd - FileInfo.nSrcPos;
+						nTimeSum += fileInfo.nSrcPosEnd - fileInfo.nSrcPos;
 
-						FileInfo.strFsPath = Path.GetFileName(strFsPath);
-						FileInfo.nMediaSrcPos = 0;
-						FileInfo.nMediaSrcPosEnd = 0;
+						fileInfo.strFsPath = Path.GetFileName(strFsPath);
+						fileInfo.nMediaSrcPos = 0;
+						fileInfo.nMediaSrcPosEnd = 0;
 
-						if (FileInfo.strVideoPath.Length > 0)
+						if (fileInfo.strVideoPath.Length > 0)
 						{
 							CSplitVideoHandler splitVideo = new CSplitVideoHandler();
 							string strVideoPath = Global.GenerateFileName(strDstDir, "Video", ".mp4");
-							splitVideo.SplitVideo(strSrcDir + @"/" + FileInfo.strVideoPath, strVideoPath, FileInfo.nVideoSrcPos, FileInfo.nVideoSrcPos + FileInfo.nSrcPosEnd - FileInfo.nSrcPos, true);
+							splitVideo.SplitVideo(strSrcDir + @"/" + fileInfo.strVideoPath, strVideoPath, fileInfo.nVideoSrcPos, fileInfo.nVideoSrcPos + fileInfo.nSrcPosEnd - fileInfo.nSrcPos, true);
 							while (splitVideo.IsSplitFinished() == false)
 							{
 								dlgProgress.SetProgress((nTimeSum + splitVideo.GetProcessedTime()) * 100 / nTotalTime);
 								Application.DoEvents();
 								Thread.Sleep(100);
 							}
-							nTimeSum += FileInfo.nSrcPosEnd - FileInfo.nSrcPos;
+							nTimeSum += fileInfo.nSrcPosEnd - fileInfo.nSrcPos;
 
-							FileInfo.strVideoPath = Path.GetFileName(strVideoPath);
-							FileInfo.nVideoSrcPos = 0;
-							FileInfo.nVideoSrcPosEnd = 0;
+							fileInfo.strVideoPath = Path.GetFileName(strVideoPath);
+							fileInfo.nVideoSrcPos = 0;
+							fileInfo.nVideoSrcPosEnd = 0;
 						}
 
 						// The cursor file of a trimmed clip is split; an untrimmed clip's is copied below.
-						if (FileInfo.strCursorPath.Length > 0)
+						if (fileInfo.strCursorPath.Length > 0)
 						{
 							string strCursorPath = Global.GenerateFileName(strDstDir, "Cursor", ".fsc");
-							FsApi.SplitCursor(strSrcDir + @"/" + FileInfo.strCursorPath, strCursorPath, nStartTime, nEndTime);
+							FsApi.SplitCursor(strSrcDir + @"/" + fileInfo.strCursorPath, strCursorPath, nStartTime, nEndTime);
 							while (FsApi.IsSplitCursorFinish() == 0)
 							{
 								Application.DoEvents();
 								Thread.Sleep(100);
 							}
-							FileInfo.strCursorPath = Path.GetFileName(strCursorPath);
+							fileInfo.strCursorPath = Path.GetFileName(strCursorPath);
 						}
 					}
 					else
@@ -815,31 +815,31 @@ namespace Editor
 						if (strSrcDir != strDstDir)
 						{
 							string strFsPath = Global.GenerateFileName(strDstDir, "Fs", ".mp4");
-							File.Copy(strSrcDir + @"/" + FileInfo.strFsPath, strFsPath);
-							FileInfo.strFsPath = Path.GetFileName(strFsPath);
-							FileInfo.nMediaSrcPos = 0;
-							FileInfo.nMediaSrcPosEnd = 0;
+							File.Copy(strSrcDir + @"/" + fileInfo.strFsPath, strFsPath);
+							fileInfo.strFsPath = Path.GetFileName(strFsPath);
+							fileInfo.nMediaSrcPos = 0;
+							fileInfo.nMediaSrcPosEnd = 0;
 						}
-						nTimeSum += FileInfo.nSrcPosEnd - FileInfo.nSrcPos;
+						nTimeSum += fileInfo.nSrcPosEnd - fileInfo.nSrcPos;
 
-						if (FileInfo.strVideoPath.Length > 0)
+						if (fileInfo.strVideoPath.Length > 0)
 						{
 							if (strSrcDir != strDstDir)
 							{
 								string strVideoPath = Global.GenerateFileName(strDstDir, "Video", ".mp4");
-								File.Copy(strSrcDir + @"/" + FileInfo.strVideoPath, strVideoPath);
-								FileInfo.strVideoPath = Path.GetFileName(strVideoPath);
-								FileInfo.nVideoSrcPos = 0;
-								FileInfo.nVideoSrcPosEnd = 0;
+								File.Copy(strSrcDir + @"/" + fileInfo.strVideoPath, strVideoPath);
+								fileInfo.strVideoPath = Path.GetFileName(strVideoPath);
+								fileInfo.nVideoSrcPos = 0;
+								fileInfo.nVideoSrcPosEnd = 0;
 							}
-							nTimeSum += FileInfo.nSrcPosEnd - FileInfo.nSrcPos;
+							nTimeSum += fileInfo.nSrcPosEnd - fileInfo.nSrcPos;
 						}
 
-						if (FileInfo.strCursorPath.Length > 0 && strSrcDir != strDstDir)
+						if (fileInfo.strCursorPath.Length > 0 && strSrcDir != strDstDir)
 						{
 							string strCursorPath = Global.GenerateFileName(strDstDir, "Cursor", ".fsc");
-							File.Copy(strSrcDir + @"/" + FileInfo.strCursorPath, strCursorPath);
-							FileInfo.strCursorPath = Path.GetFileName(strCursorPath);
+							File.Copy(strSrcDir + @"/" + fileInfo.strCursorPath, strCursorPath);
+							fileInfo.strCursorPath = Path.GetFileName(strCursorPath);
 						}
 					}
 				}
