@@ -256,10 +256,10 @@ namespace Editor
             }
 
             this.Text = "AutoTest Step " + (m_nAutoTest + 1).ToString();
-            AUTO_TEST_TYPE eTyepTest = GetRandomTestType();
+            AUTO_TEST_TYPE eTestType = GetRandomTestType();
             // Each case attaches one handler to the shared step timer. The handler detaches itself
             // when its sequence finishes, so only one sequence is attached at a time.
-            switch (eTyepTest)
+            switch (eTestType)
             {
                 case AUTO_TEST_TYPE.RemoveSegment:
                     {
@@ -355,24 +355,24 @@ namespace Editor
             {
                 // The text before the first space is the time stamp written by WriteLog; lines
                 // without a space are skipped.
-                int n = strLine.IndexOf(' ');
-                if (n < 0)
+                int nSpace = strLine.IndexOf(' ');
+                if (nSpace < 0)
                 {
                     continue;
                 }
 
-                string s = strLine.Substring(n + 1);
+                string strEntry = strLine.Substring(nSpace + 1);
                 // Entries that carry a value are "name<TAB>value". Entries without a tab count
                 // only when they are undo or redo, which get an empty value so the result always
                 // has two items.
-                int n2 = s.IndexOf('\t');
+                int nTab = strEntry.IndexOf('\t');
                 string strLog;
 
                 string strVal;
-                if (n2 >= 0)
+                if (nTab >= 0)
                 {
-                    strLog = s.Substring(0, n2);
-                    strVal = s.Substring(n2 + 1);
+                    strLog = strEntry.Substring(0, nTab);
+                    strVal = strEntry.Substring(nTab + 1);
                     switch (strLog)
                     {
                         case "ProgCtrl_ValueChange":
@@ -409,12 +409,12 @@ namespace Editor
                 }
                 else
                 {
-                    switch (s)
+                    switch (strEntry)
                     {
                         case "ToolbarUndo_Click":
                         case "ToolbarRedo_Click":
                         {
-                            listRet.Add(s);
+                            listRet.Add(strEntry);
                             listRet.Add("");
                             break;
                         }
@@ -630,13 +630,13 @@ namespace Editor
             {
                 case 0:
                     // The upper bound is exclusive, so the last row is never chosen.
-                    int n = m_Rnd.Next(0, m_List.Rows() - 1);
+                    int nRow = m_Rnd.Next(0, m_List.Rows() - 1);
                     m_bSeeking = true;
                     // The selection is cleared with m_bSeeking set and the new item is selected
                     // with it cleared, so only the new selection is made without the flag.
                     m_ListView.SelectedItems.Clear();
                     m_bSeeking = false;
-                    m_ListView.Items[n].Selected = true;
+                    m_ListView.Items[nRow].Selected = true;
                     break;
                 case 1:
                     ProgCtrl.value
@@ -690,11 +690,11 @@ namespace Editor
             switch (m_nAutoTestStep)
             {
                 case 0:
-                    int n = m_Rnd.Next(0, m_List.Rows() - 1);
+                    int nRow = m_Rnd.Next(0, m_List.Rows() - 1);
                     m_bSeeking = true;
                     m_ListView.SelectedItems.Clear();
                     m_bSeeking = false;
-                    m_ListView.Items[n].Selected = true;
+                    m_ListView.Items[nRow].Selected = true;
                     break;
                 case 1:
                     ProgCtrl.value
@@ -739,11 +739,11 @@ namespace Editor
                 case 0:
                     // The lower bound of 1 keeps row 0 out, so the chosen row always has a row
                     // above it to move to.
-                    int n = m_Rnd.Next(1, m_List.Rows() - 1);
+                    int nRow = m_Rnd.Next(1, m_List.Rows() - 1);
                     m_bSeeking = true;
                     m_ListView.SelectedItems.Clear();
                     m_bSeeking = false;
-                    m_ListView.Items[n].Selected = true;
+                    m_ListView.Items[nRow].Selected = true;
                     break;
                 case 1:
                     this.ToolbarUp.PerformClick();
@@ -770,11 +770,11 @@ namespace Editor
             {
                 case 0:
                     // Draws from 0 to Rows()-3, so the chosen row always has a row below it.
-                    int n = m_Rnd.Next(0, m_List.Rows() - 2);
+                    int nRow = m_Rnd.Next(0, m_List.Rows() - 2);
                     m_bSeeking = true;
                     m_ListView.SelectedItems.Clear();
                     m_bSeeking = false;
-                    m_ListView.Items[n].Selected = true;
+                    m_ListView.Items[nRow].Selected = true;
                     break;
                 case 1:
                     this.ToolbarDown.PerformClick();
@@ -800,11 +800,11 @@ namespace Editor
             switch (m_nAutoTestStep)
             {
                 case 0:
-                    int n = m_Rnd.Next(0, m_List.Rows() - 1);
+                    int nRow = m_Rnd.Next(0, m_List.Rows() - 1);
                     m_bSeeking = true;
                     m_ListView.SelectedItems.Clear();
                     m_bSeeking = false;
-                    m_ListView.Items[n].Selected = true;
+                    m_ListView.Items[nRow].Selected = true;
                     break;
                 case 1:
                     this.ToolbarDelete.PerformClick();
@@ -865,8 +865,8 @@ namespace Editor
             switch (m_nAutoTestStep)
             {
                 case 0:
-                    int n = Math.Max(100, m_Rnd.Next(m_nSlideLen / 4, m_nSlideLen / 2));
-                    m_tmrAutoTestStep.Interval = n / 100 * 100;
+                    int nPlayTime = Math.Max(100, m_Rnd.Next(m_nSlideLen / 4, m_nSlideLen / 2));
+                    m_tmrAutoTestStep.Interval = nPlayTime / 100 * 100;
                     cmdPlay.PerformClick();
                     break;
                 case 1:
@@ -900,11 +900,11 @@ namespace Editor
             switch (m_nAutoTestStep)
             {
                 case 0:
-                    int n = m_Rnd.Next(0, m_List.Rows() - 1);
+                    int nRow = m_Rnd.Next(0, m_List.Rows() - 1);
                     m_bSeeking = true;
                     m_ListView.SelectedItems.Clear();
                     m_bSeeking = false;
-                    m_ListView.Items[n].Selected = true;
+                    m_ListView.Items[nRow].Selected = true;
                     break;
                 case 1:
                     this.ToolbarInsertVideo.PerformClick();
@@ -934,11 +934,11 @@ namespace Editor
             switch (m_nAutoTestStep)
             {
                 case 0:
-                    int n = m_Rnd.Next(0, m_List.Rows() - 1);
+                    int nRow = m_Rnd.Next(0, m_List.Rows() - 1);
                     m_bSeeking = true;
                     m_ListView.SelectedItems.Clear();
                     m_bSeeking = false;
-                    m_ListView.Items[n].Selected = true;
+                    m_ListView.Items[nRow].Selected = true;
                     break;
                 case 1:
                     this.ToolbarImport.PerformClick();
@@ -981,11 +981,11 @@ namespace Editor
 
                     // The first item is selected with m_bSeeking cleared, and the rest are added
                     // with it set, so only the first selection is made without the flag.
-                    int n = listIndex[0];
+                    int nRow = listIndex[0];
                     m_bSeeking = true;
                     m_ListView.SelectedItems.Clear();
                     m_bSeeking = false;
-                    m_ListView.Items[n].Selected = true;
+                    m_ListView.Items[nRow].Selected = true;
 
                     if (listIndex.Count > 1)
                     {
