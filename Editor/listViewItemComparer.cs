@@ -23,12 +23,12 @@ namespace Editor
     {
         public int Compare(Object x, Object y)
         {
-            ListViewItem nX = x as ListViewItem;
-            ListViewItem nY = y as ListViewItem;
+            ListViewItem itemX = x as ListViewItem;
+            ListViewItem itemY = y as ListViewItem;
 
-            if (nX.Index < nY.Index)
+            if (itemX.Index < itemY.Index)
                 return -1;
-            else if (nX.Index > nY.Index)
+            else if (itemX.Index > itemY.Index)
                 return 1;
             else
                 return 0;
