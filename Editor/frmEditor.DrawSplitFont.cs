@@ -219,8 +219,8 @@ namespace Editor
                 gBmpSrc.ReleaseHdc(hdc);
             }
 
-            int nChromakeyTeacherIndex = 0;
-            NoteEditApi.ChromaKeyInfo[] aChroma = m_List.GetTeacherChromaKey(m_List.m_nCurrIndex, ref nChromakeyTeacherIndex);
+            int nColorSpaceType = 0;
+            NoteEditApi.ChromaKeyInfo[] aChroma = m_List.GetTeacherChromaKey(m_List.m_nCurrIndex, ref nColorSpaceType);
             // With no chroma key entries the captured frame is drawn as it is, without the alpha
             // pass.
             if (aChroma.Length == 0)
@@ -238,11 +238,10 @@ namespace Editor
             BitmapData bmpDstData = bmpDst.LockBits(new Rectangle(0, 0, bmpDst.Width, bmpDst.Height),
                     ImageLockMode.ReadWrite, bmpDst.PixelFormat);
 
-            int bmpStride = bmpSrcData.Stride;
             // Both bitmaps must stay locked while ChromaKey runs, since it reads and writes
             // through the raw Scan0 pointers; they are unlocked only after it returns.
-            NoteEditApi.ChromaKey(bmpSrcData.Scan0, bmpSrc.Width, bmpSrc.Height, bmpStride, 24,
-                                                      bmpDstData.Scan0, aChroma, aChroma.Length, nChromakeyTeacherIndex, IntPtr.Zero);
+            NoteEditApi.ChromaKey(bmpSrcData.Scan0, bmpSrc.Width, bmpSrc.Height, bmpSrcData.Stride, 24,
+                                                      bmpDstData.Scan0, aChroma, aChroma.Length, nColorSpaceType, IntPtr.Zero);
             bmpSrc.UnlockBits(bmpSrcData);
             bmpDst.UnlockBits(bmpDstData);
             bmpSrc.Dispose();
@@ -589,15 +588,15 @@ namespace Editor
                 CNoteObject noteObj = (CNoteObject)NoteObjListView.SelectedItems[0].Tag;
                 int nNoteStartPos = noteObj.m_nStartTime;
 
-                // Seeking is ignored while a seek is running or the player is in state 5; playback
-                // in state 1 is toggled off first through the play button.
-                if (m_bSeeking || fsPlayer.PlayState == 5)
+                // Seeking is ignored while a seek is running or the player is busy; playback is
+                // toggled off first through the play button.
+                if (m_bSeeking || fsPlayer.PlayState == FsPlayerStateSeeking)
                     return;
 
                 if (m_List.GetPos(m_List.m_nCurrIndex) == "-1")
                     return;
 
-                if (fsPlayer.PlayState == 1)
+                if (fsPlayer.PlayState == FsPlayerStatePlaying)
                     cmdPlay.PerformClick();
                 
                 // The note's source time is converted to the project timeline before being clamped
@@ -618,7 +617,7 @@ namespace Editor
 
         private void mnuNLEdit_Click(object sender, EventArgs e)
         {
-            if (m_bSeeking || fsPlayer.PlayState == 5)
+            if (m_bSeeking || fsPlayer.PlayState == FsPlayerStateSeeking)
                 return;
 
             ExecStop(false);
@@ -628,7 +627,7 @@ namespace Editor
 
         private void mnuNLDelete_Click(object sender, EventArgs e)
         {
-            if (m_bSeeking || fsPlayer.PlayState == 5)
+            if (m_bSeeking || fsPlayer.PlayState == FsPlayerStateSeeking)
                 return;
 
             ExecStop(false);
@@ -645,7 +644,7 @@ namespace Editor
         private void btnObjectListClose_Click(object sender, EventArgs e)
         {
             WriteLog("btnObjectListClose_Click");
-            if (fsPlayer.PlayState == 1)
+            if (fsPlayer.PlayState == FsPlayerStatePlaying)
                 cmdPlay.PerformClick();
 
             RightPanel.Visible = false;
@@ -690,10 +689,10 @@ namespace Editor
             {
                 // Text that does not parse or is not positive restores the combo from the selected
                 // note.
-                float fBuffer = Convert.ToSingle(cmbFontSize.Text);
+                float fFontSize = Convert.ToSingle(cmbFontSize.Text);
 
-                if (fBuffer > 0)
-                    EditNoteWnd.SetFontSize(Convert.ToSingle(fBuffer));
+                if (fFontSize > 0)
+                    EditNoteWnd.SetFontSize(fFontSize);
                 else
                     UpdateFontSizeCmb();
             }
@@ -707,38 +706,38 @@ namespace Editor
         {
             // Steps to the next larger preset size; past the largest preset the current size is
             // applied again unchanged.
-            float fBuffer = Convert.ToSingle(cmbFontSize.Text);
+            float fFontSize = Convert.ToSingle(cmbFontSize.Text);
 
             for (int i = 0; i < cmbFontSize.Items.Count; i++)
             {
-                if (fBuffer < Convert.ToSingle(cmbFontSize.Items[i].ToString()))
+                if (fFontSize < Convert.ToSingle(cmbFontSize.Items[i].ToString()))
                 {
-                    fBuffer = Convert.ToSingle(cmbFontSize.Items[i].ToString());
+                    fFontSize = Convert.ToSingle(cmbFontSize.Items[i].ToString());
                     cmbFontSize.SelectedItem = cmbFontSize.Items[i];
                     break;
                 }
             }
 
-            WriteLog("cmdFontSizeIncrease_Click\t" + fBuffer.ToString());
-            EditNoteWnd.SetFontSize(fBuffer);
+            WriteLog("cmdFontSizeIncrease_Click\t" + fFontSize.ToString());
+            EditNoteWnd.SetFontSize(fFontSize);
         }
 
         private void cmdFontSizeDecrease_Click(object sender, EventArgs e)
         {
-            float fBuffer = Convert.ToSingle(cmbFontSize.Text);
+            float fFontSize = Convert.ToSingle(cmbFontSize.Text);
 
             for (int i = cmbFontSize.Items.Count - 1; i >= 0; i--)
             {
-                if (fBuffer > Convert.ToSingle(cmbFontSize.Items[i].ToString()))
+                if (fFontSize > Convert.ToSingle(cmbFontSize.Items[i].ToString()))
                 {
-                    fBuffer = Convert.ToSingle(cmbFontSize.Items[i].ToString());
+                    fFontSize = Convert.ToSingle(cmbFontSize.Items[i].ToString());
                     cmbFontSize.SelectedItem = cmbFontSize.Items[i];
                     break;
                 }
             }
 
-            WriteLog("cmdFontSizeDecrease_Click\t" + fBuffer.ToString());
-            EditNoteWnd.SetFontSize(fBuffer);
+            WriteLog("cmdFontSizeDecrease_Click\t" + fFontSize.ToString());
+            EditNoteWnd.SetFontSize(fFontSize);
         }
 
         private void cmdBold_Click(object sender, EventArgs e)
@@ -822,9 +821,9 @@ namespace Editor
                 return;
 
             m_PPTColorPickerDropDown = new PowerPointColorPickerDropDown();
-            Point p = new Point(cmdFontColor.Location.X - m_PPTColorPickerDropDown.Width, cmdFontColor.Location.Y);
-            p = cmdFontColor.Parent.PointToScreen(p);
-            m_PPTColorPickerDropDown.Location = p;
+            Point ptDropDown = new Point(cmdFontColor.Location.X - m_PPTColorPickerDropDown.Width, cmdFontColor.Location.Y);
+            ptDropDown = cmdFontColor.Parent.PointToScreen(ptDropDown);
+            m_PPTColorPickerDropDown.Location = ptDropDown;
             // The picker shows the colour as opaque; the note's own alpha is put back when it
             // closes.
             m_PPTColorPickerDropDown.SelectedColor = Color.FromArgb(255, ((CNoteShape)noteObj).m_ntNoteText.m_clrColor);
