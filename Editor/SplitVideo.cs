@@ -86,34 +86,34 @@ namespace Editor
 			m_dRatio = m_bNoAudio ? 1 / 3.0 : 0.25;
 
 			//解码成m4v，作移动准备
-			string args11 = "-ss %btime -to %etime -i \"%in\" -bf 0 -an \"%out\"";
-			string strFileNameInternal11 = Global.GenerateFileName(Global.ProjectFolder, "internal", ".m4v");
-			args11 = args11.Replace("%in", m_strSrcFile);
-			args11 = args11.Replace("%btime", BeginPoint.ToString());
+			string strHeadEncodeArgs = "-ss %btime -to %etime -i \"%in\" -bf 0 -an \"%out\"";
+			string strHeadM4vFile = Global.GenerateFileName(Global.ProjectFolder, "internal", ".m4v");
+			strHeadEncodeArgs = strHeadEncodeArgs.Replace("%in", m_strSrcFile);
+			strHeadEncodeArgs = strHeadEncodeArgs.Replace("%btime", BeginPoint.ToString());
 			// The pre-keyframe part ends exactly at the keyframe, so it joins with the copied part
 			// that starts there without overlap or gap.
-			args11 = args11.Replace("%etime", NearestKeyframeAfter);
-			args11 = args11.Replace("%out", strFileNameInternal11);
+			strHeadEncodeArgs = strHeadEncodeArgs.Replace("%etime", NearestKeyframeAfter);
+			strHeadEncodeArgs = strHeadEncodeArgs.Replace("%out", strHeadM4vFile);
 			// Neither output is read here, so this step adds nothing to progress and
 			// m_nCurProcessTime keeps the last value from the parser.
-			RunCmd(Global.AppPath + "/ffmpeg.exe", args11, false, false);
+			RunCmd(Global.AppPath + "/ffmpeg.exe", strHeadEncodeArgs, false, false);
 
 			//移动到首部
-			string args12 = "-i \"%in\" -c copy -bsf:v h264_mp4toannexb -f mpegts \"%out\"";
-			string strFileNameInternal12 = Global.GenerateFileName(Global.ProjectFolder, "internal", ".ts");
-			args12 = args12.Replace("%in", strFileNameInternal11);
-			args12 = args12.Replace("%out", strFileNameInternal12);
-			RunCmd(Global.AppPath + "/ffmpeg.exe", args12, false, false);
-			File.Delete(strFileNameInternal11);
+			string strHeadToTsArgs = "-i \"%in\" -c copy -bsf:v h264_mp4toannexb -f mpegts \"%out\"";
+			string strHeadTsFile = Global.GenerateFileName(Global.ProjectFolder, "internal", ".ts");
+			strHeadToTsArgs = strHeadToTsArgs.Replace("%in", strHeadM4vFile);
+			strHeadToTsArgs = strHeadToTsArgs.Replace("%out", strHeadTsFile);
+			RunCmd(Global.AppPath + "/ffmpeg.exe", strHeadToTsArgs, false, false);
+			File.Delete(strHeadM4vFile);
 
 			//复制成ts
-			string args21 = "-ss %btime -to %etime -i \"%in\" -c copy -bsf:v h264_mp4toannexb -f mpegts -an \"%out\"";
-			string strFileNameInternal21 = Global.GenerateFileName(Global.ProjectFolder, "internal", ".ts");
-			args21 = args21.Replace("%in", m_strSrcFile);
-			args21 = args21.Replace("%btime", NearestKeyframeAfter);
-			args21 = args21.Replace("%etime", EndPoint.ToString());
-			args21 = args21.Replace("%out", strFileNameInternal21);
-			RunCmd(Global.AppPath + "/ffmpeg.exe", args21, false, true);
+			string strTailCopyArgs = "-ss %btime -to %etime -i \"%in\" -c copy -bsf:v h264_mp4toannexb -f mpegts -an \"%out\"";
+			string strTailTsFile = Global.GenerateFileName(Global.ProjectFolder, "internal", ".ts");
+			strTailCopyArgs = strTailCopyArgs.Replace("%in", m_strSrcFile);
+			strTailCopyArgs = strTailCopyArgs.Replace("%btime", NearestKeyframeAfter);
+			strTailCopyArgs = strTailCopyArgs.Replace("%etime", EndPoint.ToString());
+			strTailCopyArgs = strTailCopyArgs.Replace("%out", strTailTsFile);
+			RunCmd(Global.AppPath + "/ffmpeg.exe", strTailCopyArgs, false, true);
 
 			// Each finished step adds the whole cut length, e.g. a 10000 ms cut gives 10000,
 			// 20000, 30000 and with a ratio of 1/3 the report reaches 10000.
@@ -121,56 +121,56 @@ namespace Editor
 			m_nCurProcessTime = 0;
 
 			//连接
-			string args31 = "-i \"concat:%1|%2\" -c copy \"%out\"";
-			string strFileNameInternal31 = Global.GenerateFileName(Global.ProjectFolder, "internal", ".m4v");
-			args31 = args31.Replace("%1", strFileNameInternal12);
-			args31 = args31.Replace("%2", strFileNameInternal21);
-			args31 = args31.Replace("%out", strFileNameInternal31);
-			RunCmd(Global.AppPath + "/ffmpeg.exe", args31, false, true);
+			string strConcatArgs = "-i \"concat:%1|%2\" -c copy \"%out\"";
+			string strJoinedVideoFile = Global.GenerateFileName(Global.ProjectFolder, "internal", ".m4v");
+			strConcatArgs = strConcatArgs.Replace("%1", strHeadTsFile);
+			strConcatArgs = strConcatArgs.Replace("%2", strTailTsFile);
+			strConcatArgs = strConcatArgs.Replace("%out", strJoinedVideoFile);
+			RunCmd(Global.AppPath + "/ffmpeg.exe", strConcatArgs, false, true);
 
 			m_nProcessedTime += m_nVideoEndPos - m_nVideoBeginPos;
 			m_nCurProcessTime = 0;
 
-			File.Delete(strFileNameInternal12);
-			File.Delete(strFileNameInternal21);
+			File.Delete(strHeadTsFile);
+			File.Delete(strTailTsFile);
 
 			if (m_bNoAudio)
 			{
-				string args41 = "-i \"%v\" -c copy \"%out\"";
-				args41 = args41.Replace("%v", strFileNameInternal31);
-				args41 = args41.Replace("%out", m_strDstFile);
-				RunCmd(Global.AppPath + "/ffmpeg.exe", args41, false, true);
+				string strVideoOnlyArgs = "-i \"%v\" -c copy \"%out\"";
+				strVideoOnlyArgs = strVideoOnlyArgs.Replace("%v", strJoinedVideoFile);
+				strVideoOnlyArgs = strVideoOnlyArgs.Replace("%out", m_strDstFile);
+				RunCmd(Global.AppPath + "/ffmpeg.exe", strVideoOnlyArgs, false, true);
 
 				m_nProcessedTime += m_nVideoEndPos - m_nVideoBeginPos;
 				m_nCurProcessTime = 0;
 
-				File.Delete(strFileNameInternal31);
+				File.Delete(strJoinedVideoFile);
 				return;
 			}
 
-			string args5 = "-ss %btime -to %etime -i \"%in\" \"%out\"";
-			string strFileNameInternal51 = Global.GenerateFileName(Global.ProjectFolder, "internal", ".aac");
-			args5 = args5.Replace("%in", m_strSrcFile);
-			args5 = args5.Replace("%btime", BeginPoint.ToString());
-			args5 = args5.Replace("%etime", EndPoint.ToString());
-			args5 = args5.Replace("%out", strFileNameInternal51);
-			RunCmd(Global.AppPath + "/ffmpeg.exe", args5, false, true);
+			string strAudioArgs = "-ss %btime -to %etime -i \"%in\" \"%out\"";
+			string strAudioFile = Global.GenerateFileName(Global.ProjectFolder, "internal", ".aac");
+			strAudioArgs = strAudioArgs.Replace("%in", m_strSrcFile);
+			strAudioArgs = strAudioArgs.Replace("%btime", BeginPoint.ToString());
+			strAudioArgs = strAudioArgs.Replace("%etime", EndPoint.ToString());
+			strAudioArgs = strAudioArgs.Replace("%out", strAudioFile);
+			RunCmd(Global.AppPath + "/ffmpeg.exe", strAudioArgs, false, true);
 
 			m_nProcessedTime += m_nVideoEndPos - m_nVideoBeginPos;
 			m_nCurProcessTime = 0;
 
-			string args61 = "-i \"%v\" -i \"%a\" -c copy \"%out\"";
-			args61 = args61.Replace("%v", strFileNameInternal31);
-			args61 = args61.Replace("%a", strFileNameInternal51);
-			args61 = args61.Replace("%out", m_strDstFile);
-			RunCmd(Global.AppPath + "/ffmpeg.exe", args61, false, true);
+			string strMuxArgs = "-i \"%v\" -i \"%a\" -c copy \"%out\"";
+			strMuxArgs = strMuxArgs.Replace("%v", strJoinedVideoFile);
+			strMuxArgs = strMuxArgs.Replace("%a", strAudioFile);
+			strMuxArgs = strMuxArgs.Replace("%out", m_strDstFile);
+			RunCmd(Global.AppPath + "/ffmpeg.exe", strMuxArgs, false, true);
 
 
 			m_nProcessedTime += m_nVideoEndPos - m_nVideoBeginPos;
 			m_nCurProcessTime = 0;
 
-			File.Delete(strFileNameInternal31);
-			File.Delete(strFileNameInternal51);
+			File.Delete(strJoinedVideoFile);
+			File.Delete(strAudioFile);
 		}
 		/// <summary>
 		/// Returns the cut length in milliseconds scaled to the share of work done, for a progress
