@@ -263,12 +263,12 @@ namespace Editor
             FS_AudioSegment[] segments = GetSegmentInfo(nFileDuration);
             int Len = Marshal.SizeOf(segments[0]) * segments.Length;
             byte[] bytes = new byte[Len];
-            fixed (FS_AudioSegment* arr = &segments[0])
+            fixed (FS_AudioSegment* pSegments = &segments[0])
             {
-                fixed (byte* arr2 = &bytes[0])
+                fixed (byte* pBytes = &bytes[0])
                 {
-                    FS_AudioSegment* arr1 = (FS_AudioSegment*)arr2;
-                    for (int i = 0; i < segments.Length; i++) arr1[i] = arr[i];
+                    FS_AudioSegment* pDstSegments = (FS_AudioSegment*)pBytes;
+                    for (int i = 0; i < segments.Length; i++) pDstSegments[i] = pSegments[i];
                 }
             }
             return bytes;
