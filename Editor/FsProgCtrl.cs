@@ -348,14 +348,14 @@ namespace Editor {
             }
 
             // The count includes both ends, so 0..60000 in steps of 10000 gives 7 ticks.
-            int nCount = (int)(nEnd - nBegin) / nEachDuration + 1;
+            int nCount = (nEnd - nBegin) / nEachDuration + 1;
             for (int idx = 0; idx < nCount; ++idx) {
 
                 int nCurPosMs = nBegin + idx * nEachDuration;
                 // Ticks are snapped down to a multiple of 5000 ms. With begin 12300, the second
                 // tick 17300 becomes 15000.
                 if (m_nVisibleBegin % 5000 != 0) {
-                    nCurPosMs = (int)(nCurPosMs / 5000) * 5000;
+                    nCurPosMs = nCurPosMs / 5000 * 5000;
                 }
 
                 string strTxt = PowerCam.FsTime.FormatTimeMs(nCurPosMs / 100);
@@ -445,7 +445,7 @@ namespace Editor {
                 rcNoteArea.X = MsToPos(m_nNoteBeginTime, m_nVisibleBegin, m_nVisibleEnd);
                 rcNoteArea.Width = MsToPos(m_nNoteEndTime, m_nVisibleBegin, m_nVisibleEnd) - rcNoteArea.X;
 
-                int nVcenter = (int)(rcNoteArea.Top + rcNoteArea.Bottom) / 2;
+                int nVcenter = (rcNoteArea.Top + rcNoteArea.Bottom) / 2;
                 g.DrawLine(Pens.Black, rcNoteArea.Left, rcNoteArea.Top, rcNoteArea.Left, rcNoteArea.Bottom);
                 g.DrawLine(Pens.Black, rcNoteArea.Right, rcNoteArea.Top, rcNoteArea.Right, rcNoteArea.Bottom);
                 g.DrawLine(Pens.Black, new Point(rcNoteArea.Left, nVcenter), new Point(rcNoteArea.Right, nVcenter));
