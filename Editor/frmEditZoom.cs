@@ -31,20 +31,20 @@ namespace Editor
 
             using (Graphics g = Graphics.FromImage(bmp))
             {
-                Brush backg = new SolidBrush(Color.FromArgb(178, 91, 155, 213));
-                Pen backb = new Pen(Color.FromArgb(255, 65, 113, 156));
-                Brush backr = new SolidBrush(Color.FromArgb(229, 255, 255, 255));
-                g.FillRectangle(backg, rc);
+                Brush brBack = new SolidBrush(Color.FromArgb(178, 91, 155, 213));
+                Pen penBorder = new Pen(Color.FromArgb(255, 65, 113, 156));
+                Brush brZoom = new SolidBrush(Color.FromArgb(229, 255, 255, 255));
+                g.FillRectangle(brBack, rc);
                 // DrawRectangle covers Width+1 by Height+1 pixels, so shrinking by one keeps the
                 // outline inside the bitmap.
                 rc.Width -= 1; rc.Height -= 1;
-                g.DrawRectangle(backb, rc);
-                g.FillRectangle(backr, rc_Sel);
+                g.DrawRectangle(penBorder, rc);
+                g.FillRectangle(brZoom, rc_Sel);
                 rc_Sel.Width -= 1; rc_Sel.Height -= 1;
-                g.DrawRectangle(backb, rc_Sel);
-                backg.Dispose();
-                backb.Dispose();
-                backr.Dispose();
+                g.DrawRectangle(penBorder, rc_Sel);
+                brBack.Dispose();
+                penBorder.Dispose();
+                brZoom.Dispose();
             }
             SetBitmap(bmp);
         }
