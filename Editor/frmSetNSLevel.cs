@@ -22,8 +22,8 @@ namespace Editor
         {
             Lang.FormCultureLanguage(this);
 
-            string str = Lang.GetResource(this.Name, "audioNoiseSuppressionList", "None\nLow\nMedium\nHigh\nVery High");
-            string[] items = str.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            string strLevelList = Lang.GetResource(this.Name, "audioNoiseSuppressionList", "None\nLow\nMedium\nHigh\nVery High");
+            string[] items = strLevelList.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
             // A resource that does not split into exactly five lines falls back to the English
             // list, so indexes 0 to 4 always map to the same levels.
             if (items.Length != 5) items = new string[] { "None", "Low", "Medium", "High", "Very High" };            

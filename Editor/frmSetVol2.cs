@@ -50,9 +50,9 @@ namespace Editor
                 25, 50, 75,
                 125, 150, 175, 200, 250, 300, 350, 400, 500                
             });            
-            foreach (int i in listVol)
+            foreach (int nVol in listVol)
             {
-                cmbVol.Items.Add(new SetVol2CmbItem(i.ToString()+"%", i));
+                cmbVol.Items.Add(new SetVol2CmbItem(nVol.ToString()+"%", nVol));
             }
             
 
