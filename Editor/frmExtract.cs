@@ -230,7 +230,7 @@ namespace Editor
 		private void SplitFile()
 		{
 			string strStatusCurr = PowerCam.Lang.GetResource("frmEditor", "msgSpliting", "");
-			// step1. example : 1037052,1048894 ---> Global.tmp\\1037052.ecmx
+			// example : 1037052,1048894 ---> Global.tmp\\1037052.ecmx
 			bSpliting = true;
 			// generate the file to be splited. (.txt)
 			CreateSplitTxt();
@@ -266,7 +266,6 @@ namespace Editor
 			bool bExtracted = false;
 			bool bFirst = false;
 			int i = -1;
-			// step1.
 			foreach (FspIndex itm in m_listItemIndex)
 			{
 				i++;
