@@ -67,8 +67,8 @@ namespace Editor
                 return;
             
             bool bCheck = chkSelectAll.Checked;
-            foreach (ListViewItem i in m_ListView.Items)
-                i.Selected = bCheck;
+            foreach (ListViewItem item in m_ListView.Items)
+                item.Selected = bCheck;
             
             m_ListView.Focus();
         }
@@ -212,8 +212,8 @@ namespace Editor
             if (m_listInteItem.Count == 0 || m_listInteItem[0].m_nPos == -1)
                 return;
             
-            foreach (ListViewItem i in m_ListView.Items)
-                i.Font = m_fontNormal;
+            foreach (ListViewItem item in m_ListView.Items)
+                item.Font = m_fontNormal;
 
             int index_inte = 0;
             int index_note = 0;
@@ -347,10 +347,10 @@ namespace Editor
 
         private void txtFloorSec_TextChanged(object sender, EventArgs e)
         {
-            int i = 0;
+            int nFloorSec = 0;
             // Unparseable text leaves the hint unchanged.
-            if (int.TryParse(txtFloorSec.Text.Trim(), out i))
-                lPressEnter.Enabled = !(i == m_nFloorSec);
+            if (int.TryParse(txtFloorSec.Text.Trim(), out nFloorSec))
+                lPressEnter.Enabled = !(nFloorSec == m_nFloorSec);
         }
 
         private void txtKeywords_TextChanged(object sender, EventArgs e)
@@ -424,13 +424,13 @@ namespace Editor
             }
 
             ListViewItem item;
-            foreach (CInteItem i in m_listInteItem)
+            foreach (CInteItem inteItem in m_listInteItem)
             {
-                item = new ListViewItem(i.m_strTitle);
-                item.SubItems.Add(FsTime.GetString(i.m_nPos, "sec", false, false));
+                item = new ListViewItem(inteItem.m_strTitle);
+                item.SubItems.Add(FsTime.GetString(inteItem.m_nPos, "sec", false, false));
                 // The duration is end minus start, for example 80 − 65 = 15 in the positions'
                 // unit.
-                item.SubItems.Add(FsTime.GetString(i.m_nPosEnd - i.m_nPos, "sec", false, false));
+                item.SubItems.Add(FsTime.GetString(inteItem.m_nPosEnd - inteItem.m_nPos, "sec", false, false));
 
                 m_ListView.Items.Add(item);
             }
@@ -458,8 +458,8 @@ namespace Editor
             doc.XmlResolver = null;
             doc.Load(filename);
             
-            XmlNode item = doc.DocumentElement.SelectSingleNode("type");
-            XmlNodeList itemlist = item.SelectNodes("item");
+            XmlNode nodeType = doc.DocumentElement.SelectSingleNode("type");
+            XmlNodeList itemlist = nodeType.SelectNodes("item");
             
             foreach (XmlNode node in itemlist)
             {
