@@ -264,7 +264,7 @@ namespace Editor
             // keywords.
             cmbType.SelectedIndex = 0;
             
-            picSift.Image = (Image)FSUtility.LoadImageByDpi(@"Editor\search.png");
+            picSift.Image = FSUtility.LoadImageByDpi(@"Editor\search.png");
         }
 
         bool AllIndexesSelected()
