@@ -223,21 +223,21 @@ namespace Editor
 
             // Stays true only while no marked answer has text. At least one marked, non-empty
             // answer is required.
-            bool bAnswers = true;
+            bool bNoMarkedAnswer = true;
             foreach (QuizAnswerCtrlSet ctrlSet in this.m_listAnswerCtrl)
             {
                 if ((this.QuizTypeCmb.SelectedIndex == 0) && ctrlSet.m_RadioButton.Checked && (ctrlSet.m_TextBox.Text.Trim() != ""))
                 {
-                    bAnswers = false;
+                    bNoMarkedAnswer = false;
                     break;
                 }
                 else if ((this.QuizTypeCmb.SelectedIndex == 1) && ctrlSet.m_CheckBox.Checked && (ctrlSet.m_TextBox.Text.Trim() != ""))
                 {
-                    bAnswers = false;
+                    bNoMarkedAnswer = false;
                     break;
                 }
             }
-            if (bAnswers == true)
+            if (bNoMarkedAnswer == true)
             {
                 MessageBox.Show(Lang.GetResource(this.Name, "msgPleaseEnterAns", ""));
                 return false;
