@@ -36,16 +36,16 @@ namespace Editor
 
             string[] items;
 
-            string s = Lang.GetResource(this.Name, "cmbFontSize", "");
-            items = s.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            string strItems = Lang.GetResource(this.Name, "cmbFontSize", "");
+            items = strItems.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
             cmbFontSize.Items.AddRange(items);
 
-            s = Lang.GetResource(this.Name, "cmbSubTitleType", "");
-            items = s.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            strItems = Lang.GetResource(this.Name, "cmbSubTitleType", "");
+            items = strItems.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
             cmbSubTitleType.Items.AddRange(items);
 
-            s = Lang.GetResource(this.Name, "cmbSubTitleColor", "");
-            items = s.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
+            strItems = Lang.GetResource(this.Name, "cmbSubTitleColor", "");
+            items = strItems.Split(new string[] { "\n" }, StringSplitOptions.RemoveEmptyEntries);
             cmbSubTitleColor.Items.AddRange(items);
 
             // Any size other than 40 or 27 shows as 32.
