@@ -54,9 +54,9 @@ namespace Editor
 			double BeginPoint = m_nVideoBeginPos / 1000.0;
 			double EndPoint = m_nVideoEndPos / 1000.0;
 			string NearestKeyframeAfter = m_KeyframeInfo.GetNearestKeyframeAfter(BeginPoint);
-			double dNKey = Convert.ToDouble(NearestKeyframeAfter);
+			double dKeyframeAfter = Convert.ToDouble(NearestKeyframeAfter);
 			// The cut starts on a keyframe, so the whole range can be copied without re-encoding.
-			if (BeginPoint == dNKey)
+			if (BeginPoint == dKeyframeAfter)
 			{
 				string args = "-ss %btime -to %etime -i \"%in\" -c copy \"%out\"";
 				args = args.Replace("%in", m_strSrcFile);
@@ -69,7 +69,7 @@ namespace Editor
 			}
 			// "-1" means no keyframe lies at or after the start; in that case, and when the end
 			// comes before the next keyframe, the whole range is re-encoded.
-			if (NearestKeyframeAfter == "-1" || EndPoint <= dNKey)
+			if (NearestKeyframeAfter == "-1" || EndPoint <= dKeyframeAfter)
 			{
 				//开始和结束均在关键帧中间
 				string args = "-ss %btime -to %etime -i \"%in\" -bf 0 \"%out\"";
@@ -340,9 +340,9 @@ namespace Editor
 			RunCmd(Global.AppPath + "/ffprobe.exe", args, true, true);
 
 			// g_strCmdOutput is filled by the inherited RunCmd.
-			string[] arrTmp = g_strCmdOutput.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
+			string[] arrLines = g_strCmdOutput.Split(new string[] { Environment.NewLine }, StringSplitOptions.None);
 
-			foreach (string str in arrTmp)
+			foreach (string str in arrLines)
 			{
 				int nPos = str.IndexOf("pkt_dts_time=");
 				if (nPos >= 0)
