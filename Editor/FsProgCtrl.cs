@@ -328,13 +328,13 @@ namespace Editor {
                 return m_arrayScale[0];
             }
 
-            int nCondition = FSUtility.ScaleX_ByDpi(100);
-            int nNewScale;
+            int nMinTickGap = FSUtility.ScaleX_ByDpi(100);
+            int nTickGap;
             foreach (int nScale in m_arrayScale) {
-                nNewScale = (int)((long)this.Width * nScale / (nEnd - nBegin));
-                if (nCondition <= nNewScale) {
+                nTickGap = (int)((long)this.Width * nScale / (nEnd - nBegin));
+                if (nMinTickGap <= nTickGap) {
                     return nScale;
-                } else if (nScale == m_arrayScale[m_arrayScale.Length - 1] && nNewScale < nCondition) {
+                } else if (nScale == m_arrayScale[m_arrayScale.Length - 1] && nTickGap < nMinTickGap) {
                     return nScale;
                 }
             }
