@@ -109,7 +109,7 @@ namespace AdvEditor
         /// <summary>
         /// 缩小倍数
         /// </summary>
-        private List<int> m_listSlideZoomOutRations = new List<int>();
+        private List<int> m_listSlideZoomOutRatios = new List<int>();
         private PowerCam.frmSetPos m_frmSetPos;
         #endregion
         #region 壳体
@@ -714,7 +714,7 @@ namespace AdvEditor
             for (int i = 0; i < m_fsp1.IndexList.Count; ++i)
             {
                 m_listHasInitSlides.Add(false);
-                m_listSlideZoomOutRations.Add(1);
+                m_listSlideZoomOutRatios.Add(1);
             }
             InitSlideList();
             LoadSlide(0);
@@ -966,7 +966,7 @@ namespace AdvEditor
                 160, 120);
 
             for (int i = 0; i < m_listHasInitSlides.Count; ++i) m_listHasInitSlides[i] = false;
-            for (int i = 0; i < m_listSlideZoomOutRations.Count; ++i) m_listSlideZoomOutRations[i] = 1;
+            for (int i = 0; i < m_listSlideZoomOutRatios.Count; ++i) m_listSlideZoomOutRatios[i] = 1;
 
             // Reload Wave
 
@@ -1572,7 +1572,7 @@ namespace AdvEditor
             {
                 foreach (var track in m_WaveTrack)
                     track.SwitchSlide(m_List.m_nCurrIndex);
-                doZoom(m_listSlideZoomOutRations[m_List.m_nCurrIndex], true);
+                doZoom(m_listSlideZoomOutRatios[m_List.m_nCurrIndex], true);
             }
             ToggleTrack(0, true, false);
             ToggleTrack(1, false, true);
@@ -1614,7 +1614,7 @@ namespace AdvEditor
             }
             // Set into a buffer for re-zooming easier
             oSeg.Width = nXScreenPointTotal;
-            m_listSlideZoomOutRations[m_List.m_nCurrIndex] = (1 << nZoomOutRatio);
+            m_listSlideZoomOutRatios[m_List.m_nCurrIndex] = (1 << nZoomOutRatio);
             
             // 采样
             String strFs = Global.ProjectFolder + "/project.fsp";
@@ -1644,13 +1644,13 @@ namespace AdvEditor
             {
                 cmdZoomOut.Enabled = true;
             }
-            if (m_listSlideZoomOutRations[m_List.m_nCurrIndex] <= 1)
+            if (m_listSlideZoomOutRatios[m_List.m_nCurrIndex] <= 1)
             {
                 cmdZoomIn.Enabled = false;
             }
             else
             {
-                if (LenToWidthEx(m_SlideList.GetLen(m_List.m_nCurrIndex), m_listSlideZoomOutRations[m_List.m_nCurrIndex] / 2) > MAX_PICBOX_WIDTH)
+                if (LenToWidthEx(m_SlideList.GetLen(m_List.m_nCurrIndex), m_listSlideZoomOutRatios[m_List.m_nCurrIndex] / 2) > MAX_PICBOX_WIDTH)
                 {
                     cmdZoomIn.Enabled = false;
                 }
@@ -1746,7 +1746,7 @@ namespace AdvEditor
 
         private void cmdZoomIn_Click(object sender, EventArgs e)
         {
-            if (m_listSlideZoomOutRations[m_List.m_nCurrIndex] == 1)
+            if (m_listSlideZoomOutRatios[m_List.m_nCurrIndex] == 1)
             {
                 MessageBox.Show("Exceed the max zoom ratio!");
                 return;
@@ -1754,7 +1754,7 @@ namespace AdvEditor
 
             // Enable ZoomOut button
             cmdZoomOut.Enabled = true;
-            doZoom(m_listSlideZoomOutRations[m_List.m_nCurrIndex] / 2, false);
+            doZoom(m_listSlideZoomOutRatios[m_List.m_nCurrIndex] / 2, false);
 
             SelectSegByWavePtr();
         }
@@ -1768,7 +1768,7 @@ namespace AdvEditor
             }
 
             cmdZoomOut.Enabled = true;
-            doZoom(m_listSlideZoomOutRations[m_List.m_nCurrIndex] * 2, false);
+            doZoom(m_listSlideZoomOutRatios[m_List.m_nCurrIndex] * 2, false);
 
             SelectSegByWavePtr();
         }
@@ -1776,7 +1776,7 @@ namespace AdvEditor
         {
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
             
-            m_listSlideZoomOutRations[m_List.m_nCurrIndex] = nZoomOutRatio;
+            m_listSlideZoomOutRatios[m_List.m_nCurrIndex] = nZoomOutRatio;
             foreach (var track in m_WaveTrack)
             {
                 foreach (var item in track.m_Item)
@@ -2130,7 +2130,7 @@ namespace AdvEditor
             // 12,000 ms. Widths 0 and 1 give 0.
             if (nWidth <= 1) return 0;
 
-            int nXScaledNow = (nWidth - 1) * m_listSlideZoomOutRations[m_List.m_nCurrIndex];
+            int nXScaledNow = (nWidth - 1) * m_listSlideZoomOutRatios[m_List.m_nCurrIndex];
 
             return nXScaledNow * 100;
         }
@@ -2147,7 +2147,7 @@ namespace AdvEditor
             // 31. LenToWidth(t) - 1 is therefore the 0-based column of t.
             int nXScaledSource = nLength / 100;
 
-            int nLeft = nXScaledSource / m_listSlideZoomOutRations[m_List.m_nCurrIndex];
+            int nLeft = nXScaledSource / m_listSlideZoomOutRatios[m_List.m_nCurrIndex];
             return nLeft + 1;
         }
 

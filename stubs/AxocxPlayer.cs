@@ -13,17 +13,12 @@
 //   0  stopped      PLAYERLib_x64.PlayState.psStopped; frmAdvEditor's "PlayState == 0"
 //   1  playing      PlayState.psPlaying, PLAYERLib.MpcPlayStateConstants.mpcpsPlaying,
 //                   ePS_PackedPlayState.ePS_Playing, FsPlayState.Play, frmEditor's
-//                   FsPlayStatePlay and FsPlayerStatePlaying, the literal 1 (frmEditor's
-//                   ToolbarThemes, DrawSplitFont and AutoTestTimers pieces, frmAdvEditor)
+//                   FsPlayStatePlay and FsPlayerStatePlaying, the literal 1 (frmAdvEditor)
 //   3  paused       frmEditor's FsPlayStatePause
 //   5  not ready    no file opened yet (a seek would be the other busy time, but this player seeks
 //                   at once): PlayState.psUnInit, MpcPlayStateConstants.mpcpsOpening,
 //                   ePS_PackedPlayState.ePS_Loading, FsPlayState.Exit, frmEditor's
-//                   FsPlayStateExecuting and FsPlayerStateSeeking, the literal 5 (frmEditor's
-//                   ToolbarThemes, ImportExport and DrawSplitFont pieces)
-//                   and frmEditor.ProjectIndex's PLAYSTATE_PLAY, which every use there tests as
-//                   "seeking or busy: ignore the edit" (its comment "playing" does not fit the
-//                   other 40 tests, which all take 1 as playing).
+//                   FsPlayStateExecuting and FsPlayerStateSeeking
 using System;
 using System.ComponentModel;
 using System.Diagnostics;

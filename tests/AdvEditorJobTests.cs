@@ -454,7 +454,7 @@ public class AdvEditorJobTests
             Assert.Equal(new[] { true, false }, new[] { zoomIn.Enabled, zoomOut.Enabled });
 
             s.Click("cmdZoomIn");
-            Assert.Equal(1, s.Get<List<int>>("m_listSlideZoomOutRations")[1]);
+            Assert.Equal(1, s.Get<List<int>>("m_listSlideZoomOutRatios")[1]);
             Assert.Equal(976, seg.Width);
             Assert.True(seg.Width > nFitWidth);
             Assert.Equal(new[] { false, true }, new[] { zoomIn.Enabled, zoomOut.Enabled });

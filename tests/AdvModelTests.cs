@@ -25,7 +25,7 @@ public class AdvModelTests
         CWaveTrack[] tracks = Field<CWaveTrack[]>(editor, "m_WaveTrack");
         tracks[0] = new CWaveTrack(Field<Panel>(editor, "panelTrack1"));
         tracks[1] = new CWaveTrack(Field<Panel>(editor, "panelTrack2"));
-        Field<List<int>>(editor, "m_listSlideZoomOutRations").Add(1);
+        Field<List<int>>(editor, "m_listSlideZoomOutRatios").Add(1);
         Field<List<bool>>(editor, "m_listHasInitSlides").Add(true);
         Field<CSlideList>(editor, "m_SlideList").Add("Slide", "0", "", "", "10000");
         Field<CustomListView>(editor, "m_ListView").Items.Add("Slide");
