@@ -34,10 +34,6 @@ namespace Editor
         #region log
 
         /// <summary>
-        /// Logging is off unless this is set; every WriteLog call is a no-op while it is false.
-        /// </summary>
-
-        /// <summary>
         /// Builds the log path on first use and caches it, so every line written by this form goes
         /// to one file, named after the time of that first call.
         /// </summary>
@@ -96,10 +92,6 @@ namespace Editor
 
         #region auto_test
 
-        /// <summary>
-        /// Reader over the defect log being replayed; ReadValidLog advances it one operation per
-        /// tick.
-        /// </summary>
         public static string m_strSimulationLogFile = "";
         /// <summary>
         /// Replayed insert and import steps set m_strImportVideoFile and m_strImportEcmxFile only
@@ -108,10 +100,6 @@ namespace Editor
         public static string m_strSimulationFilePathForImportFile = "";
 
 
-        /// <summary>
-        /// Number of random operations in one auto-test run; after this many the run ends with a
-        /// screenshot.
-        /// </summary>
         private enum AUTO_TEST_TYPE
         {
             /// <summary>

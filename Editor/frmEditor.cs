@@ -21,6 +21,10 @@ namespace Editor
         /// so this value must not clash with any other private message that this window handles.
         /// </summary>
         private const int WM_USER_FRAMETICK = 0x8001;
+        /// <summary>
+        /// Number of random operations in one auto-test run; after this many the run ends with a
+        /// screenshot.
+        /// </summary>
         private const int AUTO_TEST_TOTAL_COUNT = 30;
 
         /// <summary>
@@ -302,12 +306,19 @@ namespace Editor
         private string m_strDefaultThemeID;
         private string m_strOldDefaultThemeID;
         private List<string> m_listThemeImageFileName = new List<string>();
+        /// <summary>
+        /// Logging is off unless this is set; every WriteLog call is a no-op while it is false.
+        /// </summary>
         private bool m_bWriteLog;
         private string m_strLogFile;
         private string m_strImportVideoFile;
         private string m_strImportEcmxFile;
         private List<int> m_listImportEcmxIndex = new List<int>();
         private string m_strExportEcmxFile = "";
+        /// <summary>
+        /// Reader over the defect log being replayed; ReadValidLog advances it one operation per
+        /// tick.
+        /// </summary>
         private StreamReader m_srSimulationLog;
         private PowerCam.CVideoInfo m_NormalizeVideoInfo;
         private string m_strNormalizeVideoPath;
