@@ -11,7 +11,7 @@ using PowerCam;
 using Xunit;
 
 /// <summary>
-/// Job 33: the cursor settings dialog (its link and the editor's check box stay hidden), on a
+/// The cursor settings dialog (its link and the editor's check box stay hidden), on a
 /// project recorded with the real cursor.
 /// </summary>
 public class CursorJobTests

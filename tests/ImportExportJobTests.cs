@@ -9,7 +9,7 @@ using PowerCam;
 using Xunit;
 
 /// <summary>
-/// Insert video, import and export of .ecmx projects (jobs 10-12), through frmEditor's own
+/// Insert video, import and export of .ecmx projects through frmEditor's own
 /// handlers on an opened project.
 /// </summary>
 public class ImportExportJobTests

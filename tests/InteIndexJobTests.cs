@@ -10,7 +10,7 @@ using PowerCam;
 using Xunit;
 
 /// <summary>
-/// Job 34: the interactive (auxiliary) index of a 10 s project with two slides (0 and 5 s) and
+/// The interactive (auxiliary) index of a 10 s project with two slides (0 and 5 s) and
 /// the entries Intro 1 s, Chapter A 3 s, Chapter B 5 s, Summary 9.5 s (0.5 s long).
 /// </summary>
 public class InteIndexJobTests

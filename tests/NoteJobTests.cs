@@ -28,7 +28,7 @@ public class NoteJobTests
     };
 
     [Fact]
-    public void Job21_NoteButtonShowsThePanelAndCloseHidesIt()
+    public void NoteButtonShowsThePanelAndCloseHidesIt()
     {
         using (EditorSession s = new EditorSession(6, 2500).Open())
         {
@@ -53,7 +53,7 @@ public class NoteJobTests
     }
 
     [Fact]
-    public void Job22_EachToolAndTheImageButtonAddANoteThatIsListedSavedAndReopened()
+    public void EachToolAndTheImageButtonAddANoteThatIsListedSavedAndReopened()
     {
         using (EditorSession s = new EditorSession(6, 2500).Open())
         {
@@ -96,7 +96,7 @@ public class NoteJobTests
     }
 
     [Fact]
-    public void Job23_ScreenCaptureAddsThePickedRegionAsAnImageNote()
+    public void ScreenCaptureAddsThePickedRegionAsAnImageNote()
     {
         using (EditorSession s = new EditorSession(6, 2500).Open())
         {
@@ -122,7 +122,7 @@ public class NoteJobTests
     }
 
     [Fact]
-    public void Job24_TimesPauseAndAnimationsOfANote()
+    public void TimesPauseAndAnimationsOfANote()
     {
         using (EditorSession s = new EditorSession(6, 2500).Open())
         {
@@ -201,7 +201,7 @@ public class NoteJobTests
     }
 
     [Fact]
-    public void Job25_TextFormatButtonsChangeTheSelectedTextNote()
+    public void TextFormatButtonsChangeTheSelectedTextNote()
     {
         using (EditorSession s = new EditorSession(6, 2500).Open())
         {
@@ -242,7 +242,7 @@ public class NoteJobTests
     }
 
     [Fact]
-    public void Job26_ObjectListSelectRenameSeekEditDeleteAndCanvasKeys()
+    public void ObjectListSelectRenameSeekEditDeleteAndCanvasKeys()
     {
         using (EditorSession s = new EditorSession(6, 2500).Open())
         {

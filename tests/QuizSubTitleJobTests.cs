@@ -81,7 +81,7 @@ public class QuizSubTitleJobTests
     }
 
     [Fact]
-    public void Job27_QuizAddedEditedViewedAndDeleted_SavedUnderQuiz()
+    public void QuizAddedEditedViewedAndDeleted_SavedUnderQuiz()
     {
         using (EditorSession s = OpenOnSecondIndex())
         {
@@ -165,7 +165,7 @@ public class QuizSubTitleJobTests
     }
 
     [Fact]
-    public void Job28_SubtitlesAddedEditedTimedAndDeleted_SavedUnderSubtitle()
+    public void SubtitlesAddedEditedTimedAndDeleted_SavedUnderSubtitle()
     {
         using (EditorSession s = OpenOnSecondIndex())
         {
@@ -247,7 +247,7 @@ public class QuizSubTitleJobTests
     }
 
     [Fact]
-    public void Job29_SubtitleStyleReachesTheCanvasAndIsSaved()
+    public void SubtitleStyleReachesTheCanvasAndIsSaved()
     {
         using (EditorSession s = OpenOnSecondIndex())
         {
@@ -285,7 +285,7 @@ public class QuizSubTitleJobTests
     }
 
     [Fact]
-    public void Job30_SrtTextEditorShowsAndTakesBackTheSlidesSubtitles()
+    public void SrtTextEditorShowsAndTakesBackTheSlidesSubtitles()
     {
         using (EditorSession s = OpenOnSecondIndex())
         {

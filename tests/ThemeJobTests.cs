@@ -13,7 +13,7 @@ using PowerCam;
 using Xunit;
 
 /// <summary>
-/// Jobs 31 and 32: the theme panel (its toolbar button stays hidden) and the chroma keys of a
+/// The theme panel (its toolbar button stays hidden) and the chroma keys of a
 /// theme's camera and screen grids, on a 6 s project with two slides, a teacher camera video and
 /// the themes Blue and Red, each with a rectangle "logo", a camera grid and a screen grid.
 /// </summary>
