@@ -352,18 +352,18 @@ namespace Editor
             }
             else
             {
-                // While the timeline is zoomed in, the view scrolls in 15000 ms steps (0x3a98)
+                // While the timeline is zoomed in, the view scrolls in 15000 ms steps
                 // whenever the playhead leaves it. The step back is clamped at 0.
                 if (this.ProgCtrl.VisibleBegin < this.ProgCtrl.VisibleEnd)
                 {
                     int nSlidePos = this.m_List.FsPosToSlidePos(this.m_List.m_nCurrIndex, nFsPos);
                     if (this.ProgCtrl.VisibleEnd < nSlidePos)
                     {
-                        this.UpdateVisibleRange(this.ProgCtrl.VisibleEnd + 0x3a98);
+                        this.UpdateVisibleRange(this.ProgCtrl.VisibleEnd + 15000);
                     }
                     else if (nSlidePos < this.ProgCtrl.VisibleBegin)
                     {
-                        this.UpdateVisibleRange(Math.Max(this.ProgCtrl.VisibleBegin - 0x3a98, 0));
+                        this.UpdateVisibleRange(Math.Max(this.ProgCtrl.VisibleBegin - 15000, 0));
                     }
                 }
                 this.SetPosInfo(nFsPos);

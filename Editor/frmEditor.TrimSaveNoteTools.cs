@@ -684,13 +684,13 @@ namespace Editor
             // If the slider is within 5000 of the visible end, the view is refocused 15000 before
             // the slider. Otherwise its centre shifts left by 5000. Example: with view
             // 20000..40000 and the slider at 37000, the focus becomes 22000.
-            if ((this.ProgCtrl.VisibleEnd - 0x1388) < fsPosition)
+            if ((this.ProgCtrl.VisibleEnd - 5000) < fsPosition)
             {
-                this.UpdateVisibleRange(fsPosition - 0x3a98);
+                this.UpdateVisibleRange(fsPosition - 15000);
             }
             else
             {
-                this.UpdateVisibleRange(nFocus - 0x1388);
+                this.UpdateVisibleRange(nFocus - 5000);
             }
             this.UpdateTrimMarker();
             this.SetSliderPos(this.fsPlayer.GetPos());
@@ -702,13 +702,13 @@ namespace Editor
             int fsPosition = this.SlidePercentToSlidePos(this.ProgCtrl.value);
             // This mirrors zoom left: near the visible start the focus jumps 15000 past the
             // slider, otherwise the centre moves right by 5000.
-            if ((this.ProgCtrl.VisibleBegin + 0x1388) > fsPosition)
+            if ((this.ProgCtrl.VisibleBegin + 5000) > fsPosition)
             {
-                this.UpdateVisibleRange(fsPosition + 0x3a98);
+                this.UpdateVisibleRange(fsPosition + 15000);
             }
             else
             {
-                this.UpdateVisibleRange(nFocus + 0x1388);
+                this.UpdateVisibleRange(nFocus + 5000);
             }
             this.UpdateTrimMarker();
             this.SetSliderPos(this.fsPlayer.GetPos());
