@@ -335,13 +335,15 @@ public class NoteJobTests
             Assert.Equal(strAlias, note.m_strAlias);
 
             ComboBox cmbSize = s.Get<ComboBox>("cmbFontSize");
+            string strSize = cmbSize.Text;
+            float fSize = note.m_ntNoteText.m_fFontSize;
             // Typed as the user types it, into the combo's own text box.
             Control tb = (Control)typeof(ComboBox).GetField("textbox_ctrl", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(cmbSize);
             MethodInfo wndProc = typeof(TextBoxBase).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
             wndProc.Invoke(tb, new object[] { Message.Create(tb.Handle, 0x0102 /* WM_CHAR */, (IntPtr)'b', IntPtr.Zero) });
             s.Pump(100);
-            Assert.Equal("16", cmbSize.Text);
-            Assert.Equal(16f, note.m_ntNoteText.m_fFontSize);
+            Assert.Equal(strSize, cmbSize.Text);
+            Assert.Equal(fSize, note.m_ntNoteText.m_fFontSize);
         }
     }
 
